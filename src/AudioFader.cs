@@ -21,7 +21,7 @@ public class AudioFader : AppearingDisappearingObject {
 		
 	}
 
-	public override void appear (float delay, float to) {
+	public override void appear (float delay = 0, float to = 1) {
 		appearing = _source.volume;
 		base.appear(delay, to);
 

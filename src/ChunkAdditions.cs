@@ -94,7 +94,7 @@ public class ChunkAdditions : MonoBehaviour {
 		coloring = true;
 	}
 
-	public void setNumber (int num, bool animated) {
+	public void setNumber (int num, bool animated = false) {
 		chunkNumber.setNumber(num);
 		if (animated) {
 			chunkNumberAnimator.Play("Show");
@@ -333,7 +333,7 @@ public class ChunkAdditions : MonoBehaviour {
 	public void addComboCircle(int combo) {
 		StartCoroutine(comboRoutine(combo));
 	}
-	public void zoomNumber(float toFactor, float fromFactor = 0, float delay = 0, bool killingTween = true) {
+	public void zoomNumber(float toFactor = 1, float fromFactor = 0, float delay = 0, bool killingTween = true) {
 		// Only an undelayed zoom jumps straight to the start value; a delayed one keeps the
 		// current size until it starts.
 		if (delay == 0) {

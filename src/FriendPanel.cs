@@ -100,8 +100,8 @@ public class FriendPanel : MonoBehaviour
             UserBarSmall userbar = userBars[i];
             userbar.gameObject.SetActive(true);
             
-            userbar.nameText.text = getNameById(pair.Key);
-            if (userbar.nameText.text == string.Empty)
+            userbar.titleText.text = getNameById(pair.Key);
+            if (userbar.titleText.text == string.Empty)
             {
                 Object.Destroy(userbar.gameObject);
                 continue;
@@ -121,7 +121,7 @@ public class FriendPanel : MonoBehaviour
                 }
                 if (i == 0)
                 {
-                    WinScene currentScene = (WinScene)Globals.Instance.scenesSwitcher.currentImpl;
+                    ScoreScene currentScene = (ScoreScene)Globals.Instance.scenesSwitcher.currentScene;
                     currentScene.bestUrl = userbar.url;
                 }
             }

@@ -947,7 +947,7 @@ public class GameplayScene : UIScene {
     public void gotoScore()
     {
         Debug.Log(this + " goto score  " + Time.time);
-        disappear(delay: .22f, fill: .7f);
+        disappear(delay: .22f, time: .7f);
         
         prepareScore();
         Globals.Instance.scenesSwitcher.CreateScoreFromModule(module, .2f);

@@ -115,7 +115,7 @@ public class GameplayUICanvas : MonoBehaviour {
 		Debug.Log ("preparing ui "+value);
 	}
 
-	public void show(bool toshow, float delay=0) {
+	public void show(bool toshow = true, float delay=0) {
         Debug.Log("Gameplay UI show");
         // The fade tween runs on the panel object, so stopping it here leaves the interface slide
         // tween on this object untouched.

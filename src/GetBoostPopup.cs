@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Billing;
+using static Billing;
 using UnityEngine;
 using UnityEngine.UI;
 

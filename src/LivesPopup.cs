@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Billing;
+using static Billing;
 using UnityEngine;
 using UnityEngine.UI;
 

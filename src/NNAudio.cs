@@ -43,7 +43,7 @@ public class NNAudio : MonoBehaviour
 		Destroy(gameObject);
 	}
 
-  public static bool playAudioOn (string clipName, GameObject on, Vector3 pos, float delay = 0, float pitch = 1, float volume = 1, float TwoD3D = 0)
+  public static bool playAudioOn (string clipName, GameObject on, Vector3 pos = default(Vector3), float delay = 0, float pitch = 1, float volume = 1, float TwoD3D = 0)
   {
 
 		// Returns false when Resources has no clip by that name.

@@ -3,7 +3,7 @@ using UnityEngine;
 public class Prefabs {
     public Prefabs() {
     }
-    public static GameObject addPrefab(string path, Transform parent, Vector3 localPos, float scale, bool autoDestroy = true) {
+    public static GameObject addPrefab(string path, Transform parent, Vector3 localPos = default(Vector3), float scale = 1, bool autoDestroy = true) {
 
         // The path is relative to a Resources folder. An unknown path loads null, and Instantiate
         // then throws.

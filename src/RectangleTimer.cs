@@ -154,7 +154,7 @@ public class RectangleTimer : MonoBehaviour
         StartCoroutine("blink");
     }
 
-    public void show(bool _toshow, float delay = 0)
+    public void show(bool _toshow = true, float delay = 0)
     {
         toshow = _toshow;
 

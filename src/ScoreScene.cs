@@ -45,6 +45,8 @@ public class ScoreScene : UIScene
 	[SerializeField]Text medalRibbonText;
 	[SerializeField]Text cupRibbonText;
 
+	public string bestUrl;
+
 	float currentResultAnimated;
 	bool panelShowed;
 	bool willBeCup;

@@ -69,7 +69,7 @@ public class Transitions : MonoBehaviour {
 	}
 
 
-	public void transitionOUT(int index, float autoDestroyTime = 2)
+	public void transitionOUT(int index = 0, float autoDestroyTime = 2)
 	{
         foreach (KeyValuePair<int, Animator> pair in animators)
         {

@@ -12,6 +12,15 @@ public class UserBarSmall : TableViewCell {
 	public Text		infoText;
 
 	public Image avatarImage;
+
+	public Text rankText;
+	public string currentFBid { get; set; }
+	public float userResult { get; set; }
+	public int userPlace { get; set; }
+	public int medalIndex { get; set; }
+
+	[SerializeField]Image medalImage;
+	[SerializeField]Sprite[] medalSprites;
 	// Use this for initialization
 	void Start () {
 	
@@ -34,6 +43,12 @@ public class UserBarSmall : TableViewCell {
 		}
 	}
 	
+	public void giveMedal()
+	{
+		medalImage.gameObject.SetActive(true);
+		medalImage.sprite = medalSprites[medalIndex];
+	}
+
 	IEnumerator loadAvatar()
 	{
 		

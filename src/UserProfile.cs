@@ -154,7 +154,7 @@ public class UserProfile : MonoBehaviour {
 
     public long heartTimeoutInTicks {
         get {
-            return 60 * 1000 * 10000L * Globals.Instance.gameController.settingsProfile.oneLiveDelay;
+            return (long)(60 * 1000 * 10000L * Globals.Instance.gameController.settingsProfile.oneLiveDelay);
         }
     }
 

@@ -1,7 +1,38 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>
+	/// A string-keyed dictionary whose entries live in a serializable list that the subclass keeps
+	/// (KeyValuePairs); reading goes through that list, writing through SetKeyValuePair.
+	/// </summary>
+	public abstract class UnityDictionary<V>
+	{
+		protected abstract List<UnityKeyValuePair<string, V>> KeyValuePairs { get; set; }
+
+		protected abstract void SetKeyValuePair(string k, V v);
+
+		/// <summary>
+		/// An absent key reads as default(V).
+		/// </summary>
+		public V this[string key] {
+			get {
+				UnityKeyValuePair<string, V> pair = KeyValuePairs.Find(x => x.Key == key);
+				return pair == null ? default(V) : pair.Value;
+			}
+			set {
+				SetKeyValuePair(key, value);
+			}
+		}
+
+		public int Count {
+			get {
+				return KeyValuePairs.Count;
+			}
+		}
+	}
+
 	/// <summary>
 	/// Container for serialization!
 	/// </summary>

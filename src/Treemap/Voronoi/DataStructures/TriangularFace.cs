@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Evrerel.Lib;
+using Treemap.Voronoi.DataStructures;
+
+namespace Treemap.Voronoi.DataStructures
+{
+	public class TriangularFace
+	{
+	}
+}

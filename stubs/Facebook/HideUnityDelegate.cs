@@ -1,0 +1,10 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+	public delegate void HideUnityDelegate(bool isUnityShown);
+}

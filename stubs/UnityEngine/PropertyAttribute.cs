@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using UnityEngine;
+
+namespace UnityEngine
+{
+	public abstract class PropertyAttribute : System.Attribute
+	{
+	}
+}
