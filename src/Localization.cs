@@ -1,12 +1,55 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
+using System.Globalization;
+using System.IO;
 using UnityEngine;
 
+/// <summary>
+/// The game's texts by key, from Resources/Localization/&lt;Language&gt;.txt: one "Key = Text" a
+/// line, \n for a line break. The system's language is used when there is a file for it, English
+/// otherwise; a key with no text gives the key itself.
+/// </summary>
 public static class Localization
 {
-	public static string activeLanguage { get; set; }
-	public static string systemLanguage { get; set; }
-	public static string Localize(string key) => default;
+	static Dictionary<string, string> strings;
+	static string language;
+
+	public static string activeLanguage {
+		get {
+			load();
+			return language;
+		}
+	}
+
+	public static string systemLanguage {
+		get { return CultureInfo.CurrentUICulture.EnglishName; }
+	}
+
+	public static string Localize(string key)
+	{
+		load();
+		string text;
+		return strings.TryGetValue(key, out text) ? text : key;
+	}
+
+	static void load()
+	{
+		if (strings != null)
+			return;
+		strings = new Dictionary<string, string>();
+		string folder = Path.Combine(Application.dataPath, "Resources", "Localization");
+		language = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "iv" ? "English" : new CultureInfo(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName).EnglishName;
+		if (!File.Exists(Path.Combine(folder, language + ".txt")))
+			language = "English";
+		string path = Path.Combine(folder, language + ".txt");
+		if (!File.Exists(path)) {
+			Debug.LogError("Localization: no strings at " + path);
+			return;
+		}
+		foreach (string line in File.ReadAllLines(path)) {
+			int equals = line.IndexOf(" = ");
+			if (equals <= 0 || line.StartsWith("#"))
+				continue;
+			strings[line.Substring(0, equals).Trim()] = line.Substring(equals + 3).Replace("\\n", "\n");
+		}
+	}
 }

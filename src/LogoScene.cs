@@ -176,6 +176,7 @@ public class LogoScene : UIScene {
 
 	private void animation(){
 		bgColoring = false;
+		addBackgroundEffect();
 	}
 
 	private void afterAnimation(){

@@ -1,10 +1,29 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Threading.Tasks;
-using UnityEngine;
 
-public class WaitForTaskCompletion
+/// <summary>
+/// Yielded from a coroutine, it keeps the coroutine waiting, a frame at a time, until the task has
+/// finished (completed, faulted or cancelled).
+/// </summary>
+public class WaitForTaskCompletion : IEnumerator
 {
-	public WaitForTaskCompletion(Task task) { }
+	Task task;
+
+	public WaitForTaskCompletion(Task task)
+	{
+		this.task = task;
+	}
+
+	public object Current {
+		get { return null; }
+	}
+
+	public bool MoveNext()
+	{
+		return !task.IsCompleted;
+	}
+
+	public void Reset()
+	{
+	}
 }

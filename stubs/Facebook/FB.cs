@@ -1,18 +1,232 @@
+// Stand-in for the Facebook SDK for Unity's FB class: a sign-in stand-in for the local player whose
+// profile and friends are in Facebook/player.json next to the build output. Init answers at once;
+// LogInWithReadPermissions signs that player in and sets AccessToken.CurrentAccessToken; API answers
+// "me" (fields id, name, first_name, last_name, and friends when user_friends was granted) in the
+// Graph API shape; AppRequest answers with the "to" list of the friends the request went to. Every
+// callback runs at once, on the caller's thread. The sign-in lasts until LogOut or the process ends.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
 using UnityEngine;
 
 namespace Facebook.Unity
 {
 	public sealed class FB
 	{
-		public static bool IsLoggedIn { get; set; }
-		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null) { }
-		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) { }
-		public static void LogOut() { }
-		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null) { }
-		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null) { }
+		/// <summary>How long a token lasts (a long-lived Facebook user token lasts 60 days).</summary>
+		static readonly TimeSpan tokenLifetime = TimeSpan.FromDays(60);
+
+		static int requestCount;
+
+		public static bool IsInitialized { get; private set; }
+
+		public static bool IsLoggedIn
+		{
+			get { return AccessToken.CurrentAccessToken != null && AccessToken.CurrentAccessToken.ExpirationTime > DateTime.UtcNow; }
+		}
+
+		/// <summary>Where the local player's profile is read from.</summary>
+		internal static string PlayerFilePath
+		{
+			get { return Path.Combine(AppContext.BaseDirectory, "Facebook", "player.json"); }
+		}
+
+		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+		{
+			IsInitialized = true;
+			Debug.Log("FB: initialized");
+			if (onInitComplete != null)
+			{
+				onInitComplete();
+			}
+		}
+
+		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+		{
+			LoginResult result;
+			LocalPlayer player = LocalPlayer.Load();
+			if (player == null)
+			{
+				result = new LoginResult("Login failed: no player profile at " + PlayerFilePath, "OAuthException", 1);
+			}
+			else
+			{
+				List<string> granted = permissions != null ? permissions.ToList() : new List<string> { "public_profile" };
+				string tokenString = Convert.ToHexString(RandomNumberGenerator.GetBytes(24));
+				AccessToken.CurrentAccessToken = new AccessToken(tokenString, player.id, DateTime.UtcNow + tokenLifetime, granted);
+				result = new LoginResult(AccessToken.CurrentAccessToken.ToJson());
+			}
+			Debug.Log("FB: login " + (result.Error == null ? "as " + AccessToken.CurrentAccessToken.UserId : "failed: " + result.Error));
+			if (callback != null)
+			{
+				callback(result);
+			}
+		}
+
+		public static void LogOut()
+		{
+			AccessToken.CurrentAccessToken = null;
+			Debug.Log("FB: logged out");
+		}
+
+		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+		{
+			GraphResult result = answerGraph(query, method);
+			Debug.Log("FB: API " + query + " -> " + (result.Error ?? "ok"));
+			if (callback != null)
+			{
+				callback(result);
+			}
+		}
+
+		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
+		{
+			AppRequestResult result;
+			LocalPlayer player = IsLoggedIn ? LocalPlayer.Load() : null;
+			if (player == null)
+			{
+				result = new AppRequestResult("An active access token must be used to send a request.", "OAuthException", 2500);
+			}
+			else
+			{
+				// With no "to" list the player picks in the friend selector: here, all friends.
+				IEnumerable<string> recipients = to ?? player.friends.Select(f => f.id);
+				if (excludeIds != null)
+				{
+					recipients = recipients.Except(excludeIds);
+				}
+				if (maxRecipients.HasValue)
+				{
+					recipients = recipients.Take(maxRecipients.Value);
+				}
+				requestCount++;
+				result = new AppRequestResult(JsonSerializer.Serialize(new Dictionary<string, object> {
+					{ "request", player.id + "_" + requestCount },
+					{ "to", recipients.ToArray() },
+				}));
+			}
+			Debug.Log("FB: app request \"" + message + "\" -> " + (result.Error ?? result.RawResult));
+			if (callback != null)
+			{
+				callback(result);
+			}
+		}
+
+		static GraphResult answerGraph(string query, HttpMethod method)
+		{
+			if (!IsLoggedIn)
+			{
+				return new GraphResult("An active access token must be used to query information about the current user.", "OAuthException", 2500);
+			}
+			LocalPlayer player = LocalPlayer.Load();
+			if (player == null)
+			{
+				return new GraphResult("No player profile at " + PlayerFilePath, "OAuthException", 1);
+			}
+
+			string path = query ?? string.Empty;
+			string fieldList = "id,name";
+			int question = path.IndexOf('?');
+			if (question >= 0)
+			{
+				foreach (string parameter in path.Substring(question + 1).Split('&'))
+				{
+					if (parameter.StartsWith("fields="))
+					{
+						fieldList = Uri.UnescapeDataString(parameter.Substring("fields=".Length));
+					}
+				}
+				path = path.Substring(0, question);
+			}
+			path = path.Trim('/');
+			if (method != HttpMethod.GET || (path != "me" && path != player.id))
+			{
+				return new GraphResult("Unsupported " + method.ToString().ToLowerInvariant() + " request: " + query, "GraphMethodException", 100);
+			}
+
+			using (MemoryStream stream = new MemoryStream())
+			{
+				using (Utf8JsonWriter writer = new Utf8JsonWriter(stream))
+				{
+					writer.WriteStartObject();
+					foreach (string field in fieldList.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+					{
+						switch (field)
+						{
+							case "id": writer.WriteString("id", player.id); break;
+							case "name": writer.WriteString("name", player.name); break;
+							case "first_name": writer.WriteString("first_name", player.first_name); break;
+							case "last_name": writer.WriteString("last_name", player.last_name); break;
+							case "friends":
+								writer.WriteStartObject("friends");
+								writer.WriteStartArray("data");
+								// The friends who use the game, when the player granted user_friends.
+								foreach (Friend friend in AccessToken.CurrentAccessToken.Permissions.Contains("user_friends") ? player.friends : new List<Friend>())
+								{
+									writer.WriteStartObject();
+									writer.WriteString("name", friend.name);
+									writer.WriteString("id", friend.id);
+									writer.WriteEndObject();
+								}
+								writer.WriteEndArray();
+								writer.WriteStartObject("summary");
+								writer.WriteNumber("total_count", player.friends.Count);
+								writer.WriteEndObject();
+								writer.WriteEndObject();
+								break;
+							default:
+								return new GraphResult("(#100) Tried accessing nonexisting field (" + field + ") on node type (User)", "OAuthException", 100);
+						}
+					}
+					writer.WriteEndObject();
+				}
+				return new GraphResult(Encoding.UTF8.GetString(stream.ToArray()));
+			}
+		}
+
+		internal class Friend
+		{
+			public string id { get; set; }
+			public string name { get; set; }
+		}
+
+		/// <summary>The local player as player.json gives it.</summary>
+		internal class LocalPlayer
+		{
+			public string id { get; set; }
+			public string first_name { get; set; }
+			public string last_name { get; set; }
+			public List<Friend> friends { get; set; } = new List<Friend>();
+
+			public string name
+			{
+				get { return (first_name + " " + last_name).Trim(); }
+			}
+
+			/// <summary>Reads player.json; null (and a log line) when it is missing or has no id.</summary>
+			internal static LocalPlayer Load()
+			{
+				try
+				{
+					LocalPlayer player = JsonSerializer.Deserialize<LocalPlayer>(File.ReadAllText(PlayerFilePath));
+					if (player == null || string.IsNullOrEmpty(player.id))
+					{
+						Debug.LogError("FB: " + PlayerFilePath + " gives no player id");
+						return null;
+					}
+					player.friends = player.friends ?? new List<Friend>();
+					return player;
+				}
+				catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is JsonException)
+				{
+					Debug.LogError("FB: cannot read " + PlayerFilePath + ": " + e.Message);
+					return null;
+				}
+			}
+		}
 	}
 }

@@ -1,13 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
+// Stand-in for Unity Standard Assets' ScreenOverlay image effect: keeps its intensity; draws nothing.
 using UnityEngine;
 
 namespace UnityStandardAssets.ImageEffects
 {
-	public class ScreenOverlay : UnityEngine.MonoBehaviour
+	public class ScreenOverlay : MonoBehaviour
 	{
-		public float intensity;
+		public float intensity = 1.0f;
 	}
 }

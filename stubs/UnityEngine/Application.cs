@@ -1,18 +1,98 @@
+// Stand-in for the Unity engine's Application: where the data is (persistentDataPath from the environment
+// variable GAME_DATA_DIR, else ~/.local/share/NumbersGame; streamingAssetsPath and dataPath under
+// Host.dataRoot), OpenURL (logged and kept in openedURLs), Quit (sets Host.quitRequested) and
+// LoadLevelAdditiveAsync (adds Scenes/<name>.json to the scene a frame later).
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
+using System.IO;
 
 namespace UnityEngine
 {
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
 	public class Application
 	{
-		public static int targetFrameRate { get; set; }
-		public static string persistentDataPath { get; set; }
-		public static string streamingAssetsPath { get; set; }
-		public static void Quit() { }
-		public static void OpenURL(string url) { }
-		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) => default;
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		public static event LogCallback logMessageReceived;
+
+		public static int targetFrameRate { get; set; } = -1;
+		public static bool runInBackground { get; set; }
+		public static RuntimePlatform platform => RuntimePlatform.Android;
+		public static bool isMobilePlatform => true;
+		public static bool isEditor => false;
+		public static bool isPlaying => true;
+		public static string version => "1.0";
+		public static string productName => "Numbers";
+		public static string bundleIdentifier => "com.numbers.game";
+		public static SystemLanguage systemLanguage => SystemLanguage.English;
+		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+
+		// The URLs that OpenURL was given, in order.
+		public static readonly List<string> openedURLs = new List<string>();
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+				if (string.IsNullOrEmpty(dir))
+					dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "NumbersGame");
+				Directory.CreateDirectory(dir);
+				return dir;
+			}
+		}
+		public static string streamingAssetsPath => Path.Combine(Host.dataRoot, "StreamingAssets");
+		public static string dataPath => Host.dataRoot;
+		public static string temporaryCachePath => Path.GetTempPath();
+
+		public static void Quit()
+		{
+			Debug.Log("Application.Quit");
+			PlayerPrefs.Save();
+			Host.quitRequested = true;
+		}
+
+		public static void OpenURL(string url)
+		{
+			Debug.Log("OpenURL " + url);
+			openedURLs.Add(url);
+		}
+
+		static readonly List<(string name, AsyncOperation op, int frame)> pendingLoads = new List<(string, AsyncOperation, int)>();
+
+		public static AsyncOperation LoadLevelAdditiveAsync(string levelName)
+		{
+			var op = new AsyncOperation();
+			pendingLoads.Add((levelName, op, Time.frameCount + 1));
+			return op;
+		}
+
+		public static void LoadLevelAdditive(string levelName) => Layout.LoadScene(levelName);
+
+		internal static void RunPendingLoads()
+		{
+			foreach (var p in pendingLoads.ToArray())
+			{
+				if (p.frame > Time.frameCount) continue;
+				pendingLoads.Remove(p);
+				Layout.LoadScene(p.name);
+				p.op.Finish();
+			}
+		}
+
+		internal static void RaiseLog(string text, LogType type)
+		{
+			logMessageReceived?.Invoke(text, "", type);
+		}
+
+		internal static void Reset()
+		{
+			openedURLs.Clear();
+			pendingLoads.Clear();
+			targetFrameRate = -1;
+		}
 	}
+
+	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
 }

@@ -1,13 +1,22 @@
+// Stand-in for the Unity engine's AsyncOperation: a background operation (a scene load, unloading assets);
+// a coroutine that yields it waits until isDone.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
 
 namespace UnityEngine
 {
 	public class AsyncOperation : UnityEngine.YieldInstruction
 	{
-		public float progress { get; set; }
+		internal bool m_isDone;
+		public bool isDone => m_isDone;
+		public float progress => m_isDone ? 1f : 0f;
+		public bool allowSceneActivation { get; set; } = true;
+		public int priority { get; set; }
+		public event Action<AsyncOperation> completed;
+
+		internal void Finish()
+		{
+			m_isDone = true;
+			completed?.Invoke(this);
+		}
 	}
 }

@@ -1,9 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's AudioBehaviour: the base of the audio components.
 namespace UnityEngine
 {
 	public class AudioBehaviour : UnityEngine.Behaviour

@@ -1,20 +1,97 @@
+// Stand-in for the Unity engine's AudioSource: keeps clip, volume, pitch and the other settings, and the
+// play state (playing from Play/PlayDelayed until the clip's length has passed in game time, or until Stop;
+// a looping source plays until stopped); makes no sound. PlayClipAtPoint keeps and logs the clips it played.
+// playOnAwake is kept as a setting only (the stand-in runs no lifecycle on engine components).
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
 
 namespace UnityEngine
 {
 	public sealed class AudioSource : UnityEngine.AudioBehaviour
 	{
-		public AudioClip clip { get; set; }
-		public float volume { get; set; }
-		public float pitch { get; set; }
-		public float spatialBlend { get; set; }
-		public float maxDistance { get; set; }
-		public void Play() { }
-		public void PlayDelayed(float delay) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+		[SerializeField] AudioClip m_Clip;
+		[SerializeField] float m_Volume = 1f;
+		[SerializeField] float m_Pitch = 1f;
+		[SerializeField] float m_SpatialBlend;
+		[SerializeField] float m_MinDistance = 1f;
+		[SerializeField] float m_MaxDistance = 500f;
+		[SerializeField] bool m_Loop;
+		[SerializeField] bool m_Mute;
+		[SerializeField] bool m_PlayOnAwake = true;
+		[NonSerialized] bool m_Playing;
+		[NonSerialized] float m_StartTime;
+
+		// every clip PlayClipAtPoint played, in order
+		public static readonly List<AudioClip> clipsPlayedAtPoint = new List<AudioClip>();
+
+		public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
+		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
+		public float pitch { get { return m_Pitch; } set { m_Pitch = Mathf.Clamp(value, -3f, 3f); } }
+		public float spatialBlend { get { return m_SpatialBlend; } set { m_SpatialBlend = Mathf.Clamp01(value); } }
+		public float minDistance { get { return m_MinDistance; } set { m_MinDistance = value; } }
+		public float maxDistance { get { return m_MaxDistance; } set { m_MaxDistance = value; } }
+		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
+		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
+		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
+
+		public bool isPlaying
+		{
+			get
+			{
+				if (!m_Playing || m_Clip == null)
+					return false;
+				float elapsed = Time.time - m_StartTime;
+				if (elapsed < 0f)
+					return false;
+				if (m_Loop)
+					return true;
+				if (m_Pitch == 0f)
+					return true;
+				return elapsed < m_Clip.length / Math.Abs(m_Pitch);
+			}
+		}
+
+		// seconds into the clip
+		public float time
+		{
+			get
+			{
+				if (!isPlaying)
+					return 0f;
+				float t = (Time.time - m_StartTime) * Math.Abs(m_Pitch);
+				if (m_Loop && m_Clip.length > 0f)
+					t %= m_Clip.length;
+				return t;
+			}
+		}
+
+		public void Play()
+		{
+			PlayDelayed(0f);
+		}
+
+		public void PlayDelayed(float delay)
+		{
+			m_Playing = true;
+			m_StartTime = Time.time + delay;
+		}
+
+		public void Stop()
+		{
+			m_Playing = false;
+		}
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+		{
+			PlayClipAtPoint(clip, position, 1f);
+		}
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+		{
+			if (clip == null)
+				return;
+			clipsPlayedAtPoint.Add(clip);
+			Debug.Log("PlayClipAtPoint " + clip.name + " at " + position + " volume " + volume);
+		}
 	}
 }

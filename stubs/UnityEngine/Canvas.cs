@@ -1,15 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's Canvas: the root of a UI; keeps its scale factor (default 1), camera
+// and sorting order. Its pixel rect is the whole screen.
 namespace UnityEngine
 {
+	[RequireComponent(typeof(RectTransform))]
 	public sealed class Canvas : UnityEngine.Behaviour
 	{
-		public float scaleFactor { get; set; }
-		public Rect pixelRect { get; set; }
-		public Camera worldCamera { get; set; }
+		[SerializeField] float m_ScaleFactor = 1f;
+		[SerializeField] Camera m_Camera;
+		[SerializeField] int m_SortingOrder;
+
+		public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value; } }
+		public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; } }
+		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
+		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
 	}
 }

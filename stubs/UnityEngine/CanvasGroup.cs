@@ -1,15 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's CanvasGroup: alpha (default 1), blocksRaycasts and interactable for a
+// UI subtree; draws nothing.
 namespace UnityEngine
 {
 	public sealed class CanvasGroup : UnityEngine.Behaviour
 	{
-		public float alpha { get; set; }
-		public bool blocksRaycasts { get; set; }
-		public bool interactable { get; set; }
+		[SerializeField] float m_Alpha = 1f;
+		[SerializeField] bool m_BlocksRaycasts = true;
+		[SerializeField] bool m_Interactable = true;
+		[SerializeField] bool m_IgnoreParentGroups;
+
+		public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
+		public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
+		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+		public bool ignoreParentGroups { get { return m_IgnoreParentGroups; } set { m_IgnoreParentGroups = value; } }
 	}
 }

@@ -1,13 +1,10 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's Compass (Input.compass): there is no compass; it only keeps `enabled`.
 namespace UnityEngine
 {
 	public class Compass
 	{
 		public bool enabled { get; set; }
+		public float magneticHeading => 0f;
+		public float trueHeading => 0f;
 	}
 }

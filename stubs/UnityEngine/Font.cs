@@ -1,13 +1,32 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's Font: a font asset with the material its text is drawn with.
 namespace UnityEngine
 {
 	public sealed class Font : UnityEngine.Object
 	{
-		public Material material { get; set; }
+		[SerializeField] Material m_Material;
+
+		// a blank font (what Resources.Load gives for a font file)
+		public Font()
+		{
+		}
+
+		public Font(string name)
+		{
+			this.name = name;
+		}
+
+		public Material material
+		{
+			get
+			{
+				if (m_Material == null)
+				{
+					m_Material = new Material();
+					m_Material.name = "Font Material";
+				}
+				return m_Material;
+			}
+			set { m_Material = value; }
+		}
 	}
 }

@@ -1,9 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's ISerializationCallbackReceiver: a script's hooks around saving and
+// loading its fields.
 namespace UnityEngine
 {
 	public interface ISerializationCallbackReceiver

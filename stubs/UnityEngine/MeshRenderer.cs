@@ -1,9 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's MeshRenderer: a Renderer for the mesh of the object's MeshFilter.
 namespace UnityEngine
 {
 	public class MeshRenderer : UnityEngine.Renderer

@@ -1,19 +1,32 @@
-using System;
+// Stand-in for the Unity engine's MonoBehaviour: the base of the game's scripts. The engine calls their
+// messages (Awake, Start, Update, ...) by reflection (see Engine in Host.cs); Invoke and coroutines run in
+// the frame loop (Coroutines.cs).
 using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
 
 namespace UnityEngine
 {
 	public class MonoBehaviour : UnityEngine.Behaviour
 	{
-		public Coroutine StartCoroutine(IEnumerator routine) => default;
-		public Coroutine StartCoroutine(string methodName) => default;
-		public Coroutine StartCoroutine(string methodName, object value) => default;
-		public void StopCoroutine(string methodName) { }
-		public void StopAllCoroutines() { }
-		public void Invoke(string methodName, float time) { }
-		public void CancelInvoke(string methodName) { }
+		// Lifecycle state, kept by the Engine.
+		internal bool awoken, enabledState, started, startQueued, registered;
+
+		public bool useGUILayout { get; set; } = true;
+
+		public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
+		public Coroutine StartCoroutine(string methodName) => Coroutines.StartByName(this, methodName, null, false);
+		public Coroutine StartCoroutine(string methodName, object value) => Coroutines.StartByName(this, methodName, value, true);
+		public void StopCoroutine(string methodName) => Coroutines.StopByName(this, methodName);
+		public void StopCoroutine(IEnumerator routine) => Coroutines.StopRoutine(this, routine);
+		public void StopCoroutine(Coroutine routine) => Coroutines.Stop(routine);
+		public void StopAllCoroutines() => Coroutines.StopAll(this);
+
+		public void Invoke(string methodName, float time) => Coroutines.AddInvoke(this, methodName, time, -1f);
+		public void InvokeRepeating(string methodName, float time, float repeatRate) => Coroutines.AddInvoke(this, methodName, time, repeatRate);
+		public void CancelInvoke() => Coroutines.CancelInvoke(this, null);
+		public void CancelInvoke(string methodName) => Coroutines.CancelInvoke(this, methodName);
+		public bool IsInvoking() => Coroutines.IsInvoking(this, null);
+		public bool IsInvoking(string methodName) => Coroutines.IsInvoking(this, methodName);
+
+		public static void print(object message) => Debug.Log(message);
 	}
 }

@@ -1,12 +1,10 @@
+// Stand-in for the Unity engine's PropertyAttribute: the base of the editor attributes on fields.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
 
 namespace UnityEngine
 {
-	public abstract class PropertyAttribute : System.Attribute
+	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
+	public abstract class PropertyAttribute : Attribute
 	{
 	}
 }

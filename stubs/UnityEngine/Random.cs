@@ -1,14 +1,28 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's Random: one System.Random, seedable with InitState. Range(int, int) excludes
+// the top, Range(float, float) and value include both ends.
 namespace UnityEngine
 {
 	public sealed class Random
 	{
-		public static float Range(float min, float max) => default;
-		public static int Range(int min, int max) => default;
+		static System.Random rng = new System.Random();
+		const int Steps = 1 << 24;
+
+		public static void InitState(int seed) { rng = new System.Random(seed); }
+		public static int seed { set => InitState(value); }
+
+		// A float in [0, 1], both ends included.
+		public static float value => rng.Next(0, Steps + 1) / (float)Steps;
+
+		public static float Range(float min, float max) => min + (max - min) * value;
+		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
+
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				double a = rng.NextDouble() * 2 * System.Math.PI, r = System.Math.Sqrt(rng.NextDouble());
+				return EM.V2((float)(r * System.Math.Cos(a)), (float)(r * System.Math.Sin(a)));
+			}
+		}
 	}
 }

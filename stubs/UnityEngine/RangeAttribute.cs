@@ -1,13 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's RangeAttribute: the editor's slider limits of a number field.
 namespace UnityEngine
 {
 	public sealed class RangeAttribute : UnityEngine.PropertyAttribute
 	{
-		public RangeAttribute(float min, float max) { }
+		public readonly float min;
+		public readonly float max;
+
+		public RangeAttribute(float min, float max)
+		{
+			this.min = min;
+			this.max = max;
+		}
 	}
 }

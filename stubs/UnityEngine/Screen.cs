@@ -1,14 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's Screen: the size of the screen in pixels, 1080 x 1920 unless the host sets it.
 namespace UnityEngine
 {
 	public sealed class Screen
 	{
-		public static int width { get; set; }
-		public static int height { get; set; }
+		public static int width { get; internal set; } = 1080;
+		public static int height { get; internal set; } = 1920;
+		public static float dpi => 420f;
+		public static bool fullScreen { get; set; } = true;
+		public static int sleepTimeout { get; set; }
+
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			Screen.width = width;
+			Screen.height = height;
+		}
 	}
 }

@@ -1,12 +1,11 @@
+// Stand-in for the Unity engine's SerializeField attribute: marks a non-public field that the engine
+// saves, loads from a layout and copies on Instantiate.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
 
 namespace UnityEngine
 {
-	public sealed class SerializeField : System.Attribute
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute
 	{
 	}
 }

@@ -1,15 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's TextMesh (3D text): keeps its text, colour and font; draws nothing.
 namespace UnityEngine
 {
 	public sealed class TextMesh : UnityEngine.Component
 	{
-		public string text { get; set; }
-		public Color color { get; set; }
-		public Font font { get; set; }
+		[SerializeField] string m_Text = "";
+		[SerializeField] Color m_Color = Color.white;
+		[SerializeField] Font m_Font;
+		[SerializeField] int m_FontSize;
+
+		public string text { get { return m_Text; } set { m_Text = value; } }
+		public Color color { get { return m_Color; } set { m_Color = value; } }
+		public Font font { get { return m_Font; } set { m_Font = value; } }
+		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
 	}
 }

@@ -1,14 +1,12 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's Texture: an image asset with a size in pixels; holds no pixels.
 namespace UnityEngine
 {
 	public class Texture : UnityEngine.Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
+		protected int m_Width;
+		protected int m_Height;
+
+		public virtual int width { get { return m_Width; } set { m_Width = value; } }
+		public virtual int height { get { return m_Height; } set { m_Height = value; } }
 	}
 }

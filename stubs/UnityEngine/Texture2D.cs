@@ -1,13 +1,29 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's Texture2D: keeps its size and format; holds no pixels.
 namespace UnityEngine
 {
 	public sealed class Texture2D : UnityEngine.Texture
 	{
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
+		TextureFormat m_Format = TextureFormat.RGBA32;
+
+		// a blank texture (what Resources.Load gives for an image file)
+		public Texture2D()
+		{
+		}
+
+		public Texture2D(int width, int height)
+		{
+			m_Width = width;
+			m_Height = height;
+		}
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+		{
+			m_Width = width;
+			m_Height = height;
+			m_Format = format;
+		}
+
+		public TextureFormat format { get { return m_Format; } }
+
 	}
 }

@@ -1,13 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's TextureFormat: pixel formats, with the engine's values.
 namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		DXT5,
+		Alpha8 = 1,
+		ARGB4444 = 2,
+		RGB24 = 3,
+		RGBA32 = 4,
+		ARGB32 = 5,
+		RGB565 = 7,
+		DXT1 = 10,
+		DXT5 = 12,
+		RGBA4444 = 13,
+		BGRA32 = 14
 	}
 }

@@ -1,14 +1,38 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's Time: game time advanced by the frame loop (Host.Step), frameTime seconds
+// a frame, scaled by timeScale; the unscaled and real-time values count the same frames unscaled.
 namespace UnityEngine
 {
 	public class Time
 	{
-		public static float time { get; set; }
-		public static float deltaTime { get; set; }
+		static double scaled, unscaled;
+
+		public static float time => (float)scaled;
+		public static float deltaTime { get; private set; }
+		public static float unscaledTime => (float)unscaled;
+		public static float unscaledDeltaTime { get; private set; }
+		public static float realtimeSinceStartup => (float)unscaled;
+		public static float timeSinceLevelLoad => (float)scaled;
+		public static float smoothDeltaTime => deltaTime;
+		public static float timeScale { get; set; } = 1f;
+		public static int frameCount { get; private set; }
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedTime => (float)scaled;
+
+		internal static void Advance(float frameTime)
+		{
+			frameCount++;
+			unscaledDeltaTime = frameTime;
+			unscaled += frameTime;
+			deltaTime = frameTime * timeScale;
+			scaled += deltaTime;
+		}
+
+		internal static void Reset()
+		{
+			scaled = unscaled = 0;
+			deltaTime = unscaledDeltaTime = 0;
+			timeScale = 1f;
+			frameCount = 0;
+		}
 	}
 }

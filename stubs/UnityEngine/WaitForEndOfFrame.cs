@@ -1,9 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's WaitForEndOfFrame: a coroutine resumes at the end of the frame, after LateUpdate.
 namespace UnityEngine
 {
 	public sealed class WaitForEndOfFrame : UnityEngine.YieldInstruction

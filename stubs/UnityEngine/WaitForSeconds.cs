@@ -1,13 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's WaitForSeconds: a coroutine waits that many seconds of scaled game time.
 namespace UnityEngine
 {
 	public sealed class WaitForSeconds : UnityEngine.YieldInstruction
 	{
-		public WaitForSeconds(float seconds) { }
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 }

@@ -1,9 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's YieldInstruction: the base of what a coroutine can wait on.
 namespace UnityEngine
 {
 	public class YieldInstruction

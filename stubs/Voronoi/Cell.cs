@@ -1,14 +1,17 @@
-using System;
-using System.Collections;
+// Stand-in for the outside Fortune Voronoi library (namespace Voronoi): a site's cell, its sides in
+// counter-clockwise order (empty when the site has no cell inside the box).
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
 
 namespace Voronoi
 {
 	public class Cell
 	{
 		public Point site;
-		public List<HalfEdge> halfEdges;
+		public List<HalfEdge> halfEdges = new List<HalfEdge>();
+
+		public Cell(Point site)
+		{
+			this.site = site;
+		}
 	}
 }

@@ -1,7 +1,5 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
+// Stand-in for the outside Fortune Voronoi library (namespace Voronoi): its point type, a site or a
+// cell corner in the plane; algorithmID is the site's index into VoronoiGraph.cells.
 using UnityEngine;
 
 namespace Voronoi
@@ -11,6 +9,17 @@ namespace Voronoi
 		public float x;
 		public float y;
 		public int algorithmID;
-		public Vector3 ToVector3() => default;
+
+		public Point(float x, float y)
+		{
+			this.x = x;
+			this.y = y;
+		}
+
+		/// <summary>The point on the field plane: (x, 0, y), as the gizmos draw the sites.</summary>
+		public Vector3 ToVector3()
+		{
+			return new Vector3(x, 0, y);
+		}
 	}
 }

@@ -1,13 +1,20 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
 
 namespace Evrerel.Lib
 {
 	public static class MathEx
 	{
-		public static double toPI(double angle) => default;
+		/// <summary>
+		/// The same angle in radians, brought into (-PI, PI].
+		/// </summary>
+		public static double toPI(double angle)
+		{
+			angle = angle % (2 * Math.PI);
+			if (angle > Math.PI)
+				angle -= 2 * Math.PI;
+			else if (angle <= -Math.PI)
+				angle += 2 * Math.PI;
+			return angle;
+		}
 	}
 }

@@ -1,12 +1,40 @@
+// Stand-in for the Unity engine's UnityEventBase and UnityAction delegates: the base of the events that
+// UI components raise and that layouts bind handlers to.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
 
 namespace UnityEngine.Events
 {
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
 	public abstract class UnityEventBase
 	{
+		// the handlers, in the order they were added
+		protected readonly List<Delegate> listeners = new List<Delegate>();
+
+		public int listenerCount { get { return listeners.Count; } }
+
+		protected void AddDelegate(Delegate call)
+		{
+			if (call != null)
+				listeners.Add(call);
+		}
+
+		protected void RemoveDelegate(Delegate call)
+		{
+			listeners.RemoveAll(d => d.Equals(call));
+		}
+
+		public void RemoveAllListeners()
+		{
+			listeners.Clear();
+		}
+
+		// the handlers to call now (a handler may add or remove handlers while the event runs)
+		protected Delegate[] Snapshot()
+		{
+			return listeners.ToArray();
+		}
 	}
 }

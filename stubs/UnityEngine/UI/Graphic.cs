@@ -1,14 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's UI Graphic: the base of the UI elements that are drawn (Text, Image);
+// keeps the colour (default white); draws nothing. UI elements sit on a RectTransform (added with them).
 namespace UnityEngine.UI
 {
+	[RequireComponent(typeof(RectTransform))]
 	public abstract class Graphic : UnityEngine.EventSystems.UIBehaviour
 	{
-		public virtual Color color { get; set; }
-		public RectTransform rectTransform { get; set; }
+		[SerializeField] Color m_Color = Color.white;
+		[SerializeField] bool m_RaycastTarget = true;
+
+		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 	}
 }

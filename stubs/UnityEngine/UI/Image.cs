@@ -1,13 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's UI Image: keeps its sprite and fill amount (0..1, default 1);
+// draws nothing.
 namespace UnityEngine.UI
 {
+	[RequireComponent(typeof(RectTransform))]
 	public class Image : UnityEngine.UI.MaskableGraphic
 	{
-		public Sprite sprite { get; set; }
+		[SerializeField] Sprite m_Sprite;
+		[SerializeField] float m_FillAmount = 1f;
+
+		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 	}
 }

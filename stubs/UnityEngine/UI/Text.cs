@@ -1,13 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+// Stand-in for the Unity engine's UI Text: keeps its string, font and font size; draws nothing.
 namespace UnityEngine.UI
 {
+	[RequireComponent(typeof(RectTransform))]
 	public class Text : UnityEngine.UI.MaskableGraphic
 	{
-		public virtual string text { get; set; }
+		[SerializeField] string m_Text = "";
+		[SerializeField] Font m_Font;
+		[SerializeField] int m_FontSize = 14;
+
+		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+		public Font font { get { return m_Font; } set { m_Font = value; } }
+		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
 	}
 }

@@ -1,0 +1,69 @@
+// Stand-in for the Facebook SDK for Unity's result types (Facebook.Unity): the result interfaces the
+// callbacks receive and the small classes FB answers with. LoginResult also carries the SDK's four
+// login-result key names that AccessToken.cs reads.
+using System.Text.Json;
+
+namespace Facebook.Unity
+{
+	public interface IResult
+	{
+		/// <summary>The error message, or null when the call succeeded.</summary>
+		string Error { get; }
+
+		/// <summary>The answer as JSON text (on an error, a JSON object holding "error").</summary>
+		string RawResult { get; }
+	}
+
+	public interface ILoginResult : IResult
+	{
+	}
+
+	public interface IGraphResult : IResult
+	{
+	}
+
+	public interface IAppRequestResult : IResult
+	{
+	}
+
+	internal class ResultBase : IResult
+	{
+		public string Error { get; private set; }
+		public string RawResult { get; private set; }
+
+		internal ResultBase(string rawResult)
+		{
+			RawResult = rawResult;
+		}
+
+		/// <summary>A failed call: Error holds the message, RawResult a Graph-style error object.</summary>
+		internal ResultBase(string error, string type, int code)
+		{
+			Error = error;
+			RawResult = JsonSerializer.Serialize(new { error = new { message = error, type = type, code = code } });
+		}
+	}
+
+	internal class LoginResult : ResultBase, ILoginResult
+	{
+		public const string UserIdKey = "user_id";
+		public const string ExpirationTimestampKey = "expiration_timestamp";
+		public const string PermissionsKey = "permissions";
+		public const string AccessTokenKey = "access_token";
+
+		internal LoginResult(string rawResult) : base(rawResult) { }
+		internal LoginResult(string error, string type, int code) : base(error, type, code) { }
+	}
+
+	internal class GraphResult : ResultBase, IGraphResult
+	{
+		internal GraphResult(string rawResult) : base(rawResult) { }
+		internal GraphResult(string error, string type, int code) : base(error, type, code) { }
+	}
+
+	internal class AppRequestResult : ResultBase, IAppRequestResult
+	{
+		internal AppRequestResult(string rawResult) : base(rawResult) { }
+		internal AppRequestResult(string error, string type, int code) : base(error, type, code) { }
+	}
+}
