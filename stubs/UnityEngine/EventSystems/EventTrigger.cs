@@ -1,9 +1,8 @@
 // Stand-in for the Unity engine's EventTrigger: lets a layout bind handlers to pointer events on a UI
 // object. Each frame it reads the mouse (button 0): a press inside the object's screen rect raises
 // pointerDown; while that press is held, each frame the pointer moved raises drag; its release raises
-// pointerUp. The screen rect is the RectTransform's world position (x, y in screen pixels: UI canvases
-// of this stand-in sit in screen pixel space) plus or minus sizeDelta / 2 times the world scale (around
-// the pivot, which is the center unless set).
+// pointerUp. The screen rect is the RectTransform's rect around its world position, seen through the
+// camera of highest depth that draws the object's layer.
 using UnityEngine.Events;
 using System;
 
@@ -30,6 +29,16 @@ namespace UnityEngine.EventSystems
 				for (Transform t = transform; t != null; t = t.parent)
 					scale.Scale(t.localScale);
 				Vector3 p = transform.position;
+				// Seen through the camera that draws the object's layer, as a tap would see it.
+				Camera camera = null;
+				foreach (Camera c in Camera.allCameras)
+					if ((c.cullingMask & (1 << gameObject.layer)) != 0 && (camera == null || c.depth > camera.depth))
+						camera = c;
+				if (camera != null)
+				{
+					p = camera.WorldToScreenPoint(p);
+					scale *= camera.pixelHeight / (2f * camera.orthographicSize);
+				}
 				float x0 = p.x + local.xMin * scale.x;
 				float x1 = p.x + local.xMax * scale.x;
 				float y0 = p.y + local.yMin * scale.y;
