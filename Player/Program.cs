@@ -22,7 +22,7 @@ static class Program
 				continue;
 			Console.WriteLine("> " + line.Trim());
 			try {
-				Run(words);
+				Run(words, line.Trim().Substring(words[0].Length).Trim());
 			} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
 				Console.WriteLine("? " + e.Message);
 			}
@@ -30,17 +30,21 @@ static class Program
 		return 0;
 	}
 
-	static void Run(string[] words)
+	/// <summary>
+	/// A command; an object path is the rest of the line, as names may hold spaces.
+	/// </summary>
+	static void Run(string[] words, string path)
 	{
 		switch (words[0]) {
 			case "wait":
 				Frames(Number(words[1]));
 				break;
 			case "click":
-				Click(Find(words[1]));
+				Click(Find(path));
 				break;
 			case "tap":
-				Vector2 point = words.Length > 2 ? new Vector2(Number(words[1]), Number(words[2])) : ScreenPoint(Find(words[1]));
+				float x, y;
+				Vector2 point = words.Length == 3 && TryNumber(words[1], out x) && TryNumber(words[2], out y) ? new Vector2(x, y) : ScreenPoint(Find(path));
 				Host.SetPointer(point, true);
 				Frames(0);
 				Host.SetPointer(point, false);
@@ -64,7 +68,7 @@ static class Program
 				Frames(0);
 				break;
 			case "show":
-				Show(Find(words[1]).transform, "");
+				Show(Find(path).transform, "");
 				break;
 			default:
 				Console.WriteLine("? unknown command " + words[0]);
@@ -77,6 +81,11 @@ static class Program
 		return float.Parse(word, CultureInfo.InvariantCulture);
 	}
 
+	static bool TryNumber(string word, out float value)
+	{
+		return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+	}
+
 	/// <summary>
 	/// Runs the frames of that much game time, at least one; stops on Application.Quit.
 	/// </summary>
@@ -87,12 +96,21 @@ static class Program
 			Host.Step();
 	}
 
+	/// <summary>
+	/// As GameObject.Find takes the path, else the object whose names from the root, joined with
+	/// '/', are the path (a popup's name may itself hold a '/').
+	/// </summary>
 	static GameObject Find(string path)
 	{
-		GameObject found = GameObject.Find(path);
+		GameObject found = GameObject.Find(path) ?? UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => FullPath(g.transform) == path);
 		if (found == null)
 			throw new ArgumentException("nothing at " + path);
 		return found;
+	}
+
+	static string FullPath(Transform transform)
+	{
+		return transform.parent == null ? transform.name : FullPath(transform.parent) + "/" + transform.name;
 	}
 
 	/// <summary>

@@ -71,7 +71,7 @@ public class FriendPanel : MonoBehaviour
 
 	private IEnumerator load()
 	{
-        var query = new ParseQuery<ParseObject>("ScoreObject").WhereContainedIn("fbid", _friendsIds).WhereEqualTo("level", levelid).OrderByDescending("result");
+        var query = new ParseQuery<ParseObject>("Result").WhereContainedIn("fbid", _friendsIds).WhereEqualTo("levelid", levelid).OrderByDescending("result");
         var task1 = query.FindAsync();
         yield return new WaitForTaskCompletion(task1);
         IEnumerable<ParseObject> scores = task1.Result;
@@ -83,7 +83,7 @@ public class FriendPanel : MonoBehaviour
                 if (!score.ContainsKey("tutorial"))
                     continue;
             }
-            list.Add(new KeyValuePair<string, float>((string)score["fbid"], float.Parse((string)score["result"], CultureInfo.InvariantCulture)));
+            list.Add(new KeyValuePair<string, float>((string)score["fbid"], score.Get<float>("result")));
             
         }
         list.Sort(delegate (KeyValuePair<string, float> a, KeyValuePair<string, float> b)
@@ -108,26 +108,33 @@ public class FriendPanel : MonoBehaviour
             }
             userbar.currentFBid = pair.Key;
             userbar.rankText.text = WrittenNumber.writtenNumber(i + 1);
-            userbar.userResult = checkUpdateResult(pair.Value);
+            // Only the player's own result may be newer on this device than on the server.
+            userbar.userResult = pair.Key == Facebook.Unity.AccessToken.CurrentAccessToken.UserId ? checkUpdateResult(pair.Value) : pair.Value;
             updateResultOnFriendBar(userbar, userbar.userResult);
             if (userbar.currentFBid == Facebook.Unity.AccessToken.CurrentAccessToken.UserId)
             {
                 currentUserBar = userbar;
-                if (withMedal && i < 4)
+                // A podium place gives the player the medal of that place (0 gold, 1 silver, 2 bronze).
+                withMedal = i < 3;
+                if (withMedal)
                 {
+                    medalIndex = i;
                     userbar.userPlace = i + 1;
                     userbar.medalIndex = medalIndex;
                     userbar.giveMedal();
                 }
                 if (i == 0)
                 {
-                    ScoreScene currentScene = (ScoreScene)Globals.Instance.scenesSwitcher.currentScene;
-                    currentScene.bestUrl = userbar.url;
+                    ScoreScene currentScene = Globals.Instance.scenesSwitcher.currentScene as ScoreScene;
+                    if (currentScene != null)
+                        currentScene.bestUrl = userbar.url;
                 }
             }
             ++i;
         }
         Destroy(loader);
+        if (completedDelegate != null)
+            completedDelegate();
     }
 	
 

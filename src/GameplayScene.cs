@@ -653,7 +653,6 @@ public class GameplayScene : UIScene {
             ChunkColorModificator.CreateColoringQueueTo(chunk, chunk.color + new Color(.3f, .3f, .3f, 0f), ChunkColorModificator.ModType.agressive, 2f);
             ChunkColorModificator.CreateColoringQueueTo(chunk, levelConfig.chunkcorrectColor, ChunkColorModificator.ModType.neutral, 5f, .2f);
             iTween.Stop(chunk.chunkAdditions.gameObject);
-            module.currentComboTime = module.maxComboTime;
             module.currentComboX++;
             chunk.correct = true;
 
@@ -678,6 +677,8 @@ public class GameplayScene : UIScene {
 	        Bzdynk (chunk.gameObject);
 
         module.NumberClicked (chunk, isCorrect);
+        // The combo window restarts after the module has added the remaining share of it.
+        if (isCorrect) module.currentComboTime = module.maxComboTime;
 
         if (isCorrect) {
             Color flashColor = Color.white;

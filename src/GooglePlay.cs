@@ -1,9 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+/// <summary>
+/// The Google Play services the game controller keeps a reference to; nothing of it is used yet.
+/// </summary>
 public class GooglePlay
 {
 }

@@ -1,9 +1,7 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+/// <summary>
+/// A store that Billing sends its requests to: GooglePlayBilling on the device,
+/// UnityEditorTestBilling in the editor.
+/// </summary>
 public interface IBillingPlatform
 {
 	void getItemDetail(string itemID);

@@ -17,5 +17,18 @@ public class LegendLinesScript : MonoBehaviour
 	}
 
 	public void DrawLinesForMapPoints(List<MapPoint> mapPoints){
+		// One line from each point to the next, in this object's space (the points' parent); a line
+		// drawn before is reused, so redrawing on every appearance does not add more.
+		for (int i = 1; i < mapPoints.Count; i++) {
+			Transform line = transform.Find("Line" + i);
+			if (line == null) {
+				line = ((GameObject)Instantiate(linePrefab)).transform;
+				line.SetParent(transform, false);
+				line.name = "Line" + i;
+			}
+			LineRenderer lineRenderer = line.GetComponent<LineRenderer>();
+			lineRenderer.SetPosition(0, mapPoints[i - 1].transform.localPosition);
+			lineRenderer.SetPosition(1, mapPoints[i].transform.localPosition);
+		}
 	}
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -36,20 +35,17 @@ public static class Localization
 		if (strings != null)
 			return;
 		strings = new Dictionary<string, string>();
-		string folder = Path.Combine(Application.dataPath, "Resources", "Localization");
 		language = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "iv" ? "English" : new CultureInfo(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName).EnglishName;
-		if (!File.Exists(Path.Combine(folder, language + ".txt")))
+		TextAsset file = Resources.Load<TextAsset>("Localization/" + language);
+		if (file == null) {
 			language = "English";
-		string path = Path.Combine(folder, language + ".txt");
-		if (!File.Exists(path)) {
-			Debug.LogError("Localization: no strings at " + path);
-			return;
+			file = Resources.Load<TextAsset>("Localization/" + language);
 		}
-		foreach (string line in File.ReadAllLines(path)) {
+		foreach (string line in file.text.Split('\n')) {
 			int equals = line.IndexOf(" = ");
 			if (equals <= 0 || line.StartsWith("#"))
 				continue;
-			strings[line.Substring(0, equals).Trim()] = line.Substring(equals + 3).Replace("\\n", "\n");
+			strings[line.Substring(0, equals).Trim()] = line.Substring(equals + 3).TrimEnd('\r').Replace("\\n", "\n");
 		}
 	}
 }

@@ -36,6 +36,7 @@ public partial class PolygonModifier
 		float R = Mathf.Max(0, contractionRadius);
 		if (R == 0)
 			return;
+		vector2 centroid = (vector2)new Treemap.Voronoi.DataStructures.Polygon(vertices.ConvertAll(v => (Vector2D)v)).GetCentroid();
 		_S.Clear();
 		_E.Clear();
 		for (int idx = 0; idx != vertices.Count; idx++) {
@@ -122,12 +123,12 @@ public partial class PolygonModifier
 			// An edge whose direction has reversed against its original means the shrink overshot,
 			// so the whole shape becomes one point.
 			if (vector2.Dot(vertices[idx] - vertices[prev], _orig[idx] - _orig[prev]) < 0) {
-				ReduceToSingle(vertices);
+				ReduceToSingle(vertices, centroid);
 				return;
 			}
 		}
 		if (vertices.Count < 3)
-			ReduceToSingle(vertices);
+			ReduceToSingle(vertices, centroid);
 	}
 
 	private static vector2 MidVector(List<vector2> vertices)
@@ -165,9 +166,8 @@ public partial class PolygonModifier
 		return System.Math.Sign(ort);
 	}
 
-	private static void ReduceToSingle(List<vector2> vertices)
+	private static void ReduceToSingle(List<vector2> vertices, vector2 mid)
 	{
-		vector2 mid = MidVector(vertices);
 		vertices.Clear();
 		vertices.Add(mid);
 	}

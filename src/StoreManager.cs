@@ -79,8 +79,7 @@ public class StoreManager
 	
 	public void Launch()
 	{
-		if (launched)
-			return;
+		// Asked again at each launch: a popup opened later needs the prices announced to it too.
 		
 		
 		

@@ -1,9 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Threading.Tasks;
-using UnityEngine;
-
+/// <summary>
+/// The texture banks the game keeps a reference to in Globals; nothing of it is used yet.
+/// </summary>
 public class TextureBanks
 {
 }

@@ -79,7 +79,7 @@ public class UserProfile : MonoBehaviour {
     public void Load() {
         //load        
         string path = Path.Combine(Application.persistentDataPath, filename);
-        if (File.Exists(path)) {
+        if (File.Exists(path) && new FileInfo(path).Length > 0) {
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(path, FileMode.Open);
             data = (UserProfileData) bf.Deserialize(file);

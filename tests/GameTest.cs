@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,6 +22,10 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+		// A new player: signed out, nothing on the server, nothing bought.
+		Facebook.Unity.FB.LogOut();
+		Parse.ParseClient.ResetStore();
+		AndroidBillingPlugin.Reset();
 		Restart();
 		Application.logMessageReceived += OnLog;
 	}
@@ -43,6 +48,8 @@ public abstract class GameTest : IDisposable
 		SetStatic(typeof(Billing), "_instance", null);
 		SetStatic(typeof(Analytics.MonoSingleton<Analytics.Flurry>), "s_Instance", null);
 		SetStatic(typeof(Analytics.MonoSingleton<Analytics.Flurry>), "s_IsDestroyed", false);
+		// A saved sign-in counts again once the new run initialises Facebook.
+		typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
 	}
 
 	static void SetStatic(Type type, string field, object value)
@@ -72,6 +79,33 @@ public abstract class GameTest : IDisposable
 		target.GetComponent<Button>().Press();
 		Host.Step();
 		Host.pointerOverUI = false;
+	}
+
+	/// <summary>
+	/// Where the object is on screen, seen by the camera of highest depth that draws its layer.
+	/// </summary>
+	protected static Vector2 ScreenPoint(GameObject target)
+	{
+		Camera camera = Camera.allCameras.Where(c => (c.cullingMask & (1 << target.layer)) != 0).OrderByDescending(c => c.depth).First();
+		Vector3 point = camera.WorldToScreenPoint(target.transform.position);
+		return new Vector2(point.x, point.y);
+	}
+
+	/// <summary>
+	/// A touch where the object is on screen for one frame, as the Player's tap.
+	/// </summary>
+	protected static void Tap(GameObject target)
+	{
+		Vector2 point = ScreenPoint(target);
+		Host.SetPointer(point, true);
+		Host.Step();
+		Host.SetPointer(point, false);
+		Host.Step();
+	}
+
+	protected static void Tap(string path)
+	{
+		Tap(GameObject.Find(path));
 	}
 
 	public void Dispose()

@@ -3,7 +3,8 @@
 // LogInWithReadPermissions signs that player in and sets AccessToken.CurrentAccessToken; API answers
 // "me" (fields id, name, first_name, last_name, and friends when user_friends was granted) in the
 // Graph API shape; AppRequest answers with the "to" list of the friends the request went to. Every
-// callback runs at once, on the caller's thread. The sign-in lasts until LogOut or the process ends.
+// callback runs at once, on the caller's thread. The sign-in lasts until LogOut or the process ends, and
+// counts once Init has run, as the SDK restores a saved sign-in in Init.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,7 +27,7 @@ namespace Facebook.Unity
 
 		public static bool IsLoggedIn
 		{
-			get { return AccessToken.CurrentAccessToken != null && AccessToken.CurrentAccessToken.ExpirationTime > DateTime.UtcNow; }
+			get { return IsInitialized && AccessToken.CurrentAccessToken != null && AccessToken.CurrentAccessToken.ExpirationTime > DateTime.UtcNow; }
 		}
 
 		/// <summary>Where the local player's profile is read from.</summary>

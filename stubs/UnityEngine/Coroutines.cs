@@ -138,7 +138,8 @@ namespace UnityEngine
 				case WaitForSeconds _: return later && Time.time + Epsilon >= c.resumeTime;
 				case Coroutine k: return k.done;
 				case AsyncOperation a: return later && a.isDone;
-				case WWW w: return later && w.isDone;
+				// Frames run faster than real time: a download is waited for, so it lands the next frame.
+				case WWW w: return later && w.Wait();
 				default: return later;
 			}
 		}

@@ -56,19 +56,20 @@ namespace UnityEngine
 
 		public string url { get; }
 		public bool isDone => task.IsCompleted;
+		internal bool Wait() { task.Wait(); return true; }
 		public float progress => isDone ? 1f : 0f;
 		// Reading a result before isDone waits for it.
 		public string error { get { task.Wait(); return failure; } }
 		public byte[] bytes { get { task.Wait(); return data ?? new byte[0]; } }
 		public string text { get { task.Wait(); return data == null ? "" : Encoding.UTF8.GetString(data); } }
-		// A placeholder once bytes came (pixels are not decoded): the PNG's size, else 2 x 2.
+		// A placeholder (pixels are not decoded): the PNG's size, else 8 x 8, as the engine's
+		// question-mark image when the download failed or was no image.
 		public Texture2D texture
 		{
 			get
 			{
 				task.Wait();
-				if (data == null || data.Length == 0) return null;
-				var tex = new Texture2D(2, 2, TextureFormat.RGBA32, false);
+				var tex = new Texture2D(8, 8, TextureFormat.RGBA32, false);
 				LoadImageIntoTexture(tex);
 				return tex;
 			}

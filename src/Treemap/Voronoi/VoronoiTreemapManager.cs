@@ -201,9 +201,9 @@ namespace Treemap.Voronoi {
                     listNodes [lastIndex].NodeValue = nodeValue;
                     break;
                 case FieldGenerator.FieldType.Circles:
-                    // For the first two thirds of the nodes, the target is a random useful index
-                    // whose upper bound is exclusive. After that, nodes go to the root.
-                    lastIndex = nodesNumber > nn / 3f ? UnityEngine.Random.Range (1, usefulIndex.Count - 1) : 0;
+                    // For the first two thirds of the nodes, the target is a random child of the
+                    // root (1..maxcuts). After that, nodes go to the root.
+                    lastIndex = nodesNumber > nn / 3f ? UnityEngine.Random.Range (1, usefulIndex.Count) : 0;
                     break;
                 case FieldGenerator.FieldType.Big:
                     // The first maxcuts nodes land one at a time under the Big children with a

@@ -1,0 +1,281 @@
+using System.Collections.Generic;
+using System.Linq;
+using Facebook.Unity;
+using Parse;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Issue 9: Facebook sign-in, friends, the cloud copy of the profile, results and the leaderboard.
+/// The local player and friends are those of stubs/Facebook/player.json.
+/// </summary>
+public class FacebookTests : GameTest
+{
+	const string playerId = "100004512873301";
+	const string samId = "100003987112045", jamieId = "100006230458817", robinId = "100001774290362";
+
+	UserProfile profile {
+		get { return Globals.Instance.gameController.userProfile; }
+	}
+
+	void signInFromLogo()
+	{
+		StartGame();
+		Click("ScenesSwitcher/LOGO/Canvas/FBButton");
+		Host.Run(1);
+	}
+
+	/// <summary>The level popup of map point 1, opened by a tap on it.</summary>
+	static LegendPopup openLevelPopup()
+	{
+		Tap(Find("ScenesSwitcher/LEGEND/LegendPivot/MapPoints/MapPoint1"));
+		Host.Run(1.5f);
+		return Find("ScenesSwitcher/LEGEND/UICanvas").GetComponentInChildren<LegendPopup>();
+	}
+
+	static void serverResult(string fbid, int level, float result, int stars = 2)
+	{
+		ParseObject row = new ParseObject("Result");
+		row["fbid"] = fbid;
+		row["levelid"] = level;
+		row["result"] = result;
+		row["stars"] = stars;
+		row.SaveAsync().Wait();
+	}
+
+	static List<ParseObject> serverResults(string fbid)
+	{
+		return ParseObject.GetQuery("Result").WhereEqualTo("fbid", fbid).FindAsync().Result.OrderBy(r => r.Get<int>("levelid")).ToList();
+	}
+
+	/// <summary>The server's user of the local player, as a fresh copy.</summary>
+	static ParseUser serverUser()
+	{
+		ParseUser current = ParseUser.CurrentUser;
+		return new ParseQuery<ParseUser>("_User").FindAsync().Result.Single(u => u.ObjectId == current.ObjectId);
+	}
+
+	[Fact]
+	public void LogoButtonSignsInAndFillsTheProfile()
+	{
+		signInFromLogo();
+
+		Assert.True(FB.IsLoggedIn);
+		FBButton button = Find("ScenesSwitcher/LOGO").GetComponent<LogoScene>().fbButton;
+		Assert.False(button.gameObject.activeSelf);
+		Assert.Equal("Logout", button.buttonText.text);
+
+		UserProfileData data = profile.data;
+		Assert.Equal(playerId, data.userId);
+		Assert.Equal("Alex", data.userName);
+		Assert.Equal("Morgan", data.userSurname);
+		Assert.Equal("https://graph.facebook.com/" + playerId + "/picture?type=large", data.avatar);
+		Assert.Equal(new[] { samId, jamieId, robinId, playerId }, profile.friendsDatas.Select(f => f.userId));
+		Assert.Equal("Jamie", profile.friendsDatas[1].userName);
+		Assert.Equal("Chen", profile.friendsDatas[1].userSurname);
+		Assert.Equal(playerId + ".gd", UserProfile.filename);
+		Assert.Equal(playerId, PlayerPrefs.GetString("lastLoggedId", ""));
+	}
+
+	[Fact]
+	public void CloudProfileIsMergedBothWays()
+	{
+		// A local profile ahead of the server sends its results up.
+		StartGame();
+		profile.data.lastLevelUnlocked = 4;
+		profile.data.gamesCompleted = 3;
+		profile.saveResultForLevel(1, 12.5f, 3);
+		profile.saveResultForLevel(3, 30f, 1);
+		Click("ScenesSwitcher/LOGO/Canvas/FBButton");
+		Host.Run(8);
+
+		ParseUser user = serverUser();
+		Assert.Equal(playerId, user["fbid"]);
+		Assert.Equal("Alex", user["name"]);
+		Assert.Equal("Morgan", user["surname"]);
+		Assert.Equal(4, user.Get<int>("lastLevelUnlocked"));
+		Assert.Equal(3, user.Get<int>("gamesCompleted"));
+		Assert.Equal(profile.data.heartsNum, user.Get<int>("hearts"));
+		List<ParseObject> results = serverResults(playerId);
+		Assert.Equal(new[] { 1, 3 }, results.Select(r => r.Get<int>("levelid")));
+		Assert.Equal(12.5f, results[0].Get<float>("result"));
+		Assert.Equal(1, results[1].Get<int>("stars"));
+
+		// The same player signs in on a new device: the server is ahead and brings its progress down.
+		user["gamesCompleted"] = 9;
+		user.SaveAsync().Wait();
+		serverResult(playerId, 2, 20f, 2);
+		FB.LogOut();
+		Restart();
+		signInFromLogo();
+		Assert.Equal(4, profile.data.lastLevelUnlocked);
+		Assert.Equal(9, profile.data.gamesCompleted);
+		Assert.Equal(12.5f, profile.getResultForLevel(1));
+		Assert.Equal(20f, profile.getResultForLevel(2));
+		Assert.Equal(1f, profile.getStarsForLevel(3));
+	}
+
+	/// <summary>A won classic level handed to the score screen, as GameplayScene.gotoScore does.</summary>
+	static void winLevel(int level, float time)
+	{
+		GameLevelConfig config = new GameLevelConfig();
+		config.levelNumber = level;
+		config.okgoodperfect = new[] { 40, 25, 15 };
+		config.module = new GameplayModuleClassic();
+		config.module.levelConfig = config;
+		config.module.timeElapsed = time;
+		config.module.won = true;
+		Globals.Instance.gameController.levelConfig = config;
+		Globals.Instance.gameController.userProfile.data.lastLevelPlayed = level;
+		Globals.Instance.scenesSwitcher.CreateScoreFromModule(config.module, .2f);
+	}
+
+	[Fact]
+	public void WonLevelWithABetterResultSendsIt()
+	{
+		signInFromLogo();
+		winLevel(1, 20f);
+		Host.Run(8);
+		ParseObject row = serverResults(playerId).Single();
+		Assert.Equal(20f, row.Get<float>("result"));
+		Assert.Equal(3, row.Get<int>("stars"));
+
+		// A slower replay is no better: nothing is sent.
+		Click("ScenesSwitcher/SCORE/Canvas/Win/Map");
+		Host.Run(3);
+		winLevel(1, 30f);
+		Host.Run(8);
+		Assert.Equal(20f, serverResults(playerId).Single().Get<float>("result"));
+	}
+
+	[Fact]
+	public void LeaderboardRanksFriendsWithThePlayersPlaceAndMedal()
+	{
+		StartGame();
+		profile.saveResultForLevel(1, 22f, 3);
+		serverResult(playerId, 1, 22f, 3);
+		serverResult(samId, 1, 25f);
+		serverResult(jamieId, 1, 30f);
+		serverResult(samId, 2, 10f);
+		Click("ScenesSwitcher/LOGO/Canvas/FBButton");
+		Host.Run(1);
+		winLevel(1, 30f);
+		Host.Run(8);
+
+		const string friends = "ScenesSwitcher/SCORE/Canvas/Win/Friends/";
+		Assert.Equal(new[] { "Alex Morgan", "Sam Rivera", "Jamie Chen" }, new[] { 0, 1, 2 }.Select(i => Find(friends + "Bar" + i + "/Title").GetComponent<Text>().text));
+		Assert.Equal(new[] { "1st", "2nd", "3rd" }, new[] { 0, 1, 2 }.Select(i => Find(friends + "Bar" + i + "/Rank").GetComponent<Text>().text));
+		Assert.Equal("22 sec", Find(friends + "Bar0/Info").GetComponent<Text>().text);
+		Assert.Null(Find(friends + "Bar3"));
+		Assert.NotNull(Find(friends + "Bar0/Medal"));
+		Assert.Null(Find(friends + "Bar1/Medal"));
+		Assert.True(Find("ScenesSwitcher/SCORE/Canvas/Win/Rewards/Medal").activeSelf);
+		Assert.Equal("#1", Find("ScenesSwitcher/SCORE/Canvas/Win/Rewards/Medal/Ribbon").GetComponent<Text>().text);
+		Assert.Equal("Gold", Find("ScenesSwitcher/SCORE/Canvas/Win/Rewards/Medal/Icon").GetComponent<Image>().sprite.name);
+
+		// The level popup on the map lists the same places.
+		Click("ScenesSwitcher/SCORE/Canvas/Win/Map");
+		Host.Run(3);
+		LegendPopup popup = openLevelPopup();
+		Assert.False(popup.FBLogin.gameObject.activeSelf);
+		UserBarSmall[] bars = popup.friendsPanel.userBars;
+		Assert.Equal(new[] { "Alex Morgan", "Sam Rivera", "Jamie Chen" }, bars.Take(3).Select(b => b.titleText.text));
+		Assert.Equal(new[] { "22 sec", "25 sec", "30 sec" }, bars.Take(3).Select(b => b.infoText.text));
+		Assert.Equal("3rd", bars[2].rankText.text);
+	}
+
+	[Fact]
+	public void SettingsButtonSignsOutAndTheLevelPopupOffersTheLogin()
+	{
+		signInFromLogo();
+		Click("ScenesSwitcher/LOGO/Canvas/Play");
+		Host.Run(4);
+		Click("ScenesSwitcher/LEGEND/UICanvas/Settings/SettingsButton");
+		Click("ScenesSwitcher/LEGEND/UICanvas/Settings/Panel/FBLogin");
+		Assert.False(FB.IsLoggedIn);
+		Assert.Null(ParseUser.CurrentUser);
+		Click("ScenesSwitcher/LEGEND/UICanvas/Settings/SettingsButton");
+		Host.Run(1);
+
+		LegendPopup popup = openLevelPopup();
+		Assert.True(popup.FBLogin.gameObject.activeSelf);
+		Assert.False(popup.friendsPanel.gameObject.activeSelf);
+
+		// Its login button signs in again and shows the friends.
+		Host.pointerOverUI = true;
+		popup.FBLogin.GetComponent<Button>().Press();
+		Host.pointerOverUI = false;
+		Host.Run(1);
+		Assert.True(FB.IsLoggedIn);
+		Assert.NotNull(ParseUser.CurrentUser);
+		Assert.True(popup.friendsPanel.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void BetterResultRuleForTimesAndCounts()
+	{
+		signInFromLogo();
+		ParseController parse = Globals.Instance.parseController;
+		serverResult(playerId, 7, 20f, 2);
+		serverResult(playerId, 12, 30f, 2);
+
+		// A time: lower is better; a slower one keeps the server's and takes it locally.
+		parse.sendResultForLevel(playerId, 7, 26f, 1, false);
+		// A count (endless): higher is better.
+		parse.sendResultForLevel(playerId, 12, 41f, 3, true);
+		Host.Run(6);
+		Assert.Equal(20f, serverResults(playerId)[0].Get<float>("result"));
+		Assert.Equal(20f, profile.getResultForLevel(7));
+		Assert.Equal(41f, serverResults(playerId)[1].Get<float>("result"));
+
+		parse.sendResultForLevel(playerId, 7, 18f, 3, false);
+		parse.sendResultForLevel(playerId, 12, 35f, 2, true);
+		Host.Run(6);
+		Assert.Equal(18f, serverResults(playerId)[0].Get<float>("result"));
+		Assert.Equal(41f, serverResults(playerId)[1].Get<float>("result"));
+		Assert.Equal(41f, profile.getResultForLevel(12));
+		Assert.Equal(2, serverResults(playerId).Count);
+	}
+
+	[Fact]
+	public void InviteGivesAHeartPerFriendUpToTheMaximum()
+	{
+		signInFromLogo();
+		profile.data.heartsNum = 1;
+		Globals.Instance.fbController.inviteFriends();
+		Assert.Equal(4, profile.data.heartsNum);
+		Assert.NotEqual(0, profile.data.lastInviteTime);
+
+		Globals.Instance.fbController.inviteFriends();
+		Assert.Equal(Globals.Instance.gameController.settingsProfile.maximumLives, profile.data.heartsNum);
+	}
+
+	[Fact]
+	public void FriendsPopupShowsOneCellPerFriendButThePlayer()
+	{
+		signInFromLogo();
+		FriendsPopup popup = (FriendsPopup)Globals.Instance.cameras.addSharedPopup("FriendsPopup");
+		popup.appearWithFriendsArray(profile.friendsDatas);
+		Host.Run(1);
+
+		Transform content = popup.m_tableView.content;
+		Assert.Equal(new[] { "Sam Rivera", "Jamie Chen", "Robin Okafor" },
+			Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponentInChildren<Text>().text));
+		Assert.Equal(-160f, ((RectTransform)content.GetChild(1)).anchoredPosition.y);
+	}
+
+	[Fact]
+	public void NameAndSurnameFromFacebookNames()
+	{
+		Assert.Equal(new[] { "Alex", "" }, FBController.nameAndSurnameFromString("Alex"));
+		Assert.Equal(new[] { "Mary", "AnnSmith" }, FBController.nameAndSurnameFromString("Mary Ann Smith"));
+		Assert.Equal(new[] { "Jose", "Nunez" }, FBController.nameAndSurnameFromString("\"Jose Nunez\""));
+
+		UserProfileData friend = FBController.UserProfileDataFromFBJson(new JSONObject("{\"name\":\"Sam Rivera\",\"id\":\"" + samId + "\"}"));
+		Assert.Equal(samId, friend.userId);
+		Assert.Equal("Sam", friend.userName);
+		Assert.Equal("Rivera", friend.userSurname);
+		Assert.Equal("https://graph.facebook.com/" + samId + "/picture?type=small", friend.avatar);
+	}
+}

@@ -1,0 +1,469 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Playing a level (issue 6): the modes, the stage effects, bonuses, pause and replay, the bot, and
+/// the clock, combo, goal and number rules they rest on.
+/// </summary>
+public class GameplayTests : GameTest
+{
+	const string UI = "ScenesSwitcher/GAMEPLAY/UI/";
+	const string PauseButtons = "ScenesSwitcher/GAMEPLAY/PauseCanvas/PausePanel/Buttons/";
+
+	static GameController controller => Globals.Instance.gameController;
+	static GameplayScene scene => Globals.Instance.scenesSwitcher.gameplayScene;
+	static GameplayModule module => scene.gameplayModule;
+	static LegendScene legend => Globals.Instance.scenesSwitcher.legendScene;
+
+	/// <summary>
+	/// Opens the map and chooses the level as its point and the level popup's Play do; `change` may
+	/// alter the level's config first. Waits until play has started.
+	/// </summary>
+	void PlayLevel(int level, Action<GameLevelConfig> change = null)
+	{
+		StartGame();
+		Click("ScenesSwitcher/LOGO/Canvas/Play");
+		Host.Run(4);
+		controller.userProfile.data.heartsNum = 3;
+		ChooseLevel(level, change);
+	}
+
+	static void ChooseLevel(int level, Action<GameLevelConfig> change = null)
+	{
+		controller.userProfile.data.lastLevelPlayed = level;
+		legend.mapPointClicked(Find("ScenesSwitcher/LEGEND/LegendPivot/MapPoints/MapPoint" + level).GetComponent<MapPoint>());
+		change?.Invoke(controller.levelConfig);
+		legend.preloadAndGotoGamePlay();
+		Host.Run(5);
+		Assert.True(module.started);
+	}
+
+	static Chunk chunk(int number) => scene.chunkByNumber(number);
+
+	/// <summary>
+	/// A touch on the chunk for one frame, where the gameplay camera shows it, as the Player's tap.
+	/// </summary>
+	static void Tap(Chunk target)
+	{
+		Camera camera = Globals.Instance.cameras.gameplayCamera.GetComponent<Camera>();
+		Vector3 p = camera.WorldToScreenPoint(target.transform.position);
+		Host.SetPointer(new Vector2(p.x, p.y), true);
+		Host.Step();
+		Host.SetPointer(new Vector2(p.x, p.y), false);
+		Host.Step();
+	}
+
+	static void TapToTheEnd()
+	{
+		for (int i = 0; i < 100 && !module.ended; i++)
+			Tap(chunk(module.nextNumber));
+	}
+
+	static void Press(Button button)
+	{
+		Host.pointerOverUI = true;
+		button.Press();
+		Host.Step();
+		Host.pointerOverUI = false;
+	}
+
+	static float Area(Chunk c)
+	{
+		Vector3[] v = c.mesh.vertices;
+		int[] t = c.mesh.triangles;
+		float area = 0;
+		for (int i = 0; i < t.Length; i += 3)
+			area += Mathf.Abs(Vector3.Cross(v[t[i + 1]] - v[t[i]], v[t[i + 2]] - v[t[i]]).z) / 2;
+		return area;
+	}
+
+	static string text(string path) => Find(path).GetComponent<Text>().text;
+
+	void NoErrors() => Assert.DoesNotContain(log, l => l.Contains("Exception"));
+
+	static bool Shown(string scoreResult) => Find("ScenesSwitcher/SCORE/Canvas/" + scoreResult)?.activeSelf == true;
+
+	[Fact]
+	public void ClassicLevelIsTappedInOrderWithComboHintAndWon()
+	{
+		PlayLevel(0);
+		Assert.NotNull(Find("ScenesSwitcher/GAMEPLAY/Countdown"));
+		Assert.Equal(Enumerable.Range(1, 10), scene.chunks.Select(c => c.number));
+		Assert.Equal("1", text(UI + "NextNumber/Text"));
+
+		Tap(chunk(1));
+		Assert.Equal("2", text(UI + "NextNumber/Text"));
+		Assert.Equal(1f, module.currentComboX);
+		// A wrong tap breaks the combo and flashes that chunk.
+		Chunk three = chunk(3);
+		Tap(three);
+		Assert.Equal(2, module.nextNumber);
+		Assert.Equal(0f, module.currentComboX);
+		Assert.True(three.chunkAdditions.color.r > controller.levelConfig.chunkmainColor.r + 0.1f);
+		// The hint lights the next number after the combo time and 0.8 s more.
+		Assert.True(chunk(2).chunkAdditions.numberZooming < 1.1f);
+		Host.Run(module.maxComboTime + 1.2f);
+		Assert.True(chunk(2).chunkAdditions.numberZooming > 1.4f);
+
+		TapToTheEnd();
+		Assert.True(module.won);
+		Assert.Equal(11, module.nextNumber);
+		Host.Run(4);
+		Assert.True(Shown("Win"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void ClockAndComboFollowTheModule()
+	{
+		PlayLevel(0);
+		float dt = Host.frameTime;
+		Tap(chunk(1));
+		Assert.InRange(module.currentComboTime, module.maxComboTime - 2 * dt, module.maxComboTime);
+		// Half of the 3 s combo window left: the next right tap gives back half a second.
+		Host.Run(1.5f - dt);
+		float before = module.timeLeft, comboLeft = module.currentComboTime - dt;
+		Assert.InRange(comboLeft / module.maxComboTime, 0.45f, 0.55f);
+		Tap(chunk(2));
+		Assert.InRange(module.timeLeft - (before - 2 * dt + comboLeft / module.maxComboTime), -0.001f, 0.001f);
+		Assert.Equal(2f, module.currentComboX);
+		// A wrong tap gives nothing back and ends the combo window.
+		before = module.timeLeft;
+		Tap(chunk(5));
+		Assert.InRange(module.timeLeft - (before - 2 * dt), -0.001f, 0.001f);
+		Assert.Equal(0f, module.currentComboTime);
+		// The combo lapses when its window runs out; time given back never passes maxTime.
+		Tap(chunk(3));
+		Assert.Equal(1f, module.currentComboX);
+		Host.Run(module.maxComboTime + 0.2f);
+		Assert.Equal(0f, module.currentComboX);
+		Tap(chunk(4));
+		module.timeLeft = module.maxTime - 0.1f;
+		Tap(chunk(5));
+		Assert.True(module.timeLeft <= module.maxTime);
+		// At zero the module ends.
+		module.timeLeft = 0.05f;
+		Host.Run(0.2f);
+		Assert.True(module.ended);
+		Assert.Equal("00.00", text(UI + "Time/Text"));
+	}
+
+	[Fact]
+	public void TimeOutOffersTheBoostAndLosingAgainShowsTheLoss()
+	{
+		PlayLevel(1, config => config.module.maxTime = 2);
+		Host.Run(2.5f);
+		Assert.True(module.ended);
+		Tap(chunk(1));
+		Assert.Equal(1, module.nextNumber);
+		Popup offer = Find("ScenesSwitcher/SharedUICanvas").GetComponentInChildren<Popup>();
+		Assert.NotNull(offer);
+
+		offer.close();
+		Host.Run(5);
+		Assert.False(module.won);
+		Assert.True(Shown("Lost"), string.Join("\n", log));
+		NoErrors();
+	}
+
+	[Fact]
+	public void EndlessRenumbersEachRightTapAndWinsPastTheFirstStar()
+	{
+		PlayLevel(9, config => { config.module.maxTime = 4; config.okgoodperfect = new[] { 3, 5, 8 }; });
+		int count = module.numbersCount;
+		Chunk one = chunk(1);
+		for (int n = 1; n <= 4; n++)
+			Tap(chunk(n));
+		Assert.Equal(count + 4, module.numbersCount);
+		Assert.Equal(count + 1, one.number);
+		Assert.Equal(Enumerable.Range(5, count), scene.chunks.Select(c => c.number).OrderBy(n => n));
+		Assert.False(module.ended);
+		Host.Run(4);
+		Assert.True(module.won);
+		Host.Run(4);
+		Assert.True(Shown("Win"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void MemoryHidesTheNumbersOneByOneAndATapShowsOneAgain()
+	{
+		PlayLevel(5);
+		Assert.False(scene.hintEnabled);
+		int hidden = scene.chunks.Count(c => c.chunkAdditions.effectsAnimator != null);
+		Host.Run(1);
+		Assert.True(scene.chunks.Count(c => c.chunkAdditions.effectsAnimator != null) > hidden);
+		Host.Run(4);
+		Assert.All(scene.chunks, c => Assert.Equal("MemoryHide", c.chunkAdditions.chunkNumberAnimator.currentState));
+
+		Tap(chunk(1));
+		Assert.Null(chunk(1).chunkAdditions.effectsAnimator);
+		Assert.Equal("MemoryShow", chunk(1).chunkAdditions.chunkNumberAnimator.currentState);
+		// A wrong tap shows that number for a moment and hides it again.
+		Chunk four = chunk(4);
+		Tap(four);
+		Assert.Equal("MemoryShow", four.chunkAdditions.chunkNumberAnimator.currentState);
+		Host.Run(1.6f);
+		Assert.Equal("MemoryHide", four.chunkAdditions.chunkNumberAnimator.currentState);
+		Assert.NotNull(four.chunkAdditions.effectsAnimator);
+
+		TapToTheEnd();
+		Assert.True(module.won);
+		NoErrors();
+	}
+
+	[Fact]
+	public void RemoveDeletesRightChunksUpToFiveBeforeTheLastAndTheFieldClosesUp()
+	{
+		PlayLevel(3);
+		Assert.Equal(12, scene.chunks.Count);
+		Chunk one = chunk(1);
+		List<Chunk> others = scene.chunks.Where(c => c != one).ToList();
+		float area = others.Sum(Area);
+		Tap(one);
+		Host.Run(1.5f);
+		Assert.True(one == null, "not deleted");
+		Assert.Equal(11, scene.chunks.Count);
+		float after = others.Sum(Area);
+		Assert.True(after > area * 1.02f, area + " -> " + after);
+
+		for (int n = 2; n <= 12; n++) {
+			Tap(chunk(n));
+			Host.Run(1);
+		}
+		Assert.True(module.won);
+		// 8 .. 12 stay.
+		Assert.Equal(5, scene.field.chunkManager.chunks().Values.Count(c => c.gameObject.activeSelf));
+		NoErrors();
+	}
+
+	[Fact]
+	public void SwapExchangesNumbersAndStopsWithTheLevel()
+	{
+		UnityEngine.Random.InitState(3);
+		PlayLevel(4);
+		Dictionary<Chunk, int> numbers = scene.chunks.ToDictionary(c => c, c => c.number);
+		bool swapped = false;
+		while (!module.ended && !swapped) {
+			Tap(chunk(module.nextNumber));
+			Host.Run(0.5f);
+			swapped = scene.chunks.Any(c => c.number != numbers[c]);
+		}
+		Assert.True(swapped);
+		List<Chunk> pair = scene.chunks.Where(c => c.number != numbers[c]).ToList();
+		Assert.Equal(2, pair.Count);
+		Assert.Equal(numbers[pair[0]], pair[1].number);
+		Assert.Equal(numbers[pair[1]], pair[0].number);
+
+		TapToTheEnd();
+		Assert.True(module.won);
+		Assert.False(controller.levelConfig.modificator.enabled);
+		NoErrors();
+	}
+
+	[Fact]
+	public void CrazyNumbersTurnAChunksNumberOnEachTap()
+	{
+		PlayLevel(7);
+		Tap(chunk(1));
+		Host.Run(0.3f);
+		Chunk turned = Assert.Single(scene.chunks, c => c.chunkAdditions.rotated);
+		Assert.StartsWith("Rotate", turned.chunkAdditions.chunkNumberAnimator.currentState);
+		Assert.NotNull(turned.chunkAdditions.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name.Contains("RotateEffect")));
+		TapToTheEnd();
+		Assert.True(module.won);
+		NoErrors();
+	}
+
+	[Fact]
+	public void FireFreezesChunksThatAreTappedFreeAndIsPutOutAtTheEnd()
+	{
+		PlayLevel(11);
+		Host.Run(2);
+		Chunk frozen = scene.chunks.First(c => c.chunkAdditions.isOnFire);
+		Assert.True(frozen.number > module.nextNumber + 1);
+		int count = module.numbersCount;
+		// Tapping it out of turn leaves it frozen.
+		Tap(frozen);
+		Assert.True(frozen.chunkAdditions.isOnFire);
+		while (module.nextNumber < frozen.number)
+			Tap(chunk(module.nextNumber));
+		Tap(frozen);
+		Assert.False(frozen.chunkAdditions.isOnFire);
+		Assert.True(module.numbersCount > count);
+		Assert.Equal(module.numbersCount, frozen.number);
+
+		TapToTheEnd();
+		Assert.True(module.won);
+		Host.Run(1);
+		Assert.DoesNotContain(scene.field.chunkManager.chunks().Values, c => c.chunkAdditions.isOnFire);
+		Assert.Empty(scene.field.GetComponentsInChildren<ChunkIceScrpit>());
+		NoErrors();
+	}
+
+	[Fact]
+	public void BonusChunksFreezeTheClockOrShowTheNextNumbers()
+	{
+		UnityEngine.Random.InitState(5);
+		PlayLevel(6);
+		module.levelConfig.bonusFreq = 0;
+		chunk(2).chunkAdditions.addBonus(Bonus.BonusType.FreezeTime);
+		chunk(3).chunkAdditions.addBonus(Bonus.BonusType.ShowNextPrev);
+		Tap(chunk(1));
+		Assert.Equal(2, scene.chunks.Count(c => c.chunkAdditions.bonus != null));
+		Tap(chunk(2));
+		float frozenAt = module.timeLeft;
+		Host.Run(controller.settingsProfile.bonusFreezesTimeForSeconds - 0.5f);
+		Assert.InRange(module.timeLeft, frozenAt - 0.1f, frozenAt + 0.1f);
+		Host.Run(1.5f);
+		Assert.True(module.timeLeft < frozenAt - 0.5f);
+
+		Tap(chunk(3));
+		Host.Run(1);
+		for (int n = 4; n <= 8; n++)
+			Assert.True(chunk(n).chunkAdditions.numberZooming > 1.4f);
+		Assert.True(chunk(9).chunkAdditions.numberZooming < 1.1f);
+
+		// At frequency 1 right taps put a bonus on a later chunk, never on the last four.
+		module.levelConfig.bonusFreq = 1;
+		while (module.nextNumber < 9 && !scene.chunks.Any(c => c.chunkAdditions.bonus != null))
+			Tap(chunk(module.nextNumber));
+		Chunk placed = Assert.Single(scene.chunks, c => c.chunkAdditions.bonus != null);
+		Assert.InRange(placed.number, module.nextNumber, module.numbersCount - 4);
+		NoErrors();
+	}
+
+	[Fact]
+	public void PauseStopsClockAndTapsAndResumeGoesOn()
+	{
+		PlayLevel(0);
+		RectTransform panel = Find("ScenesSwitcher/GAMEPLAY/PauseCanvas/PausePanel").GetComponent<RectTransform>();
+		Assert.Equal(1920, panel.anchoredPosition.y);
+		Click(UI + "PauseButton");
+		float time = module.timeLeft;
+		Host.Run(1);
+		Assert.True(scene.paused);
+		Assert.Equal(0, panel.anchoredPosition.y);
+		Assert.Equal(time, module.timeLeft);
+		Tap(chunk(1));
+		Assert.Equal(1, module.nextNumber);
+
+		Click(PauseButtons + "Resume");
+		Host.Run(1);
+		Assert.False(scene.paused);
+		Assert.Equal(1920, panel.anchoredPosition.y);
+		Assert.True(module.timeLeft < time);
+		Tap(chunk(1));
+		Assert.Equal(2, module.nextNumber);
+	}
+
+	[Fact]
+	public void RestartIsFreeUpToThreeElseCostsALifeAndRReplaysAtOnce()
+	{
+		PlayLevel(0);
+		Tap(chunk(1));
+		Tap(chunk(2));
+		Click(UI + "PauseButton");
+		Click(PauseButtons + "Restart");
+		Host.Run(5);
+		Assert.Equal(1, module.nextNumber);
+		Assert.True(module.started);
+		Assert.Equal(3, controller.userProfile.data.heartsNum);
+
+		for (int n = 1; n <= 4; n++)
+			Tap(chunk(n));
+		Click(UI + "PauseButton");
+		Click(PauseButtons + "Restart");
+		Host.Run(1);
+		ReplayForLifePopup popup = UnityEngine.Object.FindObjectOfType<ReplayForLifePopup>();
+		Assert.Equal("3", popup.heartsNum.text);
+		Press(popup.transform.Find("Popup/Replay").GetComponent<Button>());
+		Host.Run(5);
+		Assert.Equal(2, controller.userProfile.data.heartsNum);
+		Assert.Equal(1, module.nextNumber);
+		Assert.True(module.started);
+
+		Tap(chunk(1));
+		Host.PressKey(KeyCode.R);
+		Host.Step();
+		Assert.Equal(1, module.nextNumber);
+		Assert.False(module.started);
+		Host.Run(1);
+		Assert.True(module.started);
+		Assert.Equal(10, scene.chunks.Count);
+		NoErrors();
+	}
+
+	[Fact]
+	public void MapLeavesTheLevelAndAnotherCanBeChosenAfterTheScore()
+	{
+		PlayLevel(0);
+		Click(UI + "PauseButton");
+		Click(PauseButtons + "Map");
+		Host.Run(4);
+		Assert.False(scene.gameObject.activeSelf);
+		Assert.True(legend.gameObject.activeSelf);
+
+		// The score's Map destroys the gameplay scene; choosing a level builds a new one.
+		ChooseLevel(1);
+		TapToTheEnd();
+		Host.Run(4);
+		Click("ScenesSwitcher/SCORE/Canvas/Win/Map");
+		Host.Run(4);
+		Assert.True(scene == null);
+		ChooseLevel(0);
+		Assert.Equal("GAMEPLAY", scene.name);
+		TapToTheEnd();
+		Assert.True(module.won);
+		NoErrors();
+	}
+
+	[Fact]
+	public void BotPlaysTheLevelToTheEnd()
+	{
+		PlayLevel(2);
+		Click(UI + "Bot");
+		Assert.True(scene.autoPlay);
+		Host.Run(30);
+		Assert.True(Shown("Win"));
+	}
+
+	[Fact]
+	public void EachModesGoal()
+	{
+		var classic = new GameplayModuleClassic { numbersCount = 10, nextNumber = 10 };
+		var memory = new GameplayModuleMemory { numbersCount = 10, nextNumber = 10 };
+		var remove = new GameplayModuleRemovable { numbersCount = 10, nextNumber = 10 };
+		Assert.False(classic.isGoal() || memory.isGoal() || remove.isGoal());
+		classic.nextNumber = memory.nextNumber = remove.nextNumber = 11;
+		Assert.True(classic.isGoal() && memory.isGoal() && remove.isGoal());
+		var endless = new GameplayModuleEndless { timeLeft = 0.1f, nextNumber = 100 };
+		Assert.False(endless.isGoal());
+		endless.timeLeft = 0;
+		Assert.True(endless.isGoal());
+		Assert.False(new GameplayModule { nextNumber = 100, numbersCount = 1 }.isGoal());
+	}
+
+	[Fact]
+	public void NumberPoolGivesEachNumberOnceInOrderOrShuffledThenZero()
+	{
+		PlayLevel(0);
+		// Not shuffled: taken from the end, so the chunks built first get the highest numbers.
+		List<Chunk> built = scene.field.chunkManager.chunks().Values.Where(c => c.gameObject.activeSelf).ToList();
+		Assert.Equal(Enumerable.Range(1, 10).Reverse(), built.Select(c => c.number));
+		Assert.Equal(0, scene.getNextAvailableNumber());
+
+		Click(UI + "PauseButton");
+		Click(PauseButtons + "Map");
+		Host.Run(4);
+		ChooseLevel(3);
+		built = scene.field.chunkManager.chunks().Values.Where(c => c.gameObject.activeSelf).ToList();
+		Assert.Equal(Enumerable.Range(1, 12), built.Select(c => c.number).OrderBy(n => n));
+		Assert.NotEqual(Enumerable.Range(1, 12).Reverse(), built.Select(c => c.number));
+		Assert.Equal(0, scene.getNextAvailableNumber());
+	}
+}
