@@ -8,7 +8,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
 
 	public class Application
 	{
@@ -16,16 +15,9 @@ namespace UnityEngine
 		public static event LogCallback logMessageReceived;
 
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
-		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static bool isMobilePlatform => true;
-		public static bool isEditor => false;
 		public static bool isPlaying => true;
 		public static string version => "1.0";
-		public static string productName => "Numbers";
-		public static string bundleIdentifier => "com.numbers.game";
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		// The URLs that OpenURL was given, in order.
 		public static readonly List<string> openedURLs = new List<string>();
@@ -43,7 +35,6 @@ namespace UnityEngine
 		}
 		public static string streamingAssetsPath => Path.Combine(Host.dataRoot, "StreamingAssets");
 		public static string dataPath => Host.dataRoot;
-		public static string temporaryCachePath => Path.GetTempPath();
 
 		public static void Quit()
 		{
@@ -67,7 +58,6 @@ namespace UnityEngine
 			return op;
 		}
 
-		public static void LoadLevelAdditive(string levelName) => Layout.LoadScene(levelName);
 
 		internal static void RunPendingLoads()
 		{
@@ -93,6 +83,5 @@ namespace UnityEngine
 		}
 	}
 
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 	public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
 }

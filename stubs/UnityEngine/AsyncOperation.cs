@@ -9,8 +9,6 @@ namespace UnityEngine
 		internal bool m_isDone;
 		public bool isDone => m_isDone;
 		public float progress => m_isDone ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 		public event Action<AsyncOperation> completed;
 
 		internal void Finish()

@@ -13,12 +13,8 @@ namespace UnityEngine
 	{
 		public float orthographicSize { get; set; } = 5f;
 		public bool orthographic { get; set; } = true;
-		public float fieldOfView { get; set; } = 60f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; }
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		internal float vx, vy, vw = 1, vh = 1;
 		float fixedAspect = -1;
 
@@ -40,7 +36,6 @@ namespace UnityEngine
 			get => fixedAspect > 0 ? fixedAspect : (pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight);
 			set => fixedAspect = value;
 		}
-		public void ResetAspect() => fixedAspect = -1;
 
 		static float[] RectParts(Rect r)
 		{
@@ -77,7 +72,6 @@ namespace UnityEngine
 
 		// The enabled cameras on active objects of the scene.
 		public static Camera[] allCameras => Engine.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray();
-		public static int allCamerasCount => allCameras.Length;
 		// The first enabled camera tagged "MainCamera".
 		public static Camera main => allCameras.FirstOrDefault(c => c.gameObject.tag == "MainCamera");
 		public static Camera current => null;

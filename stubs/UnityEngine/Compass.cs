@@ -4,7 +4,5 @@ namespace UnityEngine
 	public class Compass
 	{
 		public bool enabled { get; set; }
-		public float magneticHeading => 0f;
-		public float trueHeading => 0f;
 	}
 }

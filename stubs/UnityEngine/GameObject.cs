@@ -50,7 +50,6 @@ namespace UnityEngine
 		public bool activeInHierarchy => m_active && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy);
 		// Receives lifecycle calls: in the scene and active in the hierarchy.
 		internal bool isLive => !destroyed && inScene && activeInHierarchy;
-		public bool isStatic { get; set; }
 
 		public void SetActive(bool value)
 		{
@@ -201,8 +200,5 @@ namespace UnityEngine
 			return found;
 		}
 
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject[] FindGameObjectsWithTag(string tag) =>
-			Engine.AllSceneObjects(false).Where(g => g.tag == tag).ToArray();
 	}
 }

@@ -14,16 +14,10 @@ namespace UnityEngine
 		{
 		}
 
-		public static void DrawWireSphere(Vector3 center, float radius)
-		{
-		}
 
 		public static void DrawCube(Vector3 center, Vector3 size)
 		{
 		}
 
-		public static void DrawWireCube(Vector3 center, Vector3 size)
-		{
-		}
 	}
 }

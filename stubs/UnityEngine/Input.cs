@@ -19,14 +19,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) => button == 0 && !pressed && prevPressed;
 		public static Vector3 mousePosition => EM.V3(curX, curY, 0);
 		public static bool GetKeyDown(KeyCode key) => frameKeys.Contains(key);
-		public static bool GetKey(KeyCode key) => frameKeys.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => prevKeys.Contains(key) && !frameKeys.Contains(key);
-		public static bool anyKey => frameKeys.Count > 0 || pressed;
-		public static bool anyKeyDown => frameKeys.Count > 0 || (pressed && !prevPressed);
-		public static int touchCount => pressed || prevPressed ? 1 : 0;
-		public static bool touchSupported => true;
-		public static bool mousePresent => false;
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static bool simulateMouseWithTouches { get; set; } = true;
 		public static Compass compass => theCompass;
 

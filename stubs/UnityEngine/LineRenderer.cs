@@ -11,11 +11,6 @@ namespace UnityEngine
 		[SerializeField] float m_EndWidth = 1f;
 		[SerializeField] bool m_UseWorldSpace = true;
 
-		public int positionCount
-		{
-			get { return m_Positions.Count; }
-			set { SetVertexCount(value); }
-		}
 
 		public float startWidth { get { return m_StartWidth; } set { m_StartWidth = value; } }
 		public float endWidth { get { return m_EndWidth; } set { m_EndWidth = value; } }

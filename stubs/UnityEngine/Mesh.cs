@@ -60,7 +60,6 @@ namespace UnityEngine
 			set { m_Uv = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
 		}
 
-		public int vertexCount { get { return m_Vertices.Length; } }
 
 		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
 
@@ -91,10 +90,6 @@ namespace UnityEngine
 			m_Bounds = b;
 		}
 
-		// normals and vertex order only matter for drawing
-		public void RecalculateNormals()
-		{
-		}
 
 		public void Optimize()
 		{

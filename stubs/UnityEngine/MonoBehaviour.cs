@@ -10,7 +10,6 @@ namespace UnityEngine
 		// Lifecycle state, kept by the Engine.
 		internal bool awoken, enabledState, started, startQueued, registered;
 
-		public bool useGUILayout { get; set; } = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => Coroutines.StartByName(this, methodName, null, false);
@@ -21,7 +20,6 @@ namespace UnityEngine
 		public void StopAllCoroutines() => Coroutines.StopAll(this);
 
 		public void Invoke(string methodName, float time) => Coroutines.AddInvoke(this, methodName, time, -1f);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Coroutines.AddInvoke(this, methodName, time, repeatRate);
 		public void CancelInvoke() => Coroutines.CancelInvoke(this, null);
 		public void CancelInvoke(string methodName) => Coroutines.CancelInvoke(this, methodName);
 		public bool IsInvoking() => Coroutines.IsInvoking(this, null);

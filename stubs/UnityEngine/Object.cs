@@ -19,7 +19,6 @@ namespace UnityEngine
 		internal virtual string GetObjectName() => objectName;
 		internal virtual void SetObjectName(string value) { objectName = value ?? ""; }
 
-		public int GetInstanceID() => instanceId;
 
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && !IsAlive(this));

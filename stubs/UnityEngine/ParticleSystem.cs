@@ -14,8 +14,6 @@ namespace UnityEngine
 		public bool enableEmission { get { return m_EnableEmission; } set { m_EnableEmission = value; } }
 		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 		public bool isPlaying { get { return m_Playing && !m_Paused; } }
-		public bool isPaused { get { return m_Paused; } }
-		public bool isStopped { get { return !m_Playing; } }
 
 		public void Play()
 		{

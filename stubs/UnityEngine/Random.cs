@@ -16,13 +16,5 @@ namespace UnityEngine
 		public static float Range(float min, float max) => min + (max - min) * value;
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double a = rng.NextDouble() * 2 * System.Math.PI, r = System.Math.Sqrt(rng.NextDouble());
-				return EM.V2((float)(r * System.Math.Cos(a)), (float)(r * System.Math.Sin(a)));
-			}
-		}
 	}
 }

@@ -27,11 +27,6 @@ namespace UnityEngine
 			get => EM.V2(m_localPosition.x, m_localPosition.y);
 			set => m_localPosition = EM.V3(value.x, value.y, m_localPosition.z);
 		}
-		public Vector3 anchoredPosition3D
-		{
-			get => m_localPosition;
-			set => m_localPosition = value;
-		}
 		public Vector2 sizeDelta { get => m_sizeDelta; set => m_sizeDelta = value; }
 		public Vector2 anchorMin { get => m_anchorMin; set => m_anchorMin = value; }
 		public Vector2 anchorMax { get => m_anchorMax; set => m_anchorMax = value; }
@@ -72,9 +67,5 @@ namespace UnityEngine
 
 		public Rect rect => new Rect(-m_pivot.x * m_sizeDelta.x, -m_pivot.y * m_sizeDelta.y, m_sizeDelta.x, m_sizeDelta.y);
 
-		public void SetSizeWithCurrentAnchors(int axis, float size)
-		{
-			m_sizeDelta = axis == 0 ? EM.V2(size, m_sizeDelta.y) : EM.V2(m_sizeDelta.x, size);
-		}
 	}
 }

@@ -47,7 +47,6 @@ namespace UnityEngine
 			return op;
 		}
 
-		public static void UnloadAsset(Object assetToUnload) { }
 
 		// The asset GameObject of the layout Resources/<path>.json, built once.
 		internal static GameObject LoadLayoutAsset(string path)

@@ -5,14 +5,6 @@ namespace UnityEngine
 	{
 		public static int width { get; internal set; } = 1080;
 		public static int height { get; internal set; } = 1920;
-		public static float dpi => 420f;
-		public static bool fullScreen { get; set; } = true;
-		public static int sleepTimeout { get; set; }
 
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			Screen.width = width;
-			Screen.height = height;
-		}
 	}
 }

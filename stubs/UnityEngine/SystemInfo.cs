@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
 		public static string deviceModel { get { return "n/a"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
 		// megabytes of memory available to the process
 		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
 		public static int graphicsMemorySize { get { return 0; } }

@@ -8,15 +8,9 @@ namespace UnityEngine
 
 		public static float time => (float)scaled;
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime => (float)unscaled;
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup => (float)unscaled;
-		public static float timeSinceLevelLoad => (float)scaled;
-		public static float smoothDeltaTime => deltaTime;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float fixedTime => (float)scaled;
 
 		internal static void Advance(float frameTime)
 		{

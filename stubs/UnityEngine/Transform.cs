@@ -27,7 +27,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
 		public Quaternion localRotation { get => m_localRotation; set => m_localRotation = EM.Fix(value); }
 		public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
-		public Vector3 localEulerAngles { get => EM.ToEuler(m_localRotation); set => m_localRotation = EM.Euler(value.x, value.y, value.z); }
 
 		public Vector3 position
 		{
@@ -59,8 +58,6 @@ namespace UnityEngine
 		}
 		public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(EM.V3(x, y, z));
 		public Vector3 TransformDirection(Vector3 direction) => EM.Rotate(rotation, direction);
-		public Vector3 InverseTransformDirection(Vector3 direction) => EM.Rotate(EM.Inverse(rotation), direction);
-		public Vector3 TransformVector(Vector3 vector) => EM.Sub(TransformPoint(vector), TransformPoint(EM.V3(0, 0, 0)));
 
 		public void Rotate(Vector3 eulerAngles) => Rotate(eulerAngles, Space.Self);
 		public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(EM.V3(xAngle, yAngle, zAngle), Space.Self);
@@ -90,19 +87,6 @@ namespace UnityEngine
 			for (Transform t = this; t != null; t = t.m_parent)
 				if (t == parent) return true;
 			return false;
-		}
-		public int GetSiblingIndex() => m_parent == null ? Engine.roots.IndexOf(gameObject) : m_parent.children.IndexOf(this);
-		public void SetSiblingIndex(int index)
-		{
-			if (m_parent == null) return;
-			m_parent.children.Remove(this);
-			m_parent.children.Insert(Math.Max(0, Math.Min(index, m_parent.children.Count)), this);
-		}
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray()) c.SetParent(null, true);
 		}
 
 		public void SetParent(Transform parent) => SetParent(parent, true);

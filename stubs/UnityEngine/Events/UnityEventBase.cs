@@ -13,7 +13,6 @@ namespace UnityEngine.Events
 		// the handlers, in the order they were added
 		protected readonly List<Delegate> listeners = new List<Delegate>();
 
-		public int listenerCount { get { return listeners.Count; } }
 
 		protected void AddDelegate(Delegate call)
 		{
@@ -26,10 +25,6 @@ namespace UnityEngine.Events
 			listeners.RemoveAll(d => d.Equals(call));
 		}
 
-		public void RemoveAllListeners()
-		{
-			listeners.Clear();
-		}
 
 		// the handlers to call now (a handler may add or remove handlers while the event runs)
 		protected Delegate[] Snapshot()

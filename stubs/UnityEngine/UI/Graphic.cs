@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 		[SerializeField] bool m_RaycastTarget = true;
 
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 	}
 }

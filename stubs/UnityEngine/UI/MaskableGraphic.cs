@@ -5,6 +5,5 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] bool m_Maskable = true;
 
-		public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
 	}
 }
