@@ -150,6 +150,9 @@ static class Program
 		string text = "";
 		Text uiText = obj.GetComponent<Text>();
 		TextMesh textMesh = obj.GetComponent<TextMesh>();
+		CanvasGroup group = obj.GetComponent<CanvasGroup>();
+		if (group != null)
+			text = " alpha " + group.alpha.ToString(CultureInfo.InvariantCulture);
 		if (uiText != null)
 			text = " \"" + uiText.text + "\"";
 		else if (textMesh != null)

@@ -83,6 +83,7 @@ public class Chunk : MonoBehaviour {
             } else {
                 mesh = new Mesh ();
                 GetComponent<MeshFilter>().sharedMesh = mesh;
+                renderer = GetComponent<Renderer>();
                 renderer.material = material;
             }
 				

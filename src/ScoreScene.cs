@@ -557,9 +557,9 @@ public class ScoreScene : UIScene
 		Globals.Instance.scenesSwitcher.gotoMapAndNextLevel();
 	}
 
-	void transition(int index = 5)
+	void transition()
 	{
-		Globals.Instance.scenesSwitcher.transitions.transitionIN(index, module.levelConfig.bgColor);
+		Globals.Instance.scenesSwitcher.transitions.transitionIN(5, module.levelConfig.bgColor);
 	}
 
 	public override void disappearingCompleted()

@@ -131,6 +131,7 @@ public class Settings : AppearingDisappearingObject {
         float mvalue = value ? 1: 0;
         // Volumes are stored as whole numbers, so only 0 or 1 are ever saved from here.
         gameController.musicVolume = (int)mvalue;
+        gameController.Save();
             
         Audio audio = Globals.Instance.audio;
 
@@ -142,6 +143,7 @@ public class Settings : AppearingDisappearingObject {
         Debug.Log("sounds toggle "+value);
         float mvalue = value ? 1 : 0;
         gameController.soundsVolume = (int)mvalue;
+        gameController.Save();
         legendSoundsVolumeTo(mvalue);
     }
 

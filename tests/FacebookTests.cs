@@ -183,6 +183,7 @@ public class FacebookTests : GameTest
 		Assert.Equal(new[] { "Alex Morgan", "Sam Rivera", "Jamie Chen" }, bars.Take(3).Select(b => b.titleText.text));
 		Assert.Equal(new[] { "22 sec", "25 sec", "30 sec" }, bars.Take(3).Select(b => b.infoText.text));
 		Assert.Equal("3rd", bars[2].rankText.text);
+		Assert.True(bars[2].gameObject.activeInHierarchy);
 	}
 
 	[Fact]

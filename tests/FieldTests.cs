@@ -100,6 +100,22 @@ public class FieldTests : GameTest
 	}
 
 	[Fact]
+	public void ChunksAreMadeAndMovedForAVoronoiGraph()
+	{
+		MakeField(FieldGenerator.FieldType.Cuts, 1, 3);
+		Voronoi.FortuneVoronoi voronoi = new Voronoi.FortuneVoronoi();
+		voronoi.Compute(new List<Voronoi.Point> { new Voronoi.Point(10, 10), new Voronoi.Point(30, 10), new Voronoi.Point(20, 30) }, 0, 0, 40, 40);
+		field.chunkManager.CreateChunksForGraph(voronoi.graph);
+		Dictionary<string, Chunk> chunks = field.chunkManager.chunks();
+		Assert.Equal(new[] { "0", "1", "2" }, chunks.Keys.OrderBy(k => k));
+		Vector3[] before = chunks["0"].mesh.vertices;
+		Assert.Equal(voronoi.graph.cells[0].halfEdges.Count + 1, before.Length);
+		voronoi.UpdateSitesForTest(1);
+		field.chunkManager.ModifyChunksForGraph(voronoi.graph);
+		Assert.NotEqual(before[0], chunks["0"].mesh.vertices[0]);
+	}
+
+	[Fact]
 	public void BzdynkSwellsAChunkAndDeleteGivesItsRoomToTheNeighbours()
 	{
 		MakeField(FieldGenerator.FieldType.Cuts, 1, 6);

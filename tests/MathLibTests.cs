@@ -56,6 +56,19 @@ public class MathLibTests
 	}
 
 	[Fact]
+	public void FloatSplineFollowsTheFunctionItSamples()
+	{
+		Spline spline = new Spline();
+		spline.CalcVal = t => new UnityEngine.Vector3((float)Math.Sin(t), (float)(t * t), (float)(2 * t + 1));
+		spline.Step = 0.5;
+		foreach (double t in new[] { 0.1, 1.3, 2.9 }) {
+			UnityEngine.Vector3 v = spline.GetValue(t);
+			Assert.Equal(Math.Sin(t), v.x, 2);
+			Assert.Equal(t * t, v.y, 2);
+		}
+	}
+
+	[Fact]
 	public void NormalRandomHasZeroMeanAndTheAskedVariance()
 	{
 		NormalRandom random = new NormalRandom(7);

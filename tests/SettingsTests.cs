@@ -270,6 +270,15 @@ public class SettingsTests : GameTest
 		Host.Run(5);
 		Assert.Contains("LevelLost", events);
 		Assert.Equal(id, Analytics.Flurry.Instance.userId);
+
+		Click("ScenesSwitcher/SCORE/Canvas/Lost/Map");
+		Host.Run(4);
+		LivesTests.PlayLevel();
+		Host.Run(5);
+		Click("ScenesSwitcher/GAMEPLAY/UI/Bot");
+		LivesTests.RunUntil(() => events.Contains("LevelUnlocked"));
+		Assert.Equal("1", Analytics.Flurry.Instance.events.Last(e => e.name == "LevelWon").parameters["levelId"]);
+		Assert.Contains("LevelUnlocked", events);
 	}
 
 	[Fact]

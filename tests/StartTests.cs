@@ -19,7 +19,8 @@ public class StartTests : GameTest
 		// The bundled config is copied to the save folder and its settings taken.
 		Assert.True(File.Exists(Path.Combine(dataDir, "config.json")));
 		SettingsProfile settings = Globals.Instance.gameController.settingsProfile;
-		Assert.Equal(5, settings.maximumLives);
+		Assert.Equal(3, settings.timeBoostsInPack);
+		Assert.Equal(10, settings.rateInterval);
 		Assert.Equal(Versions.GitHash, Globals.Instance.gameController.userProfile.data.lastVersionHash);
 
 		// The Play button's colour keeps moving.
@@ -30,13 +31,24 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void SavedConfigIsTheOneTakenAtTheNextStart()
+	public void SavedConfigAndProfileAreTheOnesTakenAtTheNextStart()
 	{
 		string config = File.ReadAllText(Path.Combine(Host.dataRoot, "StreamingAssets", "config.json"));
 		Directory.CreateDirectory(dataDir);
 		File.WriteAllText(Path.Combine(dataDir, "config.json"), config.Replace("\"maximumLives\": 5", "\"maximumLives\": 7"));
 		StartGame();
 		Assert.Equal(7, Globals.Instance.gameController.settingsProfile.maximumLives);
+
+		// A profile saved by another build gets this build's hash, and its rating is asked again.
+		UserProfile profile = Globals.Instance.gameController.userProfile;
+		profile.data.lastVersionHash = "older";
+		profile.data.rated = true;
+		profile.Save();
+		Restart();
+		StartGame();
+		profile = Globals.Instance.gameController.userProfile;
+		Assert.Equal(Versions.GitHash, profile.data.lastVersionHash);
+		Assert.False(profile.data.rated);
 	}
 
 	[Fact]

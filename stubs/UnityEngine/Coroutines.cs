@@ -136,7 +136,7 @@ namespace UnityEngine
 			{
 				case null: return later;
 				case WaitForSeconds _: return later && Time.time + Epsilon >= c.resumeTime;
-				case Coroutine k: return k.done;
+				case Coroutine k: return later && k.done;
 				case AsyncOperation a: return later && a.isDone;
 				// Frames run faster than real time: a download is waited for, so it lands the next frame.
 				case WWW w: return later && w.Wait();
@@ -200,7 +200,8 @@ namespace UnityEngine
 		internal static bool IsInvoking(MonoBehaviour mb, string methodName) =>
 			invokes.Any(e => e.owner == (object)mb && (methodName == null || e.name == methodName));
 
-		// Calls the invokes that are due, earliest first; those of inactive objects are dropped.
+		// Calls the invokes that are due, earliest first; as in the engine, an inactive object's invokes
+		// still run, a destroyed one's are dropped.
 		internal static void RunInvokes()
 		{
 			float now = Time.time + Epsilon;
@@ -209,7 +210,7 @@ namespace UnityEngine
 				if (!invokes.Contains(e)) continue;
 				if (e.repeat > 0 && !e.owner.destroyed) e.due += e.repeat;
 				else invokes.Remove(e);
-				if (!Alive(e.owner)) continue;
+				if (e.owner.destroyed) continue;
 				MethodInfo m = Engine.FindMethod(e.owner.GetType(), e.name);
 				if (m == null)
 				{
