@@ -160,6 +160,8 @@ public class FacebookTests : GameTest
 		serverResult(samId, 2, 10f);
 		Click("ScenesSwitcher/LOGO/Canvas/FBButton");
 		Host.Run(1);
+		Click("ScenesSwitcher/LOGO/Canvas/Play");
+		Host.Run(4);
 		winLevel(1, 30f);
 		Host.Run(8);
 

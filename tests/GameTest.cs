@@ -41,6 +41,8 @@ public abstract class GameTest : IDisposable
 	protected void Restart()
 	{
 		Host.Reset();
+		// The same draws each run, so a test takes the same path every time.
+		UnityEngine.Random.InitState(1);
 		Host.quitRequested = false;
 		Host.pointerOverUI = false;
 		SetStatic(typeof(Globals), "sInstance", null);

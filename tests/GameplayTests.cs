@@ -173,7 +173,7 @@ public class GameplayTests : GameTest
 	[Fact]
 	public void EndlessRenumbersEachRightTapAndWinsPastTheFirstStar()
 	{
-		PlayLevel(9, config => { config.module.maxTime = 4; config.okgoodperfect = new[] { 3, 5, 8 }; });
+		PlayLevel(9, config => { config.module.maxTime = 4; config.okgoodperfect = new[] { 3, 5, 8 }; config.defaultBonusFreq = config.bonusFreq = 0; });
 		int count = module.numbersCount;
 		Chunk one = chunk(1);
 		for (int n = 1; n <= 4; n++)

@@ -175,6 +175,8 @@ public class ScoreTests : GameTest
 		Host.Run(1);
 		Assert.NotNull(Find("ScenesSwitcher/SharedUICanvas/LivesPopup"));
 		Assert.NotNull(Find("ScenesSwitcher/SCORE"));
+		Click("ScenesSwitcher/SharedUICanvas/LivesPopup/Background");
+		Host.Run(1);
 
 		// With lives it replays the same level (the bot is still on).
 		profile.data.heartsNum = 5;

@@ -17,35 +17,7 @@ namespace UnityEngine.EventSystems
 		[NonSerialized] bool pressed;
 		[NonSerialized] Vector3 lastPointer;
 
-		// the object's rect on screen: its RectTransform's rect (sizeDelta around the pivot) scaled by the
-		// world scale, at its world position
-		public Rect screenRect
-		{
-			get
-			{
-				RectTransform rt = transform as RectTransform;
-				Rect local = rt != null ? rt.rect : new Rect(0f, 0f, 0f, 0f);
-				Vector3 scale = Vector3.one;
-				for (Transform t = transform; t != null; t = t.parent)
-					scale.Scale(t.localScale);
-				Vector3 p = transform.position;
-				// Seen through the camera that draws the object's layer, as a tap would see it.
-				Camera camera = null;
-				foreach (Camera c in Camera.allCameras)
-					if ((c.cullingMask & (1 << gameObject.layer)) != 0 && (camera == null || c.depth > camera.depth))
-						camera = c;
-				if (camera != null)
-				{
-					p = camera.WorldToScreenPoint(p);
-					scale *= camera.pixelHeight / (2f * camera.orthographicSize);
-				}
-				float x0 = p.x + local.xMin * scale.x;
-				float x1 = p.x + local.xMax * scale.x;
-				float y0 = p.y + local.yMin * scale.y;
-				float y1 = p.y + local.yMax * scale.y;
-				return Rect.MinMaxRect(Mathf.Min(x0, x1), Mathf.Min(y0, y1), Mathf.Max(x0, x1), Mathf.Max(y0, y1));
-			}
-		}
+		public Rect screenRect => EventSystem.ScreenRect(transform);
 
 		void Update()
 		{

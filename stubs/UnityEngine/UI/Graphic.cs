@@ -9,6 +9,8 @@ namespace UnityEngine.UI
 		[SerializeField] bool m_RaycastTarget = true;
 
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+		// Whether a pointer over it counts as over the UI (EventSystem.IsPointerOverGameObject).
+		public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 	}
 }
