@@ -74,13 +74,7 @@ namespace Treemap.Voronoi.Algorithm
 				return;
 			}
 			FollowOutline(outline);
-			Diagram.Compute();
-			MeasureAreas(outline);
-			if (ReplaceEmptySites(outline)) {
-				Diagram.Compute();
-				MeasureAreas(outline);
-			}
-			Publish();
+			Recompute(outline);
 			if (Error < fineThreshold) {
 				Converged = true;
 				return;
@@ -88,18 +82,24 @@ namespace Treemap.Voronoi.Algorithm
 			Iterations++;
 			if (Error >= coarseThreshold) {
 				MoveSitesToCentroids();
-				Diagram.Compute();
-				MeasureAreas(outline);
-				if (ReplaceEmptySites(outline)) {
-					Diagram.Compute();
-					MeasureAreas(outline);
-				}
-				Publish();
+				Recompute(outline);
 			}
 			if (HasEmptyCell()) {
 				return;
 			}
 			NewtonStep();
+		}
+
+		// The cells of the current sites, measured; a site left without a cell is placed again.
+		private void Recompute(Polygon outline)
+		{
+			Diagram.Compute();
+			MeasureAreas(outline);
+			if (ReplaceEmptySites(outline)) {
+				Diagram.Compute();
+				MeasureAreas(outline);
+			}
+			Publish();
 		}
 
 		private void MeasureAreas(Polygon outline)
