@@ -1,17 +1,10 @@
-// Stand-in for the Unity engine's TextureFormat: pixel formats, with the engine's values.
+// Stand-in for the Unity engine's TextureFormat: the pixel formats the game and the stand-in ask for,
+// with the engine's values.
 namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
-		RGB24 = 3,
 		RGBA32 = 4,
-		ARGB32 = 5,
-		RGB565 = 7,
-		DXT1 = 10,
-		DXT5 = 12,
-		RGBA4444 = 13,
-		BGRA32 = 14
+		DXT5 = 12
 	}
 }
