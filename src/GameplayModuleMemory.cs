@@ -83,6 +83,7 @@ public class GameplayModuleMemory : GameplayModule
             hideChunkNow();
             return;
         }
+        if (chunksHidden >= chunks.Count) return;
 
         Chunk chunk = chunks[chunksHidden];
         if (!chunk.correct)
@@ -99,7 +100,7 @@ public class GameplayModuleMemory : GameplayModule
     {
         yield return new WaitForSeconds(0.35f);
 
-        if (chunksHidden >= field.gameplayScene.chunks.Count) yield break;
+        if (chunksHidden >= chunks.Count) yield break;
         else if (gameplayScene.paused)
         {
             Globals.Instance.gameController.AddChildCoroutine(hideNextChunk(), 0);

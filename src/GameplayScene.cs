@@ -98,14 +98,15 @@ public class GameplayScene : UIScene {
             pinch += (targetPinch - pinch) / 10;
 
             // The bot taps the next number on about 7% of frames. It stops once nextNumber passes
-            // numbersCount, so chunkByNumber is never asked for a number beyond the field.
+            // numbersCount or that number is not on the field, so it never taps a missing chunk.
             if (autoPlay) {
                 // Returning here also skips the R-key replay check below while the bot is on and
                 // the round has not started.
                 if (!module.started) return;
                 if (Random.Range(0f, 1f) < 0.07f) {
-                    if (module.nextNumber <= module.numbersCount)
-                        chunkClicked(chunkByNumber(module.nextNumber));
+                    Chunk next = chunkByNumber(module.nextNumber);
+                    if (module.nextNumber <= module.numbersCount && next != null)
+                        chunkClicked(next);
                 }
             }
 

@@ -750,7 +750,10 @@ public class LegendScene : UIScene {
 		ScenesSwitcher ss = Globals.Instance.scenesSwitcher;
 		
 		// gotoMap leaves the gameplay scene destroyed: a new one is opened from its prefab.
-		if (ss.gameplayScene == null) { ss.openGamePlay(); ss.gameplayScene = (GameplayScene)ss.currentScene; }
+		if (ss.gameplayScene == null) {
+			ss.openGamePlay();
+			ss.gameplayScene = (GameplayScene)ss.currentScene;
+		}
 		GameplayScene gameplayScene = ss.gameplayScene;
 		gameController.levelConfig.module.gameplayScene = gameplayScene;
 		gameplayScene.levelConfig = gameController.levelConfig;

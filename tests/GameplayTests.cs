@@ -399,6 +399,25 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
+	public void MapPastThreeAsksAndAYesTakesALifeAndOpensTheMap()
+	{
+		PlayLevel(0);
+		for (int n = 1; n <= 3; n++)
+			Tap(chunk(n));
+		Click(UI + "PauseButton");
+		Click(PauseButtons + "Map");
+		Host.Run(1);
+		ReplayForLifePopup popup = UnityEngine.Object.FindObjectOfType<ReplayForLifePopup>();
+		Assert.True(scene.gameObject.activeSelf);
+		Press(popup.transform.Find("Popup/Replay").GetComponent<Button>());
+		Host.Run(4);
+		Assert.Equal(2, controller.userProfile.data.heartsNum);
+		Assert.False(scene.gameObject.activeSelf);
+		Assert.True(legend.gameObject.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
 	public void MapLeavesTheLevelAndAnotherCanBeChosenAfterTheScore()
 	{
 		PlayLevel(0);
@@ -407,6 +426,7 @@ public class GameplayTests : GameTest
 		Host.Run(4);
 		Assert.False(scene.gameObject.activeSelf);
 		Assert.True(legend.gameObject.activeSelf);
+		Assert.Equal(3, controller.userProfile.data.heartsNum);
 
 		// The score's Map destroys the gameplay scene; choosing a level builds a new one.
 		ChooseLevel(1);
@@ -422,14 +442,58 @@ public class GameplayTests : GameTest
 		NoErrors();
 	}
 
+	/// <summary>
+	/// Every shipped level, chosen on the map, is won by the bot, and the four modes and the three
+	/// effects each stand on a level. In memory mode the effect leaves the hiding alone: the bot
+	/// stops past 6 and the numbers still ahead are all hidden.
+	/// </summary>
 	[Fact]
-	public void BotPlaysTheLevelToTheEnd()
+	public void BotWinsEveryShippedLevelInItsMode()
 	{
-		PlayLevel(2);
-		Click(UI + "Bot");
-		Assert.True(scene.autoPlay);
-		Host.Run(30);
-		Assert.True(Shown("Win"));
+		HashSet<string> kinds = new HashSet<string>();
+		for (int level = 0; level <= 15; level++) {
+			Restart();
+			PlayLevel(level);
+			kinds.Add(module.GetType().Name);
+			kinds.Add(controller.levelConfig.modificator.GetType().Name);
+			Click(UI + "Bot");
+			if (module is GameplayModuleMemory) {
+				while (module.nextNumber <= 6)
+					Host.Step();
+				Click(UI + "Bot");
+				Host.Run(5);
+				Assert.All(scene.chunks.Where(c => c.number >= module.nextNumber), c => Assert.Equal("MemoryHide", c.chunkAdditions.chunkNumberAnimator.currentState));
+				Click(UI + "Bot");
+			}
+			for (float t = 0; t < 120 && !Shown("Win"); t += Host.frameTime)
+				Host.Step();
+			Assert.True(Shown("Win"), "level " + level);
+			// The bot, still on, taps nothing once the score screen has taken the field away.
+			Host.Run(3);
+		}
+		Assert.Equal(new[] { "GameplayModuleClassic", "GameplayModuleEndless", "GameplayModuleMemory", "GameplayModuleRemovable",
+			"ModificatorCrazyNumbers", "ModificatorFire", "ModificatorSwap", "StageModificator" }, kinds.OrderBy(k => k, StringComparer.Ordinal));
+		NoErrors();
+	}
+
+	[Fact]
+	public void MemoryTappedAheadOfTheHidingEndsItAtTheLastChunk()
+	{
+		StartGame();
+		Click("ScenesSwitcher/LOGO/Canvas/Play");
+		Host.Run(4);
+		controller.userProfile.data.lastLevelPlayed = 5;
+		legend.mapPointClicked(Find("ScenesSwitcher/LEGEND/LegendPivot/MapPoints/MapPoint5").GetComponent<MapPoint>());
+		legend.preloadAndGotoGamePlay();
+		// The numbers are tapped as soon as the chunks are there, before the first is hidden.
+		while (scene == null || scene.chunks.Count < 10)
+			Host.Step();
+		while (module.nextNumber < module.numbersCount)
+			Tap(chunk(module.nextNumber));
+		Host.Run(3);
+		TapToTheEnd();
+		Assert.True(module.won);
+		NoErrors();
 	}
 
 	[Fact]
