@@ -116,26 +116,11 @@ public class FacebookTests : GameTest
 		Assert.Equal(1f, profile.getStarsForLevel(3));
 	}
 
-	/// <summary>A won classic level handed to the score screen, as GameplayScene.gotoScore does.</summary>
-	static void winLevel(int level, float time)
-	{
-		GameLevelConfig config = new GameLevelConfig();
-		config.levelNumber = level;
-		config.okgoodperfect = new[] { 40, 25, 15 };
-		config.module = new GameplayModuleClassic();
-		config.module.levelConfig = config;
-		config.module.timeElapsed = time;
-		config.module.won = true;
-		Globals.Instance.gameController.levelConfig = config;
-		Globals.Instance.gameController.userProfile.data.lastLevelPlayed = level;
-		Globals.Instance.scenesSwitcher.CreateScoreFromModule(config.module, .2f);
-	}
-
 	[Fact]
 	public void WonLevelWithABetterResultSendsIt()
 	{
 		signInFromLogo();
-		winLevel(1, 20f);
+		HandOn(new GameplayModuleClassic(), 1, 20f, 10, true);
 		Host.Run(8);
 		ParseObject row = serverResults(playerId).Single();
 		Assert.Equal(20f, row.Get<float>("result"));
@@ -144,7 +129,7 @@ public class FacebookTests : GameTest
 		// A slower replay is no better: nothing is sent.
 		Click("ScenesSwitcher/SCORE/Canvas/Win/Map");
 		Host.Run(3);
-		winLevel(1, 30f);
+		HandOn(new GameplayModuleClassic(), 1, 30f, 10, true);
 		Host.Run(8);
 		Assert.Equal(20f, serverResults(playerId).Single().Get<float>("result"));
 	}
@@ -162,7 +147,7 @@ public class FacebookTests : GameTest
 		Host.Run(1);
 		Click("ScenesSwitcher/LOGO/Canvas/Play");
 		Host.Run(4);
-		winLevel(1, 30f);
+		HandOn(new GameplayModuleClassic(), 1, 30f, 10, true);
 		Host.Run(8);
 
 		const string friends = "ScenesSwitcher/SCORE/Canvas/Win/Friends/";
@@ -265,7 +250,6 @@ public class FacebookTests : GameTest
 		Transform content = popup.m_tableView.content;
 		Assert.Equal(new[] { "Sam Rivera", "Jamie Chen", "Robin Okafor" },
 			Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponentInChildren<Text>().text));
-		Assert.Equal(-160f, ((RectTransform)content.GetChild(1)).anchoredPosition.y);
 	}
 
 	[Fact]

@@ -12,31 +12,13 @@ using Xunit;
 /// </summary>
 public class FieldTests : GameTest
 {
-	GameplayScene scene;
-	FieldGenerator field;
+	static FieldGenerator field => scene.field;
 
-	// The gameplay scene's field object as the GAMEPLAY layout holds it, prepared for a level as LegendScene does.
+	// The gameplay scene of the GAMEPLAY layout in Main, its field prepared for a level as LegendScene does.
 	void MakeField(FieldGenerator.FieldType type, int cuts, int numbers)
 	{
 		StartGame(0.1f);
 		UnityEngine.Random.InitState(7);
-		GameObject root = new GameObject("GAMEPLAY");
-		root.SetActive(false);
-		scene = root.AddComponent<GameplayScene>();
-		GameObject ui = new GameObject("UI");
-		ui.SetActive(false);
-		ui.transform.parent = root.transform;
-		ui.AddComponent<Canvas>();
-		scene.gameplayUICanvas = ui.AddComponent<GameplayUICanvas>();
-		GameObject f = new GameObject("Field");
-		f.transform.parent = root.transform;
-		field = f.AddComponent<FieldGenerator>();
-		field.gameplayCamera = Find("Cameras/GameplayCamera").GetComponent<Camera>();
-		field.gameplayScene = scene;
-		field.shadowsTransform = new GameObject("Shadows").transform;
-		field.shadowsTransform.parent = root.transform;
-		field.gameObject.AddComponent<GizmosDrawing>();
-		scene.field = field;
 		GameLevelConfig config = new GameLevelConfig { fieldType = type, maxCuts = cuts };
 		config.module.numbersCountDefault = config.module.numbersCount = numbers;
 		config.module.gameplayScene = scene;
@@ -46,7 +28,7 @@ public class FieldTests : GameTest
 		scene.chunks = Shown().ToList();
 	}
 
-	IEnumerable<Chunk> Shown()
+	static IEnumerable<Chunk> Shown()
 	{
 		return field.chunkManager.chunks().Values.Where(c => c.isActiveAndEnabled);
 	}

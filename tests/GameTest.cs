@@ -110,6 +110,92 @@ public abstract class GameTest : IDisposable
 		Tap(GameObject.Find(path));
 	}
 
+	protected static GameController controller => Globals.Instance.gameController;
+	protected static GameplayScene scene => Globals.Instance.scenesSwitcher.gameplayScene;
+	protected static GameplayModule module => scene.gameplayModule;
+	protected static LegendScene legend => Globals.Instance.scenesSwitcher.legendScene;
+
+	protected static string text(string path) => Find(path).GetComponent<Text>().text;
+
+	/// <summary>
+	/// Starts the game, lets the test set the saved state, presses Play on the logo and waits for the map.
+	/// </summary>
+	protected void OpenMap(Action prepare = null, float seconds = 3)
+	{
+		StartGame();
+		prepare?.Invoke();
+		Click("ScenesSwitcher/LOGO/Canvas/Play");
+		Host.Run(seconds);
+	}
+
+	/// <summary>
+	/// Opens the map, with three hearts, and chooses the level.
+	/// </summary>
+	protected void PlayLevel(int level, Action<GameLevelConfig> change = null)
+	{
+		OpenMap(seconds: 4);
+		controller.userProfile.data.heartsNum = 3;
+		ChooseLevel(level, change);
+	}
+
+	/// <summary>
+	/// From the map, chooses the level as its point and the level popup's Play do; `change` may
+	/// alter the level's config first. Waits until play has started.
+	/// </summary>
+	protected static void ChooseLevel(int level, Action<GameLevelConfig> change = null)
+	{
+		controller.userProfile.data.lastLevelPlayed = level;
+		legend.mapPointClicked(Find("ScenesSwitcher/LEGEND/LegendPivot/MapPoints/MapPoint" + level).GetComponent<MapPoint>());
+		change?.Invoke(controller.levelConfig);
+		legend.preloadAndGotoGamePlay();
+		Host.Run(5);
+		Assert.True(module.started);
+	}
+
+	protected static Chunk chunk(int number) => scene.chunkByNumber(number);
+
+	/// <summary>
+	/// A touch on the chunk for one frame, where the gameplay camera shows it, as the Player's tap.
+	/// </summary>
+	protected static void Tap(Chunk target)
+	{
+		Camera camera = Globals.Instance.cameras.gameplayCamera.GetComponent<Camera>();
+		Vector3 p = camera.WorldToScreenPoint(target.transform.position);
+		Host.SetPointer(new Vector2(p.x, p.y), true);
+		Host.Step();
+		Host.SetPointer(new Vector2(p.x, p.y), false);
+		Host.Step();
+	}
+
+	/// <summary>
+	/// Frames until the score screen is there.
+	/// </summary>
+	protected static void WaitForScore(float seconds)
+	{
+		for (float t = 0; t < seconds && Find("ScenesSwitcher/SCORE") == null; t += Host.frameTime) Host.Step();
+		Assert.NotNull(Find("ScenesSwitcher/SCORE"));
+	}
+
+	/// <summary>
+	/// A level ended as GameplayScene.gotoScore hands it on, for the rules' cases the bot does not reach;
+	/// waits for the score screen.
+	/// </summary>
+	protected static void HandOn(GameplayModule module, int level, float time, int reached, bool won)
+	{
+		GameLevelConfig config = new GameLevelConfig();
+		config.levelNumber = level;
+		config.okgoodperfect = module is GameplayModuleEndless ? new[] { 40, 50, 60 } : new[] { 40, 25, 15 };
+		config.module = module;
+		module.levelConfig = config;
+		module.timeElapsed = time;
+		module.nextNumber = reached + 1;
+		module.won = won;
+		controller.levelConfig = config;
+		controller.userProfile.data.lastLevelPlayed = level;
+		Globals.Instance.scenesSwitcher.CreateScoreFromModule(module, .2f);
+		WaitForScore(1);
+	}
+
 	public void Dispose()
 	{
 		Application.logMessageReceived -= OnLog;

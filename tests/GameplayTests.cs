@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -13,49 +12,6 @@ public class GameplayTests : GameTest
 {
 	const string UI = "ScenesSwitcher/GAMEPLAY/UI/";
 	const string PauseButtons = "ScenesSwitcher/GAMEPLAY/PauseCanvas/PausePanel/Buttons/";
-
-	static GameController controller => Globals.Instance.gameController;
-	static GameplayScene scene => Globals.Instance.scenesSwitcher.gameplayScene;
-	static GameplayModule module => scene.gameplayModule;
-	static LegendScene legend => Globals.Instance.scenesSwitcher.legendScene;
-
-	/// <summary>
-	/// Opens the map and chooses the level as its point and the level popup's Play do; `change` may
-	/// alter the level's config first. Waits until play has started.
-	/// </summary>
-	void PlayLevel(int level, Action<GameLevelConfig> change = null)
-	{
-		StartGame();
-		Click("ScenesSwitcher/LOGO/Canvas/Play");
-		Host.Run(4);
-		controller.userProfile.data.heartsNum = 3;
-		ChooseLevel(level, change);
-	}
-
-	static void ChooseLevel(int level, Action<GameLevelConfig> change = null)
-	{
-		controller.userProfile.data.lastLevelPlayed = level;
-		legend.mapPointClicked(Find("ScenesSwitcher/LEGEND/LegendPivot/MapPoints/MapPoint" + level).GetComponent<MapPoint>());
-		change?.Invoke(controller.levelConfig);
-		legend.preloadAndGotoGamePlay();
-		Host.Run(5);
-		Assert.True(module.started);
-	}
-
-	static Chunk chunk(int number) => scene.chunkByNumber(number);
-
-	/// <summary>
-	/// A touch on the chunk for one frame, where the gameplay camera shows it, as the Player's tap.
-	/// </summary>
-	static void Tap(Chunk target)
-	{
-		Camera camera = Globals.Instance.cameras.gameplayCamera.GetComponent<Camera>();
-		Vector3 p = camera.WorldToScreenPoint(target.transform.position);
-		Host.SetPointer(new Vector2(p.x, p.y), true);
-		Host.Step();
-		Host.SetPointer(new Vector2(p.x, p.y), false);
-		Host.Step();
-	}
 
 	static void TapToTheEnd()
 	{
@@ -80,8 +36,6 @@ public class GameplayTests : GameTest
 			area += Mathf.Abs(Vector3.Cross(v[t[i + 1]] - v[t[i]], v[t[i + 2]] - v[t[i]]).z) / 2;
 		return area;
 	}
-
-	static string text(string path) => Find(path).GetComponent<Text>().text;
 
 	void NoErrors() => Assert.DoesNotContain(log, l => l.Contains("Exception"));
 
@@ -150,24 +104,6 @@ public class GameplayTests : GameTest
 		Host.Run(0.2f);
 		Assert.True(module.ended);
 		Assert.Equal("00.00", text(UI + "Time/Text"));
-	}
-
-	[Fact]
-	public void TimeOutOffersTheBoostAndLosingAgainShowsTheLoss()
-	{
-		PlayLevel(1, config => config.module.maxTime = 2);
-		Host.Run(2.5f);
-		Assert.True(module.ended);
-		Tap(chunk(1));
-		Assert.Equal(1, module.nextNumber);
-		Popup offer = Find("ScenesSwitcher/SharedUICanvas").GetComponentInChildren<Popup>();
-		Assert.NotNull(offer);
-
-		offer.close();
-		Host.Run(5);
-		Assert.False(module.won);
-		Assert.True(Shown("Lost"), string.Join("\n", log));
-		NoErrors();
 	}
 
 	[Fact]

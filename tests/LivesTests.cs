@@ -16,13 +16,6 @@ public class LivesTests : GameTest
 	static UserProfile profile => Globals.Instance.gameController.userProfile;
 	static SettingsProfile settings => Globals.Instance.gameController.settingsProfile;
 
-	internal void OpenMap()
-	{
-		StartGame();
-		Click("ScenesSwitcher/LOGO/Canvas/Play");
-		Host.Run(5);
-	}
-
 	static List<string> events => Analytics.Flurry.Instance.events.Select(e => e.name).ToList();
 
 	/// <summary>
@@ -34,15 +27,10 @@ public class LivesTests : GameTest
 		return found != null && found.popupTransform.localScale.x > 0.99f;
 	}
 
-	static string text(string path)
-	{
-		return Find(path).GetComponent<Text>().text;
-	}
-
 	[Fact]
 	public void HeartsAreSpentComeBackWithTimeAndWithoutThemALevelOpensTheLivesPopup()
 	{
-		OpenMap();
+		OpenMap(seconds: 5);
 		Assert.Equal(settings.maximumLives, profile.data.heartsNum);
 		Assert.Equal("5", text(SettingsPath + "LivesSet/Count"));
 
@@ -91,16 +79,6 @@ public class LivesTests : GameTest
 	}
 
 	/// <summary>
-	/// From the map, level 1 is opened and started.
-	/// </summary>
-	internal static void PlayLevel()
-	{
-		Tap("ScenesSwitcher/LEGEND/LegendPivot/MapPoints/MapPoint1");
-		Host.Run(2);
-		Click("LegendPanel/Play");
-	}
-
-	/// <summary>
 	/// Runs the game until the condition holds, two and a half minutes at most.
 	/// </summary>
 	internal static void RunUntil(Func<bool> until)
@@ -109,16 +87,17 @@ public class LivesTests : GameTest
 			Host.Run(0.5f);
 	}
 
-	static GameplayModule module => Globals.Instance.scenesSwitcher.gameplayScene.levelConfig.module;
-
 	[Fact]
 	public void TheClockRunningOutOffersABoostThatGivesTimeAndClosingItLosesTheLevel()
 	{
-		OpenMap();
-		PlayLevel();
+		OpenMap(seconds: 5);
+		ChooseLevel(1);
 		RunUntil(() => shown<LostPopupScript>());
 		Assert.True(shown<LostPopupScript>());
 		Assert.True(module.ended);
+		// A tap after the end is ignored.
+		Tap(chunk(1));
+		Assert.Equal(1, module.nextNumber);
 		Assert.Equal("5", text("LostPanel/Yes/Amount"));
 
 		Click("LostPanel/Yes");
@@ -165,7 +144,7 @@ public class LivesTests : GameTest
 	[Fact]
 	public void BuyingUnpaidComesBackCancelledAndGrantsNothing()
 	{
-		OpenMap();
+		OpenMap(seconds: 5);
 		// The boost pack: its price from the store, a cancelled purchase, the wrong popup, the offer again.
 		profile.data.timeBoostsNum = 0;
 		Click(SettingsPath + "BoostsSet");
@@ -233,7 +212,7 @@ public class LivesTests : GameTest
 	[Fact]
 	public void BuyingPaidGrantsAndSaves()
 	{
-		OpenMap();
+		OpenMap(seconds: 5);
 		AndroidBillingPlugin.answerPurchased = true;
 		profile.data.timeBoostsNum = 0;
 		Click(SettingsPath + "BoostsSet");

@@ -11,20 +11,7 @@ public class MapTests : GameTest
 {
 	const string Points = "ScenesSwitcher/LEGEND/LegendPivot/MapPoints/";
 
-	static GameController controller => Globals.Instance.gameController;
 	static UserProfileData profile => controller.userProfile.data;
-	static LegendScene legend => Globals.Instance.scenesSwitcher.legendScene;
-
-	/// <summary>
-	/// Starts the game, lets the test set the saved state, presses Play on the logo and waits for the map.
-	/// </summary>
-	void OpenMap(System.Action prepare = null, float seconds = 3)
-	{
-		StartGame();
-		prepare?.Invoke();
-		Click("ScenesSwitcher/LOGO/Canvas/Play");
-		Host.Run(seconds);
-	}
 
 	static MapPoint Point(int index) => Find(Points + "MapPoint" + index).GetComponent<MapPoint>();
 

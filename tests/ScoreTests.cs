@@ -12,7 +12,6 @@ public class ScoreTests : GameTest
 	const string Score = "ScenesSwitcher/SCORE/Canvas/";
 	const string Points = "ScenesSwitcher/LEGEND/LegendPivot/MapPoints/";
 
-	static GameController controller => Globals.Instance.gameController;
 	static UserProfile profile => controller.userProfile;
 
 	// A part of the score screen, active or not.
@@ -20,26 +19,10 @@ public class ScoreTests : GameTest
 	static string Text(string path) => Part(path).GetComponent<Text>().text;
 	static string[] Stars() => new[] { 0, 1, 2 }.Select(i => Part("Win/Stars/Star" + i).GetComponent<Animator>().currentState).ToArray();
 
-	// From the map: the level's popup, then Play.
-	static void PlayLevel(int level)
-	{
-		Tap(Find(Points + "MapPoint" + level));
-		Host.Run(1);
-		Click("LegendPanel/Play");
-		Host.Run(4);
-	}
-
-	// Frames until the score screen is there.
-	static void WaitForScore(float seconds)
-	{
-		for (float t = 0; t < seconds && Find("ScenesSwitcher/SCORE") == null; t += Host.frameTime) Host.Step();
-		Assert.NotNull(Find("ScenesSwitcher/SCORE"));
-	}
-
 	// From the map, a level won by the bot.
 	static void PlayWithBot(int level)
 	{
-		PlayLevel(level);
+		ChooseLevel(level);
 		Click("ScenesSwitcher/GAMEPLAY/UI/Bot");
 		WaitForScore(40);
 	}
@@ -50,22 +33,6 @@ public class ScoreTests : GameTest
 		Click("ScenesSwitcher/LOGO/Canvas/Play");
 		Host.Run(3);
 		PlayWithBot(1);
-	}
-
-	// A level ended as GameplayScene.gotoScore hands it on, for the rules' cases the bot does not reach.
-	static void HandOn(GameplayModule module, int level, float time, int reached, bool won)
-	{
-		GameLevelConfig config = new GameLevelConfig();
-		config.levelNumber = level;
-		config.okgoodperfect = module is GameplayModuleEndless ? new[] { 40, 50, 60 } : new[] { 40, 25, 15 };
-		config.module = module;
-		module.levelConfig = config;
-		module.timeElapsed = time;
-		module.nextNumber = reached + 1;
-		module.won = won;
-		profile.data.lastLevelPlayed = level;
-		Globals.Instance.scenesSwitcher.CreateScoreFromModule(module, .2f);
-		WaitForScore(1);
 	}
 
 	[Fact]
@@ -132,10 +99,8 @@ public class ScoreTests : GameTest
 	[Fact]
 	public void ALostLevelShowsTheLostPanelTakesAHeartAndBringsTheMapMusicBack()
 	{
-		StartGame();
-		Click("ScenesSwitcher/LOGO/Canvas/Play");
-		Host.Run(3);
-		PlayLevel(1);
+		OpenMap();
+		ChooseLevel(1);
 		Assert.Equal(5, profile.data.heartsNum);
 		Audio audio = Globals.Instance.audio;
 		Assert.Equal(0f, audio.musicLegend.source.volume);

@@ -21,13 +21,6 @@ public class SettingsTests : GameTest
 	static Audio audio => Globals.Instance.audio;
 	static List<string> events => Analytics.Flurry.Instance.events.Select(e => e.name).ToList();
 
-	void OpenMap()
-	{
-		StartGame();
-		Click("ScenesSwitcher/LOGO/Canvas/Play");
-		Host.Run(5);
-	}
-
 	static TwoIconsToggle toggle(string name)
 	{
 		return Find(SettingsPath + "Panel/" + name).GetComponent<TwoIconsToggle>();
@@ -49,7 +42,7 @@ public class SettingsTests : GameTest
 	[Fact]
 	public void SettingsPanelSlidesAndItsSwitchesTurnMusicAndSoundsOffAndOnAcrossARestart()
 	{
-		OpenMap();
+		OpenMap(seconds: 5);
 		RectTransform panel = Find(SettingsPath).GetComponent<RectTransform>();
 		Assert.Equal(-900, panel.anchoredPosition.y, 1);
 		Click(SettingsPath + "SettingsButton");
@@ -73,10 +66,10 @@ public class SettingsTests : GameTest
 		Assert.Equal(-600, panel.anchoredPosition.y, 1);
 
 		// Starting a level saves them; after a restart the switches show them and the music stays off.
-		LivesTests.PlayLevel();
+		ChooseLevel(1);
 		Host.Run(3);
 		Restart();
-		OpenMap();
+		OpenMap(seconds: 5);
 		Assert.False(toggle("Music").isOn);
 		Assert.False(toggle("Sounds").isOn);
 		Assert.Equal(0, audio.musicLegend.source.volume, 2);
@@ -91,7 +84,7 @@ public class SettingsTests : GameTest
 	[Fact]
 	public void AboutListsTheAppsScrollsOpensTheirStorePagesAndCloses()
 	{
-		OpenMap();
+		OpenMap(seconds: 5);
 		Click(SettingsPath + "SettingsButton");
 		Click(SettingsPath + "Panel/About");
 		Transform list = Find("AboutRect/AppsList").transform;
@@ -144,7 +137,7 @@ public class SettingsTests : GameTest
 		profile.data.lastRateGame = lastRateGame;
 		profile.Save();
 		Restart();
-		OpenMap();
+		OpenMap(seconds: 5);
 		Host.Run(2);
 	}
 
@@ -190,7 +183,7 @@ public class SettingsTests : GameTest
 
 		// Rated and saved: it does not come again.
 		Restart();
-		OpenMap();
+		OpenMap(seconds: 5);
 		Host.Run(2);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<RateUsPopup>());
 
@@ -207,7 +200,7 @@ public class SettingsTests : GameTest
 	[Fact]
 	public void SoundsPlayOnceThroughTheirOwnObjectAndMusicAndMixerFollowTheGame()
 	{
-		OpenMap();
+		OpenMap(seconds: 5);
 		string[] sounds = { "Bats", "BonusNext", "BonusPrev", "BonusTimeIn", "BonusTimeOut", "ButtonClick", "FieldAppear", "HeartBeat",
 			"LegendIn", "LegendOut", "MemoryGameplayIn", "NewMedal", "NewRecord", "PauseIn", "PauseOut", "Rotate", "ScoreLost", "ScoreStar",
 			"ScoreTimeCounter", "ScoreWin", "SettingsIn", "SettingsOut", "Swap", "TimeBoostUsed", "TimeExtenderPopup" };
@@ -232,7 +225,7 @@ public class SettingsTests : GameTest
 		Assert.Equal(1, audio.musicLegend.source.volume, 2);
 		Assert.Equal(0, audio.musicGameplay.source.volume, 2);
 		Assert.Same(audio.defaultMixer, UnityEngine.Audio.AudioMixerSnapshot.current);
-		LivesTests.PlayLevel();
+		ChooseLevel(1);
 		Host.Run(3);
 		Assert.Equal(0, audio.musicLegend.source.volume, 2);
 		Assert.Equal(1, audio.musicGameplay.source.volume, 2);
@@ -252,7 +245,7 @@ public class SettingsTests : GameTest
 	[Fact]
 	public void EventsOfTheGameGoToAnalyticsWithThePlayersId()
 	{
-		OpenMap();
+		OpenMap(seconds: 5);
 		Click(SettingsPath + "SettingsButton");
 		Click(SettingsPath + "Panel/FBLogin");
 		Host.Run(2);
@@ -262,7 +255,7 @@ public class SettingsTests : GameTest
 
 		Click(SettingsPath + "SettingsButton");
 		Host.Run(1);
-		LivesTests.PlayLevel();
+		ChooseLevel(1);
 		Host.Run(1);
 		Assert.Equal("1", Analytics.Flurry.Instance.events.Last(e => e.name == "StartLevel").parameters["levelId"]);
 		LivesTests.RunUntil(() => UnityEngine.Object.FindObjectOfType<LostPopupScript>() != null);
@@ -273,7 +266,7 @@ public class SettingsTests : GameTest
 
 		Click("ScenesSwitcher/SCORE/Canvas/Lost/Map");
 		Host.Run(4);
-		LivesTests.PlayLevel();
+		ChooseLevel(1);
 		Host.Run(5);
 		Click("ScenesSwitcher/GAMEPLAY/UI/Bot");
 		LivesTests.RunUntil(() => events.Contains("LevelUnlocked"));
