@@ -89,9 +89,9 @@ public class FBController : MonoBehaviour {
 
 	public void FBLoginCallback(IResult result)
 	{
-		// Reads the token before checking the login state, so a cancelled or failed login can fail
-		// here.
-		Debug.Log ("<color=green>Logged in. ID: " + AccessToken.CurrentAccessToken.UserId+" with result </color>"+result.RawResult);
+		// A cancelled or failed login leaves no token to read.
+		if (FB.IsLoggedIn)
+			Debug.Log ("<color=green>Logged in. ID: " + AccessToken.CurrentAccessToken.UserId+" with result </color>"+result.RawResult);
 
 		fbLoggedIn();
 	}

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 public class LegendLinesScript : MonoBehaviour
 {
 	private Object linePrefab;
+	private List<MapPoint> mapPoints;
 
 	void Start ()
 	{
@@ -11,14 +12,16 @@ public class LegendLinesScript : MonoBehaviour
 		linePrefab = Resources.Load("Prefabs/Legend/LegendLine");
 	}
 
-	void Update ()
+	// The points move with the map camera (MapPoint.Update), so the lines follow them each frame.
+	void LateUpdate ()
 	{
-	
+		if (mapPoints != null) DrawLinesForMapPoints(mapPoints);
 	}
 
 	public void DrawLinesForMapPoints(List<MapPoint> mapPoints){
+		this.mapPoints = mapPoints;
 		// One line from each point to the next, in this object's space (the points' parent); a line
-		// drawn before is reused, so redrawing on every appearance does not add more.
+		// drawn before is reused, so redrawing does not add more.
 		for (int i = 1; i < mapPoints.Count; i++) {
 			Transform line = transform.Find("Line" + i);
 			if (line == null) {

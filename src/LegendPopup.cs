@@ -46,7 +46,8 @@ public class LegendPopup : Popup
 
     public void FBLoginCallback(IResult result)
     {
-        Debug.Log("Logged in. ID: " + AccessToken.CurrentAccessToken.UserId + " with result " + result.RawResult);
+        if (FB.IsLoggedIn)
+            Debug.Log("Logged in. ID: " + AccessToken.CurrentAccessToken.UserId + " with result " + result.RawResult);
         Globals.Instance.fbController.FBLoginCallback(result);
         this.appearWithConfig(this.config);
         Globals.Instance.scenesSwitcher.legendScene.legendUpdate(5f);

@@ -154,7 +154,7 @@ public class LivesPopup : Popup
             return;
         }
 
-        inviteButton.gameObject.SetActive(false);
+        inviteButton.gameObject.SetActive(Facebook.Unity.FB.IsLoggedIn && DateTime.Now.Ticks - Globals.Instance.gameController.userProfile.data.lastInviteTime > inviteTimeoutInTicks);
     }
 
     private void Update()
@@ -193,6 +193,7 @@ public class LivesPopup : Popup
         if (this.inviteButton.enabled)
         {
             Globals.Instance.fbController.inviteFriends();
+            this.checkInvitePossibility();
         }
     }
 

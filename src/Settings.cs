@@ -68,6 +68,7 @@ public class Settings : AppearingDisappearingObject {
         appearing = 0;
         isEnabled = true;
         hideDeep();
+        opened = false;
         canvasGroup.alpha = 0;
         show(true);
 

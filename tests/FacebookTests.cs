@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Facebook.Unity;
 using Parse;
@@ -227,16 +229,62 @@ public class FacebookTests : GameTest
 	}
 
 	[Fact]
-	public void InviteGivesAHeartPerFriendUpToTheMaximum()
+	public void TheLivesPopupInvitesFriendsForAHeartEachOncePerDelay()
 	{
 		signInFromLogo();
+		Click("ScenesSwitcher/LOGO/Canvas/Play");
+		Host.Run(5);
 		profile.data.heartsNum = 1;
-		Globals.Instance.fbController.inviteFriends();
+		Click(LivesTests.SettingsPath + "LivesSet");
+		Host.Run(1);
+		GameObject invite = Find(LivesTests.Canvas + "LivesPopup/LivesPanel/Buttons/Invite");
+		long delay = invite.GetComponentInParent<LivesPopup>().inviteTimeoutInTicks;
+		Click(LivesTests.Canvas + "LivesPopup/LivesPanel/Buttons/Invite");
 		Assert.Equal(4, profile.data.heartsNum);
-		Assert.NotEqual(0, profile.data.lastInviteTime);
+		Assert.False(invite.activeSelf);
 
-		Globals.Instance.fbController.inviteFriends();
+		// Once the delay has passed it shows again; the hearts stop at the maximum.
+		Click(LivesTests.Canvas + "LivesPopup/Background");
+		Host.Run(1);
+		profile.data.lastInviteTime -= delay;
+		Click(LivesTests.SettingsPath + "LivesSet");
+		Host.Run(1);
+		Click(LivesTests.Canvas + "LivesPopup/LivesPanel/Buttons/Invite");
 		Assert.Equal(Globals.Instance.gameController.settingsProfile.maximumLives, profile.data.heartsNum);
+	}
+
+	[Fact]
+	public void AFailedSignInLeavesThePlayerSignedOutFromTheLogoTheLevelPopupAndTheSettings()
+	{
+		string file = Path.Combine(AppContext.BaseDirectory, "Facebook", "player.json");
+		string player = File.ReadAllText(file);
+		File.WriteAllText(file, "{ \"name\": \"Alex Morgan\" }");
+		try {
+			StartGame();
+			Click("ScenesSwitcher/LOGO/Canvas/FBButton");
+			Host.Run(1.5f);
+			Assert.False(FB.IsLoggedIn);
+			Assert.Equal("Login", text("ScenesSwitcher/LOGO/Canvas/FBButton/Text"));
+
+			Click("ScenesSwitcher/LOGO/Canvas/Play");
+			Host.Run(4);
+			LegendPopup popup = openLevelPopup();
+			Host.pointerOverUI = true;
+			popup.FBLogin.GetComponent<Button>().Press();
+			Host.pointerOverUI = false;
+			Host.Run(1);
+			Assert.False(FB.IsLoggedIn);
+			Assert.True(popup.FBLogin.gameObject.activeSelf);
+
+			Click("ScenesSwitcher/LEGEND/UICanvas/Settings/SettingsButton");
+			Click("ScenesSwitcher/LEGEND/UICanvas/Settings/Panel/FBLogin");
+			Host.Run(6);
+			Assert.False(FB.IsLoggedIn);
+			Assert.Equal("Login", text("ScenesSwitcher/LEGEND/UICanvas/Settings/Panel/FBLogin/Text"));
+			Assert.DoesNotContain(log, l => l.Contains("Exception:"));
+		} finally {
+			File.WriteAllText(file, player);
+		}
 	}
 
 	[Fact]

@@ -193,6 +193,8 @@ public class LivesTests : GameTest
 		Assert.True(shown<LivesPopup>());
 		Assert.False(Find(Canvas + "LivesPopup").GetComponent<LivesPopup>().bgLocked);
 		Assert.True(Find(Canvas + "LivesPopup/LivesPanel/Buttons/Refill").activeInHierarchy);
+		// Signed out, there is no one to invite.
+		Assert.Null(Find(Canvas + "LivesPopup/LivesPanel/Buttons/Invite"));
 		Click(Canvas + "LivesPopup/Background");
 		Host.Run(1);
 

@@ -85,6 +85,12 @@ public class MapTests : GameTest
 		Assert.Null(Find("ScenesSwitcher/LEGEND/LegendPivot/Stages/Stage1"));
 		Assert.NotNull(Find("ScenesSwitcher/LEGEND/LegendPivot/Stages/Stage4"));
 		Assert.Equal(new[] { 1, 2, 3 }, legend.stages.Keys.OrderBy(k => k));
+		// The points moved with the map camera, and the lines still meet them.
+		for (int i = 1; i < legend.mapPoints.Count; i++) {
+			LineRenderer line = Find(Points + "LegendLines/Line" + i).GetComponent<LineRenderer>();
+			Assert.Equal(legend.mapPoints[i - 1].transform.localPosition, line.GetPosition(0));
+			Assert.Equal(legend.mapPoints[i].transform.localPosition, line.GetPosition(1));
+		}
 	}
 
 	[Fact]

@@ -243,6 +243,21 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
+	public void AfterASignInFromThePanelTheMapRestartsAndTheButtonOpensThePanelAtOnce()
+	{
+		OpenMap(seconds: 5);
+		RectTransform panel = Find(SettingsPath).GetComponent<RectTransform>();
+		Click(SettingsPath + "SettingsButton");
+		Click(SettingsPath + "Panel/FBLogin");
+		Host.Run(7);
+		Assert.True(Facebook.Unity.FB.IsLoggedIn);
+		Assert.Equal(-900, panel.anchoredPosition.y, 1);
+		Click(SettingsPath + "SettingsButton");
+		Host.Run(1);
+		Assert.Equal(0, panel.anchoredPosition.y, 1);
+	}
+
+	[Fact]
 	public void EventsOfTheGameGoToAnalyticsWithThePlayersId()
 	{
 		OpenMap(seconds: 5);
