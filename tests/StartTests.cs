@@ -31,6 +31,13 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void TheMapMusicPlaysFromTheStart()
+	{
+		StartGame();
+		Assert.True(Globals.Instance.audio.musicLegend.source.isPlaying);
+	}
+
+	[Fact]
 	public void SavedConfigAndProfileAreTheOnesTakenAtTheNextStart()
 	{
 		string config = File.ReadAllText(Path.Combine(Host.dataRoot, "StreamingAssets", "config.json"));

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's AudioSource: keeps clip, volume, pitch and the other settings, and the
 // play state (playing from Play/PlayDelayed until the clip's length has passed in game time, or until Stop;
 // a looping source plays until stopped); makes no sound. PlayClipAtPoint keeps and logs the clips it played.
-// playOnAwake is kept as a setting only (the stand-in runs no lifecycle on engine components).
+// A source with a clip and playOnAwake (on unless the layout turns it off) plays when its object becomes live.
 using System;
 using System.Collections.Generic;
 

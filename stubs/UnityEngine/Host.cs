@@ -158,13 +158,14 @@ namespace UnityEngine
 		}
 
 		// g has just become live (in the scene and active in the hierarchy): Awake and OnEnable its scripts and
-		// those of its active children.
+		// those of its active children; its audio sources with a clip and playOnAwake play.
 		internal static void Activate(GameObject g)
 		{
 			foreach (Component c in g.components.ToArray())
 			{
 				if (!g.isLive) return;
 				if (c is MonoBehaviour mb && !mb.destroyed) AwakeAndEnable(mb);
+				else if (c is AudioSource a && a.enabled && a.playOnAwake && a.clip != null) a.Play();
 			}
 			foreach (Transform t in g.transform.children.ToArray())
 				if (g.isLive && t.gameObject.m_active && !t.destroyed) Activate(t.gameObject);
