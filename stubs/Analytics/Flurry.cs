@@ -1,6 +1,6 @@
 // Stand-in for the Flurry Analytics plug-in for Unity (Analytics.Flurry, Analytics.FlurryAndroid): keeps
-// the session's API key, the user id and every event with its parameters, readable by tests, and logs
-// each with Debug.Log while FlurryAndroid.SetLogEnabled(true) is on.
+// the user id and every event with its parameters, readable by tests, and logs each (and the session's
+// start) with Debug.Log while FlurryAndroid.SetLogEnabled(true) is on.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -25,15 +25,12 @@ namespace Analytics
 			public Dictionary<string, string> parameters;
 		}
 
-		/// <summary>The API key the session was started with (the Android one); null before StartSession.</summary>
-		public string apiKey { get; private set; }
 		public string userId { get; private set; }
 		public readonly List<Event> events = new List<Event>();
 
 		public void StartSession(string apiKeyIOS, string apiKeyAndroid)
 		{
-			apiKey = apiKeyAndroid;
-			log("session started with key " + apiKey);
+			log("session started with key " + apiKeyAndroid);
 		}
 
 		public void LogUserID(string userId)

@@ -29,12 +29,6 @@ public class AndroidBillingPlugin
 	readonly HashSet<string> consumables = new HashSet<string>();
 	readonly List<string> ownedItems = new List<string>();
 
-	/// <summary>The non-consumable items bought (only possible with answerPurchased), which a restore gives back.</summary>
-	public static IReadOnlyList<string> Owned
-	{
-		get { return getInstance().ownedItems; }
-	}
-
 	/// <summary>Forgets what was bought and sets answerPurchased back to false (for tests).</summary>
 	public static void Reset()
 	{

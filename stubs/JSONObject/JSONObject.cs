@@ -28,13 +28,18 @@ public class JSONObject
 	public bool b;
 	double number;
 
+	static readonly JsonDocumentOptions readOptions = new JsonDocumentOptions {
+		AllowTrailingCommas = true,
+		CommentHandling = JsonCommentHandling.Skip
+	};
+
 	public JSONObject(string str) {
 		if (string.IsNullOrWhiteSpace(str)) {
 			type = Type.NULL;
 			return;
 		}
 		try {
-			using (JsonDocument doc = JsonDocument.Parse(str, MiniJSON.Json.readOptions)) {
+			using (JsonDocument doc = JsonDocument.Parse(str, readOptions)) {
 				fill(doc.RootElement);
 			}
 		} catch (JsonException e) {

@@ -1,40 +1,15 @@
-// Stand-in for the MiniJSON library (namespace MiniJSON, static class Json): turns JSON text into
-// Dictionary<string,object> / List<object> / string / long / double / bool / null and back.
-// Parsing is handed on to System.Text.Json; writing is the small JsonWriter below, which the
-// JSONObject stand-in and Facebook.MiniJSON.Json use too.
+// Stand-in for the MiniJSON library (namespace MiniJSON, static class Json): writes dictionaries, lists,
+// strings, numbers, booleans and null as JSON text (the game only writes with it), with the small
+// JsonWriter below, which the JSONObject stand-in and Facebook.MiniJSON.Json use too.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
-using System.Text.Json;
 
 namespace MiniJSON
 {
 	public static class Json
 	{
-		internal static readonly JsonDocumentOptions readOptions = new JsonDocumentOptions {
-			AllowTrailingCommas = true,
-			CommentHandling = JsonCommentHandling.Skip
-		};
-
-		/// <summary>
-		/// Parses JSON text; objects become Dictionary&lt;string,object&gt;, arrays List&lt;object&gt;,
-		/// whole numbers long, other numbers double. Returns null for null or malformed text.
-		/// </summary>
-		public static object Deserialize(string json) {
-			if (json == null) {
-				return null;
-			}
-			try {
-				using (JsonDocument doc = JsonDocument.Parse(json, readOptions)) {
-					return toObject(doc.RootElement);
-				}
-			} catch (JsonException) {
-				return null;
-			}
-		}
-
 		/// <summary>
 		/// Writes dictionaries, lists, strings, numbers, booleans and null as JSON text; any other
 		/// object is written as the string of its ToString().
@@ -43,37 +18,6 @@ namespace MiniJSON
 			StringBuilder sb = new StringBuilder();
 			JsonWriter.WriteValue(sb, obj);
 			return sb.ToString();
-		}
-
-		static object toObject(JsonElement e) {
-			switch (e.ValueKind) {
-				case JsonValueKind.Object:
-					Dictionary<string, object> dict = new Dictionary<string, object>();
-					foreach (JsonProperty p in e.EnumerateObject()) {
-						dict[p.Name] = toObject(p.Value);
-					}
-					return dict;
-				case JsonValueKind.Array:
-					List<object> list = new List<object>();
-					foreach (JsonElement item in e.EnumerateArray()) {
-						list.Add(toObject(item));
-					}
-					return list;
-				case JsonValueKind.String:
-					return e.GetString();
-				case JsonValueKind.Number:
-					long l;
-					if (e.TryGetInt64(out l)) {
-						return l;
-					}
-					return e.GetDouble();
-				case JsonValueKind.True:
-					return true;
-				case JsonValueKind.False:
-					return false;
-				default:
-					return null;
-			}
 		}
 	}
 

@@ -1,5 +1,5 @@
 // Stand-in for the push/local notifications plug-in (PushNotifications, LocalNotification): keeps every
-// notification scheduled and every id cancelled, readable by tests, and logs them. Nothing is shown.
+// notification scheduled and not cancelled, readable by tests, and logs what it is given. Nothing is shown.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,12 +46,8 @@ public class PushNotifications
 
 public static class LocalNotification
 {
-	/// <summary>Every id passed to CancelNotification, in order.</summary>
-	public static readonly List<int> cancelled = new List<int>();
-
 	public static void CancelNotification(int id)
 	{
-		cancelled.Add(id);
 		PushNotifications.Instance.cancel(id);
 		Debug.Log("Notification " + id + " cancelled");
 	}

@@ -8,9 +8,6 @@ public class Sharing
 	public class Email
 	{
 		public string body;
-		public string attachmentPath;
-		public string subject;
-		public string recipient;
 	}
 
 	static Sharing instance;
@@ -42,7 +39,7 @@ public class Sharing
 
 	public void ShareEmail(string body, string attachmentPath, string subject, string recipient)
 	{
-		emails.Add(new Email { body = body, attachmentPath = attachmentPath, subject = subject, recipient = recipient });
+		emails.Add(new Email { body = body });
 		Debug.Log("Sharing: e-mail to " + recipient + " \"" + subject + "\"" + (attachmentPath != null ? " with " + attachmentPath : "") + ", " + (body ?? "").Length + " characters");
 	}
 }

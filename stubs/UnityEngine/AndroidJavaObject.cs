@@ -19,14 +19,6 @@ namespace UnityEngine
 		internal readonly object instance;
 		bool disposed;
 
-		/// <summary>Creates an object of the Java class: the stand-in's constructor gets the arguments.</summary>
-		public AndroidJavaObject(string className, params object[] args)
-		{
-			this.className = className;
-			standInType = AndroidJavaStandIns.typeFor(className);
-			instance = Activator.CreateInstance(standInType, unwrap(args ?? new object[0]));
-		}
-
 		internal AndroidJavaObject(Type standInType, string className, object instance)
 		{
 			this.standInType = standInType;

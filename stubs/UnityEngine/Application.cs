@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Application: where the data is (persistentDataPath from the environment
-// variable GAME_DATA_DIR, else ~/.local/share/NumbersGame; streamingAssetsPath and dataPath under
+// variable GAME_DATA_DIR, else ~/.local/share/NumbersGame; streamingAssetsPath under
 // Host.dataRoot), OpenURL (logged and kept in openedURLs), Quit (sets Host.quitRequested) and
 // LoadLevelAdditiveAsync (adds Scenes/<name>.json to the scene a frame later).
 using System;
@@ -15,9 +15,6 @@ namespace UnityEngine
 		public static event LogCallback logMessageReceived;
 
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool isPlaying => true;
-		public static string version => "1.0";
-		public static SystemLanguage systemLanguage => SystemLanguage.English;
 
 		// The URLs that OpenURL was given, in order.
 		public static readonly List<string> openedURLs = new List<string>();
@@ -34,7 +31,6 @@ namespace UnityEngine
 			}
 		}
 		public static string streamingAssetsPath => Path.Combine(Host.dataRoot, "StreamingAssets");
-		public static string dataPath => Host.dataRoot;
 
 		public static void Quit()
 		{
@@ -82,6 +78,4 @@ namespace UnityEngine
 			targetFrameRate = -1;
 		}
 	}
-
-	public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 	public sealed class AudioClip : UnityEngine.Object
 	{
 		int m_Samples;
-		int m_Channels;
 		int m_Frequency;
 
 		// a blank clip of no length
@@ -18,9 +17,6 @@ namespace UnityEngine
 		}
 
 		public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
-		public int samples { get { return m_Samples; } }
-		public int channels { get { return m_Channels; } }
-		public int frequency { get { return m_Frequency; } }
 
 		// A clip named after the file (without extension); its length comes from the WAV header,
 		// 0 when the file is missing or not a WAV file.
@@ -53,7 +49,6 @@ namespace UnityEngine
 			if (Tag(reader) != "WAVE")
 				return;
 			int blockAlign = 0;
-			int channels = 0;
 			int frequency = 0;
 			while (reader.BaseStream.Position + 8 <= reader.BaseStream.Length)
 			{
@@ -63,7 +58,7 @@ namespace UnityEngine
 				if (id == "fmt " && size >= 16)
 				{
 					reader.ReadUInt16();
-					channels = reader.ReadUInt16();
+					reader.ReadUInt16();
 					frequency = (int)reader.ReadUInt32();
 					reader.ReadUInt32();
 					blockAlign = reader.ReadUInt16();
@@ -71,7 +66,6 @@ namespace UnityEngine
 				else if (id == "data" && blockAlign > 0)
 				{
 					long available = Math.Min(size, reader.BaseStream.Length - reader.BaseStream.Position);
-					m_Channels = channels;
 					m_Frequency = frequency;
 					m_Samples = (int)(available / blockAlign);
 					return;

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's AudioSource: keeps clip, volume, pitch and the other settings, and the
-// play state (playing from Play/PlayDelayed until the clip's length has passed in game time, or until Stop;
-// a looping source plays until stopped); makes no sound. PlayClipAtPoint keeps and logs the clips it played.
+// play state (playing from Play/PlayDelayed until the clip's length has passed in game time; a looping
+// source plays on); makes no sound. PlayClipAtPoint keeps and logs the clips it played.
 // A source with a clip and playOnAwake (on unless the layout turns it off) plays when its object becomes live.
 using System;
 using System.Collections.Generic;
@@ -13,10 +13,8 @@ namespace UnityEngine
 		[SerializeField] float m_Volume = 1f;
 		[SerializeField] float m_Pitch = 1f;
 		[SerializeField] float m_SpatialBlend;
-		[SerializeField] float m_MinDistance = 1f;
 		[SerializeField] float m_MaxDistance = 500f;
 		[SerializeField] bool m_Loop;
-		[SerializeField] bool m_Mute;
 		[SerializeField] bool m_PlayOnAwake = true;
 		[NonSerialized] bool m_Playing;
 		[NonSerialized] float m_StartTime;
@@ -49,20 +47,6 @@ namespace UnityEngine
 			}
 		}
 
-		// seconds into the clip
-		public float time
-		{
-			get
-			{
-				if (!isPlaying)
-					return 0f;
-				float t = (Time.time - m_StartTime) * Math.Abs(m_Pitch);
-				if (m_Loop && m_Clip.length > 0f)
-					t %= m_Clip.length;
-				return t;
-			}
-		}
-
 		public void Play()
 		{
 			PlayDelayed(0f);
@@ -72,16 +56,6 @@ namespace UnityEngine
 		{
 			m_Playing = true;
 			m_StartTime = Time.time + delay;
-		}
-
-		public void Stop()
-		{
-			m_Playing = false;
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-		{
-			PlayClipAtPoint(clip, position, 1f);
 		}
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)

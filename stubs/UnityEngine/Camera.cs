@@ -15,15 +15,10 @@ namespace UnityEngine
 		public bool orthographic { get; set; } = true;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
+		// the viewport rect, as fractions of the screen
 		internal float vx, vy, vw = 1, vh = 1;
 		float fixedAspect = -1;
 
-		// The viewport rect, as fractions of the screen.
-		public Rect rect
-		{
-			get => new Rect(vx, vy, vw, vh);
-			set { float[] r = RectParts(value); vx = r[0]; vy = r[1]; vw = r[2]; vh = r[3]; }
-		}
 		public Rect pixelRect
 		{
 			get => new Rect(vx * Screen.width, vy * Screen.height, vw * Screen.width, vh * Screen.height);
@@ -72,9 +67,6 @@ namespace UnityEngine
 
 		// The enabled cameras on active objects of the scene.
 		public static Camera[] allCameras => Engine.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray();
-		// The first enabled camera tagged "MainCamera".
-		public static Camera main => allCameras.FirstOrDefault(c => c.gameObject.tag == "MainCamera");
-		public static Camera current => null;
 
 		bool Contains(float sx, float sy) =>
 			sx >= vx * Screen.width && sx <= (vx + vw) * Screen.width && sy >= vy * Screen.height && sy <= (vy + vh) * Screen.height;

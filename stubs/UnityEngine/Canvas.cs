@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's Canvas: the root of a UI; keeps its scale factor (default 1), camera
-// and sorting order. Its pixel rect is the whole screen.
+// Stand-in for the Unity engine's Canvas: the root of a UI; keeps its scale factor (default 1) and camera.
+// Its pixel rect is the whole screen.
 namespace UnityEngine
 {
 	[RequireComponent(typeof(RectTransform))]
@@ -7,11 +7,9 @@ namespace UnityEngine
 	{
 		[SerializeField] float m_ScaleFactor = 1f;
 		[SerializeField] Camera m_Camera;
-		[SerializeField] int m_SortingOrder;
 
 		public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value; } }
 		public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; } }
-		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
 	}
 }

@@ -2,8 +2,8 @@
 // frame loop (Engine.Frame in Host.cs). A coroutine runs at once up to its first yield, then resumes after the
 // Updates of a later frame when what it waits for is there: null or any other object (the next frame),
 // WaitForSeconds (scaled time), WaitForFixedUpdate (the next frame), WaitForEndOfFrame (after LateUpdate), a
-// nested IEnumerator or a Coroutine (until it ends), AsyncOperation or WWW (until isDone). It stops when its
-// object is destroyed or deactivated.
+// nested IEnumerator or a Coroutine (until it ends), AsyncOperation (until isDone) or WWW (until it has
+// finished). It stops when its object is destroyed or deactivated.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -164,19 +164,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Stop(Coroutine c)
-		{
-			if (c != null && !c.done) Finish(c);
-		}
-
 		internal static void StopByName(MonoBehaviour mb, string methodName)
 		{
 			foreach (Coroutine c in running.Where(c => c.owner == (object)mb && c.methodName == methodName).ToArray()) Finish(c);
-		}
-
-		internal static void StopRoutine(MonoBehaviour mb, IEnumerator routine)
-		{
-			foreach (Coroutine c in running.Where(c => c.owner == (object)mb && c.routine == routine).ToArray()) Finish(c);
 		}
 
 		internal static void StopAll(MonoBehaviour mb)
@@ -196,9 +186,6 @@ namespace UnityEngine
 		{
 			invokes.RemoveAll(e => e.owner == (object)mb && (methodName == null || e.name == methodName));
 		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string methodName) =>
-			invokes.Any(e => e.owner == (object)mb && (methodName == null || e.name == methodName));
 
 		// Calls the invokes that are due, earliest first; as in the engine, an inactive object's invokes
 		// still run, a destroyed one's are dropped.

@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		public static Vector3 V3(float x, float y, float z) => new Vector3 { x = x, y = y, z = z };
 		public static Vector2 V2(float x, float y) => new Vector2 { x = x, y = y };
-		public static Vector3 V3(Vector2 v) => V3(v.x, v.y, 0);
-		public static Vector2 V2(Vector3 v) => V2(v.x, v.y);
 		public static Quaternion Q(float x, float y, float z, float w) => new Quaternion { x = x, y = y, z = z, w = w };
 		public static Quaternion Identity => Q(0, 0, 0, 1);
 		public static Vector3 Add(Vector3 a, Vector3 b) => V3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -54,32 +52,6 @@ namespace UnityEngine
 			Quaternion qy = Q(0, (float)Math.Sin(y * d), 0, (float)Math.Cos(y * d));
 			Quaternion qz = Q(0, 0, (float)Math.Sin(z * d), (float)Math.Cos(z * d));
 			return Mul(Mul(qy, qx), qz);
-		}
-		public static Vector3 ToEuler(Quaternion q)
-		{
-			q = Fix(q);
-			double sx = 2 * (q.w * q.x - q.y * q.z);
-			sx = Math.Max(-1, Math.Min(1, sx));
-			double x = Math.Asin(sx);
-			double y, z;
-			if (Math.Abs(sx) > 0.99999)
-			{
-				y = Math.Atan2(-2 * (q.x * q.z - q.w * q.y), 1 - 2 * (q.y * q.y + q.z * q.z));
-				z = 0;
-			}
-			else
-			{
-				y = Math.Atan2(2 * (q.w * q.y + q.x * q.z), 1 - 2 * (q.x * q.x + q.y * q.y));
-				z = Math.Atan2(2 * (q.w * q.z + q.x * q.y), 1 - 2 * (q.x * q.x + q.z * q.z));
-			}
-			return V3(Deg(x), Deg(y), Deg(z));
-		}
-		static float Deg(double r)
-		{
-			double d = r * 180 / Math.PI % 360;
-			if (d < 0) d += 360;
-			if (d > 359.9999) d = 0;
-			return (float)d;
 		}
 		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
 		{

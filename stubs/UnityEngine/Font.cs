@@ -5,16 +5,6 @@ namespace UnityEngine
 	{
 		[SerializeField] Material m_Material;
 
-		// a blank font (what Resources.Load gives for a font file)
-		public Font()
-		{
-		}
-
-		public Font(string name)
-		{
-			this.name = name;
-		}
-
 		public Material material
 		{
 			get

@@ -50,13 +50,6 @@ namespace UnityEngine
 
 		// A key that is down during the next frame only.
 		public static void PressKey(KeyCode key) => Input.PressKey(key);
-
-		// The screen size in pixels (1080 x 1920 unless set).
-		public static void SetScreenSize(int width, int height)
-		{
-			Screen.width = width;
-			Screen.height = height;
-		}
 	}
 
 	internal static class Engine
@@ -66,7 +59,6 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
 		static readonly List<(Object obj, float due)> pendingDestroys = new List<(Object, float)>();
-		internal static bool inFrame;
 
 		internal static void Reset()
 		{
@@ -81,7 +73,6 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Reset();
 			Application.Reset();
-			Layout.Reset();
 			Screen.width = 1080;
 			Screen.height = 1920;
 			Host.pointerOverUI = false;
@@ -99,28 +90,20 @@ namespace UnityEngine
 
 		internal static void Frame()
 		{
-			inFrame = true;
-			try
-			{
-				Time.Advance(Host.frameTime);
-				Input.NextFrame();
-				Application.RunPendingLoads();
-				RunStarts();
-				Input.SendMouseMessages();
-				foreach (MonoBehaviour mb in behaviours.ToArray())
-					if (mb.enabledState && mb.started && !mb.destroyed) Call(mb, "Update");
-				Coroutines.RunInvokes();
-				Coroutines.RunFrame();
-				foreach (MonoBehaviour mb in behaviours.ToArray())
-					if (mb.enabledState && mb.started && !mb.destroyed) Call(mb, "LateUpdate");
-				Coroutines.RunEndOfFrame();
-				RunDestroys();
-				behaviours.RemoveAll(b => b.destroyed);
-			}
-			finally
-			{
-				inFrame = false;
-			}
+			Time.Advance(Host.frameTime);
+			Input.NextFrame();
+			Application.RunPendingLoads();
+			RunStarts();
+			Input.SendMouseMessages();
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.enabledState && mb.started && !mb.destroyed) Call(mb, "Update");
+			Coroutines.RunInvokes();
+			Coroutines.RunFrame();
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (mb.enabledState && mb.started && !mb.destroyed) Call(mb, "LateUpdate");
+			Coroutines.RunEndOfFrame();
+			RunDestroys();
+			behaviours.RemoveAll(b => b.destroyed);
 		}
 
 		static void RunStarts()

@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		static float nextX, nextY, curX, curY;
 		static bool nextPressed, pressed, prevPressed;
-		static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), frameKeys = new HashSet<KeyCode>(), prevKeys = new HashSet<KeyCode>();
+		static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), frameKeys = new HashSet<KeyCode>();
 		static GameObject mouseTarget;
 		static readonly Compass theCompass = new Compass();
 
@@ -37,7 +37,6 @@ namespace UnityEngine
 			pressed = nextPressed;
 			curX = nextX;
 			curY = nextY;
-			prevKeys = frameKeys;
 			frameKeys = pendingKeys;
 			pendingKeys = new HashSet<KeyCode>();
 		}
@@ -48,7 +47,6 @@ namespace UnityEngine
 			nextPressed = pressed = prevPressed = false;
 			pendingKeys.Clear();
 			frameKeys = new HashSet<KeyCode>();
-			prevKeys = new HashSet<KeyCode>();
 			mouseTarget = null;
 			theCompass.enabled = false;
 		}

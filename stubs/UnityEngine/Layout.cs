@@ -10,7 +10,7 @@
 //   component { "type": "ClassName", "field or property": value, ... }
 //              type: a class name (short or full) of any loaded assembly; "Transform"/"RectTransform" set the
 //              object's transform (RectTransform replaces the Transform).
-//   values:  numbers, strings, booleans; enums by name; colours [r,g,b(,a)] or "#RRGGBB(AA)"; vectors
+//   values:  numbers, strings, booleans; enums by name; colours [r,g,b(,a)]; vectors
 //            [x,y(,z(,w))]; Quaternion [x,y,z] (Euler degrees) or [x,y,z,w]; Rect [x,y,w,h]; arrays and lists
 //            of any of these; [Serializable] classes as { "member": value }.
 //            A GameObject/Transform/component field takes a path: "." (the layout's root), "A/B" (from the
@@ -23,7 +23,7 @@
 //            Camera "cullingMask": a list of layer names, or an int.
 //   layers:  names; Default=0, TransparentFX=1, Ignore Raycast=2, Water=4, UI=5, others numbered from 8 in the
 //            order first seen; an object without "layer" takes its parent's.
-//   scene file: an array of root objects, or { "name"?, "roots" or "objects": [ ... ] }, or a single root object.
+//   scene file: { "name"?, "objects": [ ... ] }, or a single root object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -114,10 +114,6 @@ namespace UnityEngine
 			return best;
 		}
 
-		internal static void Reset()
-		{
-		}
-
 		// ---- scenes ----
 
 		internal static void LoadScene(string name)
@@ -131,9 +127,7 @@ namespace UnityEngine
 			using JsonDocument doc = ParseFile(file);
 			if (doc == null) return;
 			JsonElement r = doc.RootElement;
-			IEnumerable<JsonElement> nodes = r.ValueKind == JsonValueKind.Array ? r.EnumerateArray()
-				: r.TryGetProperty("roots", out JsonElement roots) ? roots.EnumerateArray()
-				: r.TryGetProperty("objects", out JsonElement objects) ? objects.EnumerateArray() : new[] { r };
+			IEnumerable<JsonElement> nodes = r.TryGetProperty("objects", out JsonElement objects) ? objects.EnumerateArray() : new[] { r };
 			var built = nodes.Select(n => Build(n, name)).Where(g => g != null).ToList();
 			foreach (GameObject g in built)
 			{
@@ -370,7 +364,6 @@ namespace UnityEngine
 					JsonValueKind.Number => v.TryGetInt32(out int i) ? i : (object)v.GetSingle(),
 					_ => v.GetRawText()
 				};
-			if (u.Name == "Color" && v.ValueKind == JsonValueKind.String) return HexColor(v.GetString(), u);
 			if (v.ValueKind == JsonValueKind.Array && u.IsValueType) return Struct(v.EnumerateArray().Select(x => x.GetSingle()).ToArray(), u);
 			if (v.ValueKind == JsonValueKind.Object)
 			{
@@ -406,13 +399,6 @@ namespace UnityEngine
 			ConstructorInfo ctor = t.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == n.Length && c.GetParameters().All(p => p.ParameterType == typeof(float)));
 			if (ctor != null) return ctor.Invoke(n.Cast<object>().ToArray());
 			throw new FormatException("cannot make a " + t.Name + " of " + n.Length + " numbers");
-		}
-
-		static object HexColor(string s, Type t)
-		{
-			s = s.TrimStart('#');
-			float C(int i) => i * 2 + 2 <= s.Length ? Convert.ToInt32(s.Substring(i * 2, 2), 16) / 255f : 1f;
-			return Struct(new[] { C(0), C(1), C(2), C(3) }, t);
 		}
 
 		// A path from the layout root: "." is the root, "A/B" a descendant (inactive ones too).

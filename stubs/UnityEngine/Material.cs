@@ -35,11 +35,6 @@ namespace UnityEngine
 			floats = new Dictionary<string, float>(floats);
 			floats[name] = value;
 		}
-		public float GetFloat(string name)
-		{
-			float value;
-			return floats.TryGetValue(name, out value) ? value : 0f;
-		}
 
 	}
 }

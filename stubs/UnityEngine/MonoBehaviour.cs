@@ -15,16 +15,9 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) => Coroutines.StartByName(this, methodName, null, false);
 		public Coroutine StartCoroutine(string methodName, object value) => Coroutines.StartByName(this, methodName, value, true);
 		public void StopCoroutine(string methodName) => Coroutines.StopByName(this, methodName);
-		public void StopCoroutine(IEnumerator routine) => Coroutines.StopRoutine(this, routine);
-		public void StopCoroutine(Coroutine routine) => Coroutines.Stop(routine);
 		public void StopAllCoroutines() => Coroutines.StopAll(this);
 
 		public void Invoke(string methodName, float time) => Coroutines.AddInvoke(this, methodName, time, -1f);
-		public void CancelInvoke() => Coroutines.CancelInvoke(this, null);
 		public void CancelInvoke(string methodName) => Coroutines.CancelInvoke(this, methodName);
-		public bool IsInvoking() => Coroutines.IsInvoking(this, null);
-		public bool IsInvoking(string methodName) => Coroutines.IsInvoking(this, methodName);
-
-		public static void print(object message) => Debug.Log(message);
 	}
 }

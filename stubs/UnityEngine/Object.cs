@@ -12,7 +12,6 @@ namespace UnityEngine
 		static int nextInstanceId;
 		internal int instanceId = ++nextInstanceId;
 		internal bool destroyed;
-		internal bool dontDestroyOnLoad;
 		string objectName = "";
 
 		public string name { get => GetObjectName(); set => SetObjectName(value); }
@@ -52,24 +51,19 @@ namespace UnityEngine
 			Engine.DestroyNow(obj);
 		}
 
+		// Nothing here unloads a scene, so every object stays until it is destroyed.
 		public static void DontDestroyOnLoad(Object target)
 		{
-			if (IsAlive(target)) target.dontDestroyOnLoad = true;
 		}
 
 		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
 			Cloner.Instantiate(original, null, t => { t.position = position; t.rotation = rotation; });
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-			Cloner.Instantiate(original, parent, t => { t.m_parent = parent; t.position = position; t.rotation = rotation; t.m_parent = null; });
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, null);
 
 		// The first live object of the type in the scene (on an active GameObject); assets are never found.
 		public static Object FindObjectOfType(Type type) => Engine.FindObjectsOfType(type).FirstOrDefault();
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static Object[] FindObjectsOfType(Type type) => Engine.FindObjectsOfType(type).ToArray();
 		public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
 		// The copy of an object that is not a GameObject or component (material, mesh, ...): its fields, with

@@ -8,7 +8,6 @@ namespace UnityEngine
 		const int Steps = 1 << 24;
 
 		public static void InitState(int seed) { rng = new System.Random(seed); }
-		public static int seed { set => InitState(value); }
 
 		// A float in [0, 1], both ends included.
 		public static float value => rng.Next(0, Steps + 1) / (float)Steps;

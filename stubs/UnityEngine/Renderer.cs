@@ -10,16 +10,9 @@ namespace UnityEngine
 		[SerializeField] bool m_Enabled = true;
 		[SerializeField] Material m_Material;
 		[SerializeField] string m_SortingLayerName = "Default";
-		[SerializeField] int m_SortingOrder;
 		[NonSerialized] Material ownMaterial;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-
-		public Material sharedMaterial
-		{
-			get { return m_Material; }
-			set { m_Material = value; }
-		}
 
 		public Material material
 		{
@@ -47,6 +40,5 @@ namespace UnityEngine
 		}
 
 		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
-		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
 	}
 }

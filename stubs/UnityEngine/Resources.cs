@@ -38,8 +38,6 @@ namespace UnityEngine
 			return created;
 		}
 
-		public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-
 		public static AsyncOperation UnloadUnusedAssets()
 		{
 			var op = new AsyncOperation();

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's TextAsset: a text file under Resources (Resources.Load<TextAsset>), its
-// content as text and bytes.
+// content as text.
 using System.IO;
 using System.Text;
 
@@ -9,11 +9,7 @@ namespace UnityEngine
 	{
 		byte[] data = new byte[0];
 
-		public TextAsset() { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
-
 		public string text => Encoding.UTF8.GetString(data);
-		public byte[] bytes => data;
 		public override string ToString() => text;
 
 		internal static TextAsset FromFile(string path) => new TextAsset { data = File.ReadAllBytes(path) };

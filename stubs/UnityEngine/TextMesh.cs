@@ -6,11 +6,9 @@ namespace UnityEngine
 		[SerializeField] string m_Text = "";
 		[SerializeField] Color m_Color = Color.white;
 		[SerializeField] Font m_Font;
-		[SerializeField] int m_FontSize;
 
 		public string text { get { return m_Text; } set { m_Text = value; } }
 		public Color color { get { return m_Color; } set { m_Color = value; } }
 		public Font font { get { return m_Font; } set { m_Font = value; } }
-		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
 	}
 }

@@ -1,29 +1,17 @@
-// Stand-in for the Unity engine's Texture2D: keeps its size and format; holds no pixels.
+// Stand-in for the Unity engine's Texture2D: keeps its size; holds no pixels.
 namespace UnityEngine
 {
 	public sealed class Texture2D : UnityEngine.Texture
 	{
-		TextureFormat m_Format = TextureFormat.RGBA32;
-
 		// a blank texture (what Resources.Load gives for an image file)
 		public Texture2D()
 		{
-		}
-
-		public Texture2D(int width, int height)
-		{
-			m_Width = width;
-			m_Height = height;
 		}
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			m_Width = width;
 			m_Height = height;
-			m_Format = format;
 		}
-
-		public TextureFormat format { get { return m_Format; } }
-
 	}
 }

@@ -7,8 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World = 0, Self = 1 }
-
 	public class Transform : UnityEngine.Component, System.Collections.IEnumerable
 	{
 		internal Transform m_parent;
@@ -38,47 +36,25 @@ namespace UnityEngine
 			get => m_parent == null ? m_localRotation : EM.Mul(m_parent.rotation, m_localRotation);
 			set => m_localRotation = m_parent == null ? EM.Fix(value) : EM.Mul(EM.Inverse(m_parent.rotation), value);
 		}
-		public Vector3 eulerAngles { get => EM.ToEuler(rotation); set => rotation = EM.Euler(value.x, value.y, value.z); }
 		public Vector3 lossyScale => m_parent == null ? m_localScale : EM.Mul(m_parent.lossyScale, m_localScale);
 
 		public Vector3 forward { get => EM.Rotate(rotation, EM.V3(0, 0, 1)); set => rotation = EM.LookRotation(value, EM.V3(0, 1, 0)); }
-		public Vector3 up { get => EM.Rotate(rotation, EM.V3(0, 1, 0)); }
-		public Vector3 right { get => EM.Rotate(rotation, EM.V3(1, 0, 0)); }
 
 		public Vector3 TransformPoint(Vector3 position)
 		{
 			Vector3 p = EM.Add(m_localPosition, EM.Rotate(m_localRotation, EM.Mul(m_localScale, position)));
 			return m_parent == null ? p : m_parent.TransformPoint(p);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(EM.V3(x, y, z));
 		public Vector3 InverseTransformPoint(Vector3 position)
 		{
 			Vector3 p = m_parent == null ? position : m_parent.InverseTransformPoint(position);
 			return EM.Div(EM.Rotate(EM.Inverse(m_localRotation), EM.Sub(p, m_localPosition)), m_localScale);
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(EM.V3(x, y, z));
-		public Vector3 TransformDirection(Vector3 direction) => EM.Rotate(rotation, direction);
 
-		public void Rotate(Vector3 eulerAngles) => Rotate(eulerAngles, Space.Self);
-		public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(EM.V3(xAngle, yAngle, zAngle), Space.Self);
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion r = EM.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z);
-			if (relativeTo == Space.Self) m_localRotation = EM.Mul(m_localRotation, r);
-			else rotation = EM.Mul(r, rotation);
-		}
-		public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-		public void Translate(float x, float y, float z) => Translate(EM.V3(x, y, z), Space.Self);
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position = EM.Add(position, relativeTo == Space.Self ? TransformDirection(translation) : translation);
-		}
-		public void LookAt(Vector3 worldPosition) => rotation = EM.LookRotation(EM.Sub(worldPosition, position), EM.V3(0, 1, 0));
-		public void LookAt(Transform target) => LookAt(target.position);
+		public void Rotate(Vector3 eulerAngles) => m_localRotation = EM.Mul(m_localRotation, EM.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z));
 
 		// Hierarchy
 		public Transform parent { get => m_parent; set => SetParent(value, true); }
-		public Transform root => m_parent == null ? this : m_parent.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();

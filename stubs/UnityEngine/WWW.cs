@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's WWW: a real HTTP GET (HttpClient, in the background) or a file read for
-// file:// URLs and plain paths (at once). isDone tells when it has finished; on failure text is "" and error is set.
+// file:// URLs and plain paths (at once). A coroutine that yields it waits until it has finished; on failure
+// text is "" and error is set.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -18,7 +19,6 @@ namespace UnityEngine
 		// Files are read at once (done from the start); HTTP runs in the background.
 		public WWW(string url)
 		{
-			this.url = url;
 			bool http = url != null && (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase));
 			task = http ? Task.Run(() => Fetch(url)) : Task.FromResult(0);
 			if (!http) Read(url);
@@ -54,13 +54,9 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get; }
-		public bool isDone => task.IsCompleted;
 		internal bool Wait() { task.Wait(); return true; }
-		public float progress => isDone ? 1f : 0f;
-		// Reading a result before isDone waits for it.
+		// Reading a result waits for it.
 		public string error { get { task.Wait(); return failure; } }
-		public byte[] bytes { get { task.Wait(); return data ?? new byte[0]; } }
 		public string text { get { task.Wait(); return data == null ? "" : Encoding.UTF8.GetString(data); } }
 		// A placeholder (pixels are not decoded): the PNG's size, else 8 x 8, as the engine's
 		// question-mark image when the download failed or was no image.

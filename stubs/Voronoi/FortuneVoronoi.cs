@@ -68,7 +68,6 @@ namespace Voronoi
 				Point s = sites[i];
 				List<double> xs = new List<double> { minX, maxX, maxX, minX };
 				List<double> ys = new List<double> { minY, minY, maxY, maxY };
-				List<Point> across = new List<Point> { null, null, null, null };
 				for (int j = 0; j < sites.Count && xs.Count > 0; j++) {
 					Point o = sites[j];
 					if (j == i) {
@@ -83,21 +82,20 @@ namespace Voronoi
 					}
 					// keep the points nearer to s than to o: x·n <= c
 					double c = (nx * (o.x + s.x) + ny * (o.y + s.y)) / 2;
-					Clip(xs, ys, across, nx, ny, c, o);
+					Clip(xs, ys, nx, ny, c);
 				}
 				for (int k = 0; k < xs.Count; k++) {
 					int k1 = (k + 1) % xs.Count;
-					g.cells[i].halfEdges.Add(new HalfEdge(new Point((float)xs[k], (float)ys[k]), new Point((float)xs[k1], (float)ys[k1]), across[k]));
+					g.cells[i].halfEdges.Add(new HalfEdge(new Point((float)xs[k], (float)ys[k]), new Point((float)xs[k1], (float)ys[k1])));
 				}
 			}
 			return g;
 		}
 
-		private static void Clip(List<double> xs, List<double> ys, List<Point> across, double nx, double ny, double c, Point by)
+		private static void Clip(List<double> xs, List<double> ys, double nx, double ny, double c)
 		{
 			List<double> ox = new List<double>();
 			List<double> oy = new List<double>();
-			List<Point> oa = new List<Point>();
 			int m = xs.Count;
 			for (int k = 0; k < m; k++) {
 				int k1 = (k + 1) % m;
@@ -107,25 +105,20 @@ namespace Voronoi
 				if (fp <= 0) {
 					ox.Add(xs[k]);
 					oy.Add(ys[k]);
-					oa.Add(across[k]);
 					if (fq > 0) {
 						ox.Add(xs[k] + (xs[k1] - xs[k]) * t);
 						oy.Add(ys[k] + (ys[k1] - ys[k]) * t);
-						oa.Add(by);
 					}
 				} else if (fq <= 0) {
 					ox.Add(xs[k] + (xs[k1] - xs[k]) * t);
 					oy.Add(ys[k] + (ys[k1] - ys[k]) * t);
-					oa.Add(across[k]);
 				}
 			}
 			xs.Clear();
 			ys.Clear();
-			across.Clear();
 			if (ox.Count >= 3) {
 				xs.AddRange(ox);
 				ys.AddRange(oy);
-				across.AddRange(oa);
 			}
 		}
 	}

@@ -16,14 +16,9 @@ public class iTween : MonoBehaviour
 	{
 		easeInQuad, easeOutQuad, easeInOutQuad,
 		easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInQuart, easeOutQuart, easeInOutQuart,
-		easeInQuint, easeOutQuint, easeInOutQuint,
 		easeInSine, easeOutSine, easeInOutSine,
 		easeInExpo, easeOutExpo, easeInOutExpo,
 		easeInCirc, easeOutCirc, easeInOutCirc,
-		easeInBounce, easeOutBounce, easeInOutBounce,
-		easeInBack, easeOutBack, easeInOutBack,
-		easeInElastic, easeOutElastic, easeInOutElastic,
 		linear,
 	}
 
@@ -301,37 +296,9 @@ public class iTween : MonoBehaviour
 		switch (family) {
 			case 0: return t * t;
 			case 1: return t * t * t;
-			case 2: return t * t * t * t;
-			case 3: return t * t * t * t * t;
-			case 4: return (float)(1 - Math.Cos(t * Math.PI / 2));
-			case 5: return t <= 0 ? 0 : (float)Math.Pow(2, 10 * (t - 1));
-			case 6: return (float)(1 - Math.Sqrt(Math.Max(0, 1 - t * t)));
-			case 7: return 1 - bounceOut(1 - t);
-			case 8:
-				const float s = 1.70158f;
-				return t * t * ((s + 1) * t - s);
-			default:
-				if (t <= 0 || t >= 1) {
-					return t <= 0 ? 0 : 1;
-				}
-				return (float)(-Math.Pow(2, 10 * (t - 1)) * Math.Sin((t - 1.075) * 2 * Math.PI / 0.3));
+			case 2: return (float)(1 - Math.Cos(t * Math.PI / 2));
+			case 3: return t <= 0 ? 0 : (float)Math.Pow(2, 10 * (t - 1));
+			default: return (float)(1 - Math.Sqrt(Math.Max(0, 1 - t * t)));
 		}
-	}
-
-	static float bounceOut(float t) {
-		const float k = 7.5625f;
-		if (t < 1 / 2.75f) {
-			return k * t * t;
-		}
-		if (t < 2 / 2.75f) {
-			t -= 1.5f / 2.75f;
-			return k * t * t + 0.75f;
-		}
-		if (t < 2.5f / 2.75f) {
-			t -= 2.25f / 2.75f;
-			return k * t * t + 0.9375f;
-		}
-		t -= 2.625f / 2.75f;
-		return k * t * t + 0.984375f;
 	}
 }

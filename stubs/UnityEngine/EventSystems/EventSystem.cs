@@ -21,7 +21,6 @@ namespace UnityEngine.EventSystems
 		}
 
 		public bool IsPointerOverGameObject() => Host.pointerOverUI || PointerOverGraphic();
-		public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
 
 		static bool PointerOverGraphic()
 		{

@@ -3,7 +3,5 @@ namespace UnityEngine.UI
 {
 	public abstract class MaskableGraphic : UnityEngine.UI.Graphic
 	{
-		[SerializeField] bool m_Maskable = true;
-
 	}
 }

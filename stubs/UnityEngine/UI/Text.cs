@@ -1,15 +1,11 @@
-// Stand-in for the Unity engine's UI Text: keeps its string, font and font size; draws nothing.
+// Stand-in for the Unity engine's UI Text: keeps its string; draws nothing.
 namespace UnityEngine.UI
 {
 	[RequireComponent(typeof(RectTransform))]
 	public class Text : UnityEngine.UI.MaskableGraphic
 	{
 		[SerializeField] string m_Text = "";
-		[SerializeField] Font m_Font;
-		[SerializeField] int m_FontSize = 14;
 
 		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-		public Font font { get { return m_Font; } set { m_Font = value; } }
-		public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
 	}
 }

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's UI Toggle: an on/off control. Setting isOn to a new value raises
-// onValueChanged with it; Press() (a tap) flips it when the toggle is active, enabled and interactable.
+// Stand-in for the Unity engine's UI Toggle: an on/off control. Setting isOn to a new value raises its
+// value-changed event (m_OnValueChanged) with it; Press() (a tap) flips it when the toggle is active, enabled
+// and interactable.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -12,8 +13,6 @@ namespace UnityEngine.UI
 
 		[SerializeField] bool m_IsOn;
 		[SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
-
-		public ToggleEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		public bool isOn
 		{
