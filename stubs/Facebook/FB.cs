@@ -1,10 +1,10 @@
 // Stand-in for the Facebook SDK for Unity's FB class: a sign-in stand-in for the local player whose
 // profile and friends are in Facebook/player.json next to the build output. Init answers at once;
-// LogInWithReadPermissions signs that player in and sets AccessToken.CurrentAccessToken; API answers
-// "me" (fields id, name, first_name, last_name, and friends when user_friends was granted) in the
-// Graph API shape; AppRequest answers with the "to" list of the friends the request went to. Every
-// callback runs at once, on the caller's thread. The sign-in lasts until LogOut or the process ends, and
-// counts once Init has run, as the SDK restores a saved sign-in in Init.
+// LogInWithReadPermissions signs that player in and sets AccessToken.CurrentAccessToken; API answers the
+// player's fields id, name and friends (those who use the game, when user_friends was granted) as JSON;
+// AppRequest answers with the "to" list of the friends the request went to. A failed call gets a plain
+// message in Error. Every callback runs at once, on the caller's thread. The sign-in lasts until LogOut
+// or the process ends, and counts once Init has run, as the SDK restores a saved sign-in in Init.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,10 +18,8 @@ namespace Facebook.Unity
 {
 	public sealed class FB
 	{
-		/// <summary>How long a token lasts (a long-lived Facebook user token lasts 60 days).</summary>
+		/// <summary>How long a sign-in's token lasts.</summary>
 		static readonly TimeSpan tokenLifetime = TimeSpan.FromDays(60);
-
-		static int requestCount;
 
 		public static bool IsInitialized { get; private set; }
 
@@ -52,7 +50,7 @@ namespace Facebook.Unity
 			LocalPlayer player = LocalPlayer.Load();
 			if (player == null)
 			{
-				result = new LoginResult("Login failed: no player profile at " + PlayerFilePath, "OAuthException", 1);
+				result = new LoginResult(null, "Login failed: no player profile at " + PlayerFilePath);
 			}
 			else
 			{
@@ -76,7 +74,7 @@ namespace Facebook.Unity
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
-			GraphResult result = answerGraph(query, method);
+			GraphResult result = answerGraph(query);
 			Debug.Log("FB: API " + query + " -> " + (result.Error ?? "ok"));
 			if (callback != null)
 			{
@@ -90,25 +88,13 @@ namespace Facebook.Unity
 			LocalPlayer player = IsLoggedIn ? LocalPlayer.Load() : null;
 			if (player == null)
 			{
-				result = new AppRequestResult("An active access token must be used to send a request.", "OAuthException", 2500);
+				result = new AppRequestResult(null, "Not signed in: no request sent.");
 			}
 			else
 			{
 				// With no "to" list the player picks in the friend selector: here, all friends.
 				IEnumerable<string> recipients = to ?? player.friends.Select(f => f.id);
-				if (excludeIds != null)
-				{
-					recipients = recipients.Except(excludeIds);
-				}
-				if (maxRecipients.HasValue)
-				{
-					recipients = recipients.Take(maxRecipients.Value);
-				}
-				requestCount++;
-				result = new AppRequestResult(JsonSerializer.Serialize(new Dictionary<string, object> {
-					{ "request", player.id + "_" + requestCount },
-					{ "to", recipients.ToArray() },
-				}));
+				result = new AppRequestResult(JsonSerializer.Serialize(new { to = recipients.ToArray() }));
 			}
 			Debug.Log("FB: app request \"" + message + "\" -> " + (result.Error ?? result.RawResult));
 			if (callback != null)
@@ -117,36 +103,30 @@ namespace Facebook.Unity
 			}
 		}
 
-		static GraphResult answerGraph(string query, HttpMethod method)
+		// The player's fields named in the query's "fields=" list (id and name without one).
+		static GraphResult answerGraph(string query)
 		{
 			if (!IsLoggedIn)
 			{
-				return new GraphResult("An active access token must be used to query information about the current user.", "OAuthException", 2500);
+				return new GraphResult(null, "Not signed in: no answer.");
 			}
 			LocalPlayer player = LocalPlayer.Load();
 			if (player == null)
 			{
-				return new GraphResult("No player profile at " + PlayerFilePath, "OAuthException", 1);
+				return new GraphResult(null, "No player profile at " + PlayerFilePath);
 			}
 
-			string path = query ?? string.Empty;
 			string fieldList = "id,name";
-			int question = path.IndexOf('?');
+			int question = (query ?? string.Empty).IndexOf('?');
 			if (question >= 0)
 			{
-				foreach (string parameter in path.Substring(question + 1).Split('&'))
+				foreach (string parameter in query.Substring(question + 1).Split('&'))
 				{
 					if (parameter.StartsWith("fields="))
 					{
 						fieldList = Uri.UnescapeDataString(parameter.Substring("fields=".Length));
 					}
 				}
-				path = path.Substring(0, question);
-			}
-			path = path.Trim('/');
-			if (method != HttpMethod.GET || (path != "me" && path != player.id))
-			{
-				return new GraphResult("Unsupported " + method.ToString().ToLowerInvariant() + " request: " + query, "GraphMethodException", 100);
 			}
 
 			using (MemoryStream stream = new MemoryStream())
@@ -160,8 +140,6 @@ namespace Facebook.Unity
 						{
 							case "id": writer.WriteString("id", player.id); break;
 							case "name": writer.WriteString("name", player.name); break;
-							case "first_name": writer.WriteString("first_name", player.first_name); break;
-							case "last_name": writer.WriteString("last_name", player.last_name); break;
 							case "friends":
 								writer.WriteStartObject("friends");
 								writer.WriteStartArray("data");
@@ -174,13 +152,10 @@ namespace Facebook.Unity
 									writer.WriteEndObject();
 								}
 								writer.WriteEndArray();
-								writer.WriteStartObject("summary");
-								writer.WriteNumber("total_count", player.friends.Count);
-								writer.WriteEndObject();
 								writer.WriteEndObject();
 								break;
 							default:
-								return new GraphResult("(#100) Tried accessing nonexisting field (" + field + ") on node type (User)", "OAuthException", 100);
+								return new GraphResult(null, "The stand-in has no field " + field + ".");
 						}
 					}
 					writer.WriteEndObject();

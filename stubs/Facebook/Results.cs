@@ -10,7 +10,7 @@ namespace Facebook.Unity
 		/// <summary>The error message, or null when the call succeeded.</summary>
 		string Error { get; }
 
-		/// <summary>The answer as JSON text (on an error, a JSON object holding "error").</summary>
+		/// <summary>The answer as JSON text (on an error, a JSON object holding "error": the message).</summary>
 		string RawResult { get; }
 	}
 
@@ -31,16 +31,11 @@ namespace Facebook.Unity
 		public string Error { get; private set; }
 		public string RawResult { get; private set; }
 
-		internal ResultBase(string rawResult)
-		{
-			RawResult = rawResult;
-		}
-
-		/// <summary>A failed call: Error holds the message, RawResult a Graph-style error object.</summary>
-		internal ResultBase(string error, string type, int code)
+		/// <summary>The answer; or, with an error message, a failed call.</summary>
+		internal ResultBase(string rawResult, string error = null)
 		{
 			Error = error;
-			RawResult = JsonSerializer.Serialize(new { error = new { message = error, type = type, code = code } });
+			RawResult = error == null ? rawResult : JsonSerializer.Serialize(new { error });
 		}
 	}
 
@@ -51,19 +46,16 @@ namespace Facebook.Unity
 		public const string PermissionsKey = "permissions";
 		public const string AccessTokenKey = "access_token";
 
-		internal LoginResult(string rawResult) : base(rawResult) { }
-		internal LoginResult(string error, string type, int code) : base(error, type, code) { }
+		internal LoginResult(string rawResult, string error = null) : base(rawResult, error) { }
 	}
 
 	internal class GraphResult : ResultBase, IGraphResult
 	{
-		internal GraphResult(string rawResult) : base(rawResult) { }
-		internal GraphResult(string error, string type, int code) : base(error, type, code) { }
+		internal GraphResult(string rawResult, string error = null) : base(rawResult, error) { }
 	}
 
 	internal class AppRequestResult : ResultBase, IAppRequestResult
 	{
-		internal AppRequestResult(string rawResult) : base(rawResult) { }
-		internal AppRequestResult(string error, string type, int code) : base(error, type, code) { }
+		internal AppRequestResult(string rawResult, string error = null) : base(rawResult, error) { }
 	}
 }
