@@ -238,7 +238,7 @@ public class FacebookTests : GameTest
 		Click(LivesTests.SettingsPath + "LivesSet");
 		Host.Run(1);
 		GameObject invite = Find(LivesTests.Canvas + "LivesPopup/LivesPanel/Buttons/Invite");
-		long delay = invite.GetComponentInParent<LivesPopup>().inviteTimeoutInTicks;
+		long delay = Find(LivesTests.Canvas + "LivesPopup").GetComponent<LivesPopup>().inviteTimeoutInTicks;
 		Click(LivesTests.Canvas + "LivesPopup/LivesPanel/Buttons/Invite");
 		Assert.Equal(4, profile.data.heartsNum);
 		Assert.False(invite.activeSelf);
