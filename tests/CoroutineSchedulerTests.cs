@@ -35,6 +35,22 @@ public class CoroutineSchedulerTests
 		yield return true;
 	}
 
+	IEnumerator NullThenEnd()
+	{
+		yield return null;
+	}
+
+	/// <summary>Counts how often the scheduler steps the coroutine it wraps.</summary>
+	class Counted : IEnumerator
+	{
+		readonly IEnumerator inner;
+		public int steps;
+		public Counted(IEnumerator inner) { this.inner = inner; }
+		public object Current => inner.Current;
+		public bool MoveNext() { steps++; return inner.MoveNext(); }
+		public void Reset() { }
+	}
+
 	[Fact]
 	public void StepsEachCoroutineOncePerUpdateAndTrueEndsIt()
 	{
@@ -44,6 +60,35 @@ public class CoroutineSchedulerTests
 		for (int i = 0; i < 5; i++)
 			scheduler.Update();
 		Assert.Equal(new[] { "a0", "b0", "a1" }, log);
+
+		// One that runs to its end without yielding true is not stepped again.
+		Counted ended = new Counted(NullThenEnd());
+		scheduler.Add(ended);
+		for (int i = 0; i < 5; i++)
+			scheduler.Update();
+		Assert.Equal(2, ended.steps);
+	}
+
+	[Fact]
+	public void CoroutinesAddedFromAnotherThreadWhileItStepsAreAllRun()
+	{
+		CoroutineScheduler scheduler = new CoroutineScheduler();
+		int ran = 0;
+		IEnumerator Once()
+		{
+			ran++;
+			yield return true;
+		}
+		const int count = 200000;
+		Thread adder = new Thread(() => {
+			for (int i = 0; i < count; i++)
+				scheduler.Add(Once());
+		});
+		adder.Start();
+		while (adder.IsAlive)
+			scheduler.Update();
+		scheduler.Update();
+		Assert.Equal(count, ran);
 	}
 
 	[Fact]
@@ -65,6 +110,10 @@ public class CoroutineSchedulerTests
 		scheduler.Update();
 		scheduler.Update();
 		Assert.Equal(new[] { "before wait" }, log);
+		// Nothing but the scheduler holds the parked coroutine's timer.
+		GC.Collect();
+		GC.WaitForPendingFinalizers();
+		GC.Collect();
 		DateTime until = DateTime.Now.AddSeconds(5);
 		while (!log.Contains("after wait") && DateTime.Now < until) {
 			Thread.Sleep(10);

@@ -14,6 +14,8 @@ namespace ServerEngine {
 
         private readonly List<IEnumerator> listBackend;
         private readonly object objLock = new object();
+        // Parked coroutines' timers, held until they fire so that none is collected before.
+        private readonly Dictionary<IEnumerator, Timer> timers = new Dictionary<IEnumerator, Timer>();
 
 		public CoroutineScheduler()
 		{
@@ -31,15 +33,22 @@ namespace ServerEngine {
         // Adds new coroutine to the list
         public void Add(IEnumerator coroutine)
         {
-            coroutineList.Add(coroutine);
+            lock (objLock) { coroutineList.Add(coroutine); }
         }
 
         public void Update()
         {
+            lock (objLock)
             for (int i = 0; i < coroutineList.Count(); i++)
             {
                 var coroutine = coroutineList[i];
-                coroutine.MoveNext();
+                // A coroutine that has run to its end is removed as if it had yielded true.
+                if (!coroutine.MoveNext())
+                {
+                    coroutineList.RemoveAt(i);
+                    i--;
+                    continue;
+                }
 
                 if (coroutine.Current == null) continue;
 
@@ -50,8 +59,8 @@ namespace ServerEngine {
                     // Step back so the element that moved into slot i is not skipped.
                     i--;
                     // A period of -1 ms makes the timer fire once. The callback re-adds the
-                    // coroutine on a thread-pool thread.
-                    new Timer(x => Add((IEnumerator)x), coroutine, dueTime, TimeSpan.FromMilliseconds(-1));
+                    // coroutine on a thread-pool thread, once this Update has let go of the list.
+                    timers[coroutine] = new Timer(x => { lock (objLock) { timers.Remove((IEnumerator)x); } Add((IEnumerator)x); }, coroutine, dueTime, TimeSpan.FromMilliseconds(-1));
                 }
 
                 if (coroutine.Current is IEnumerator)
