@@ -74,7 +74,8 @@ public class FriendPanel : MonoBehaviour
         var query = new ParseQuery<ParseObject>("Result").WhereContainedIn("fbid", _friendsIds).WhereEqualTo("levelid", levelid).OrderByDescending("result");
         var task1 = query.FindAsync();
         yield return new WaitForTaskCompletion(task1);
-        IEnumerable<ParseObject> scores = task1.Result;
+        // A failed query leaves the board empty.
+        IEnumerable<ParseObject> scores = task1.IsFaulted ? new List<ParseObject>() : task1.Result;
         List<KeyValuePair<string, float>> list = new List<KeyValuePair<string, float>>();
         foreach (ParseObject score in scores)
         {

@@ -239,6 +239,12 @@ public class ParseController : MonoBehaviour {
 			yield return null;
 			
 		}
+
+		if (queryTask.IsFaulted || queryTask.IsCanceled)
+		{
+			Debug.Log("error "+queryTask.Exception);
+			yield break;
+		}
 		
 		ParseObject[] results = queryTask.Result.ToArray();
 
@@ -301,6 +307,14 @@ public class ParseController : MonoBehaviour {
 
 		Debug.Log("check result query finished");
 
+		if (queryTask.IsFaulted || queryTask.IsCanceled)
+		{
+			// The result stays in the local profile.
+			Debug.Log("error "+queryTask.Exception);
+			if (resultData.completed!=null)
+				resultData.completed();
+			yield break;
+		}
 
 		ParseObject[] results = queryTask.Result.ToArray();
 
@@ -332,7 +346,7 @@ public class ParseController : MonoBehaviour {
 				}
 				else
 				{
-					continue;
+					newResultIsBetter = true;
 				}
 			}
 

@@ -81,9 +81,9 @@ public class UserProfile : MonoBehaviour {
         string path = Path.Combine(Application.persistentDataPath, filename);
         if (File.Exists(path) && new FileInfo(path).Length > 0) {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(path, FileMode.Open);
-            data = (UserProfileData) bf.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(path, FileMode.Open)) {
+                data = (UserProfileData) bf.Deserialize(file);
+            }
         }
     }
 
@@ -142,7 +142,8 @@ public class UserProfile : MonoBehaviour {
         long nowTime = DateTime.Now.Ticks;
         long delta = nowTime - data.lastHeartTime;
         if (delta > heartTimeoutInTicks) {
-            data.lastHeartTime = nowTime;
+            // What has passed toward the next heart counts on.
+            data.lastHeartTime = nowTime - delta % heartTimeoutInTicks;
             data.heartsNum = data.heartsNum + (int) (delta / heartTimeoutInTicks);
             int maxLivesMonster = Globals.Instance.gameController.settingsProfile.maximumLives;
             if (data.heartsNum > maxLivesMonster) {

@@ -130,10 +130,21 @@ public class FacebookTests : GameTest
 
 		// A slower replay is no better: nothing is sent.
 		Click("ScenesSwitcher/SCORE/Canvas/Win/Map");
-		Host.Run(3);
+		Host.Run(4);
 		HandOn(new GameplayModuleClassic(), 1, 30f, 10, true);
 		Host.Run(8);
 		Assert.Equal(20f, serverResults(playerId).Single().Get<float>("result"));
+
+		// With the server out of reach a better result is kept here and the board still opens.
+		Click("ScenesSwitcher/SCORE/Canvas/Win/Map");
+		Host.Run(4);
+		int from = log.Count;
+		ParseClient.offline = true;
+		HandOn(new GameplayModuleClassic(), 1, 15f, 10, true);
+		Host.Run(8);
+		Assert.Equal(15f, profile.getResultForLevel(1));
+		Assert.Contains("Score Scene: result sent", log.Skip(from));
+		Assert.DoesNotContain(log.Skip(from), l => l.StartsWith("System."));
 	}
 
 	[Fact]

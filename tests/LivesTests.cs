@@ -51,6 +51,8 @@ public class LivesTests : GameTest
 		profile.data.lastHeartTime = DateTime.Now.Ticks - profile.heartTimeoutInTicks * 5 / 2;
 		profile.checkHearts();
 		Assert.Equal(3, profile.data.heartsNum);
+		// The half delay already passed counts toward the next one.
+		Assert.InRange(profile.secondsUntilNextHeart(), settings.oneLiveDelay * 30 - 2, settings.oneLiveDelay * 30);
 		Restart();
 		StartGame();
 		Assert.Equal(3, profile.data.heartsNum);

@@ -1,6 +1,6 @@
 // Stand-in for the Parse server: the in-memory store behind ParseObject.SaveAsync and ParseQuery, one
 // list of rows per class name, each row a copy of the saved object's fields under its ObjectId.
-// ParseClient.ResetStore() empties it (for tests).
+// ParseClient.ResetStore() empties it and ParseClient.offline makes queries fail as with no network (for tests).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,13 +22,17 @@ namespace Parse
 		static readonly object gate = new object();
 		static readonly Dictionary<string, List<Row>> classes = new Dictionary<string, List<Row>>();
 
-		/// <summary>Forgets every saved row and signs the current user out.</summary>
+		/// <summary>While set, queries fail as when the server cannot be reached.</summary>
+		public static bool offline;
+
+		/// <summary>Forgets every saved row, signs the current user out and goes back online.</summary>
 		public static void ResetStore()
 		{
 			lock (gate)
 			{
 				classes.Clear();
 			}
+			offline = false;
 			ParseUser.CurrentUser = null;
 		}
 

@@ -62,6 +62,10 @@ namespace Parse
 		{
 			try
 			{
+				if (ParseClient.offline)
+				{
+					throw new InvalidOperationException("The server cannot be reached.");
+				}
 				return Task.FromResult<IEnumerable<T>>(findNow());
 			}
 			catch (Exception e)
