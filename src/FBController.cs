@@ -156,7 +156,8 @@ public class FBController : MonoBehaviour {
 		gameController.userProfile.data.userName = nameSurname[0];
 		gameController.userProfile.data.userSurname = nameSurname[1];
 
-		var friendsData = json.GetField("friends").GetField("data");
+		// Without the friends permission the field is absent, and the player has no friends here.
+		var friendsData = json.GetField("friends") != null ? json.GetField("friends").GetField("data") : new JSONObject("[]");
 
 		Debug.Log("friendsData = "+friendsData.ToString());
 		

@@ -78,6 +78,11 @@ public class FacebookTests : GameTest
 		Assert.Equal("Chen", profile.friendsDatas[1].userSurname);
 		Assert.Equal(playerId + ".gd", UserProfile.filename);
 		Assert.Equal(playerId, PlayerPrefs.GetString("lastLoggedId", ""));
+
+		// Signed in without the friends permission: the player alone is listed.
+		FB.LogInWithReadPermissions(new[] { "public_profile" });
+		Globals.Instance.fbController.GetFriends();
+		Assert.Equal(new[] { playerId }, profile.friendsDatas.Select(f => f.userId));
 	}
 
 	[Fact]

@@ -1,7 +1,7 @@
 // Stand-in for the Facebook SDK for Unity's FB class: a sign-in stand-in for the local player whose
 // profile and friends are in Facebook/player.json next to the build output. Init answers at once;
 // LogInWithReadPermissions signs that player in and sets AccessToken.CurrentAccessToken; API answers the
-// player's fields id, name and friends (those who use the game, when user_friends was granted) as JSON;
+// player's fields id, name and friends (those who use the game, absent unless user_friends was granted) as JSON;
 // AppRequest answers with the "to" list of the friends the request went to. A failed call gets a plain
 // message in Error. Every callback runs at once, on the caller's thread. The sign-in lasts until LogOut
 // or the process ends, and counts once Init has run, as the SDK restores a saved sign-in in Init.
@@ -141,10 +141,11 @@ namespace Facebook.Unity
 							case "id": writer.WriteString("id", player.id); break;
 							case "name": writer.WriteString("name", player.name); break;
 							case "friends":
+								// The friends who use the game; the field is absent unless the player granted user_friends.
+								if (!AccessToken.CurrentAccessToken.Permissions.Contains("user_friends")) break;
 								writer.WriteStartObject("friends");
 								writer.WriteStartArray("data");
-								// The friends who use the game, when the player granted user_friends.
-								foreach (Friend friend in AccessToken.CurrentAccessToken.Permissions.Contains("user_friends") ? player.friends : new List<Friend>())
+								foreach (Friend friend in player.friends)
 								{
 									writer.WriteStartObject();
 									writer.WriteString("name", friend.name);
