@@ -110,11 +110,12 @@ public class LogoScene : UIScene {
 		string url = "https://config.example/nn2/config";
 		WWW www = new WWW (url);
 		yield return www;
-		// An empty response leaves the saved config and loaded settings unchanged.
-		if(www.text != string.Empty){
+		// A failed request or an empty response leaves the saved config and loaded settings
+		// unchanged; a text that does not load is not saved.
+		if(www.error == null && www.text != string.Empty){
 			Debug.Log(www.text);
-			System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, configFileName),www.text);
 			loadSettingsFromJson(www.text);
+			System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, configFileName),www.text);
 			Debug.Log("<color=white>CONFIG: downloaded and saved</color>");
 		}
 	}
