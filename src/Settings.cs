@@ -82,8 +82,8 @@ public class Settings : AppearingDisappearingObject {
 
     public void show(bool toshow) {
         iTween.Stop(settingsButtonTransform.gameObject);
-        // The tween runs on the button object, so iTween.Stop(gameObject) in the volume and toggle
-        // code does not cancel this fade.
+        // The tween runs on the button object, so iTween.Stop(gameObject) in the toggle code does
+        // not cancel this fade.
         iTween.ValueTo(settingsButtonTransform.gameObject, iTween.Hash(
 			"from", canvasGroup.alpha,
 			"to", toshow ? 1f : 0f,
@@ -149,10 +149,10 @@ public class Settings : AppearingDisappearingObject {
     }
 
     public void legendSoundsVolumeTo(float targetVolume) {
-        // Stops every tween on this object, including a running panel slide started by
-        // toggleSettings.
-        iTween.Stop(gameObject);
-        iTween.ValueTo(gameObject, iTween.Hash(
+        // The fade runs on the sounds toggle, so it and the panel slide on this object do not
+        // stop each other.
+        iTween.Stop(soundsToggle.gameObject);
+        iTween.ValueTo(soundsToggle.gameObject, iTween.Hash(
 			"from", currentSoundsVolume,
 			"to", targetVolume,
 			"time", animationTime,
