@@ -32,9 +32,13 @@ public class TutorialButton : MonoBehaviour {
 	}
 
 	void OnMouseUp() {
+        // Every release restores the color, so the next press never remembers black.
+        sr.color = defaultColor;
+	}
+
+	void OnMouseUpAsButton() {
         if (Utils.IsPointerOverUIObject()) { return; }
         if (!legendScene.controllable) {return;}
-        sr.color = defaultColor;
         Globals.Instance.gameController.userProfile.data.lastLevelPlayed = 0;
 		Globals.Instance.scenesSwitcher.legendScene.showTurorialFromTransform(transform);
         // The collider stays off for 1 second so the tutorial cannot be opened twice in a row.
