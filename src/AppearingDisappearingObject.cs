@@ -2,6 +2,7 @@ using UnityEngine;
 
 public class AppearingDisappearingObject : MonoBehaviour {
     protected float appearing = 0;
+    float appearingTo = 1;
     protected float animationTime = 0.3f;
     protected iTween.EaseType defaultTransitionIn = iTween.EaseType.easeInOutCirc;
     protected iTween.EaseType defaultTransitionOut = iTween.EaseType.easeInOutCirc;
@@ -20,6 +21,7 @@ public class AppearingDisappearingObject : MonoBehaviour {
 
     public virtual void appear(float delay = 0, float to = 1) {
         gameObject.SetActive(true);
+        appearingTo = to;
         iTween.Stop(gameObject);
         iTween.ValueTo(gameObject,
         iTween.Hash("from", appearing, "to", to,
@@ -39,7 +41,7 @@ public class AppearingDisappearingObject : MonoBehaviour {
     }
 
     public virtual void onAppearingCompleted() {
-        appearing = 1;
+        appearing = appearingTo;
     }
 
     public virtual void disappear(float delay = 0) {
