@@ -14,21 +14,23 @@ public class StartPrefabDelay : MonoBehaviour {
 	void Start () {
 	
 		setColor (color);
-		OnEnabled ();
+		OnEnable ();
 	}
 
 
 	/// <summary>
 	/// Hides every child renderer, image and animator, then shows them after delay seconds.
 	/// </summary>
-	void OnEnabled()
+	void OnEnable()
 	{
 
+		// Start calls this again after the first OnEnable, so only one show stays scheduled.
+		CancelInvoke ("startManually");
 		Invoke ("startManually", delay);
 		enable = false;
 	}
 
-	void OnDisabled()
+	void OnDisable()
 	{
 		enable = false;
 	}
