@@ -83,7 +83,7 @@ public class AboutPopup: AppearingDisappearingObject
 		var data = new JSONObject(dataString);
 		// Scroll limit is the JSON scrollArea plus the list's offset minus the screen height in
 		// canvas units, kept non-negative.
-		scrollAreaY = Mathf.Abs(Mathf.Abs(appsList.anchoredPosition.y) + data.GetField("scrollArea").f - Screen.height/ canvasScale);
+		scrollAreaY = Mathf.Max(0, Mathf.Abs(appsList.anchoredPosition.y) + data.GetField("scrollArea").f - Screen.height/ canvasScale);
 		var appsCount=data.GetField("apps").Count;
 		
 		Debug.Log("appsCount=" + appsCount);

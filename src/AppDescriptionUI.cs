@@ -67,7 +67,7 @@ public class AppDescriptionUI : AppearingDisappearingObject {
         if (path.StartsWith("com.")) {
             path = "market://details?id=" + path;
         }
-        else if (!path.StartsWith("http://")) {
+        else if (!path.StartsWith("http://") && !path.StartsWith("https://")) {
             path = "market://search?q=pub:"+path;
         }
 
