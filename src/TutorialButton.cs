@@ -34,9 +34,6 @@ public class TutorialButton : MonoBehaviour {
 	void OnMouseUp() {
         // Every release restores the color, so the next press never remembers black.
         sr.color = defaultColor;
-	}
-
-	void OnMouseUpAsButton() {
         if (Utils.IsPointerOverUIObject()) { return; }
         if (!legendScene.controllable) {return;}
         Globals.Instance.gameController.userProfile.data.lastLevelPlayed = 0;
