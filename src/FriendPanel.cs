@@ -97,6 +97,8 @@ public class FriendPanel : MonoBehaviour
         int i = 0;
         foreach (KeyValuePair<string, float> pair in list)
         {
+            if (i >= userBars.Length)
+                break;
             UserBarSmall userbar = userBars[i];
             userbar.gameObject.SetActive(true);
             

@@ -176,6 +176,27 @@ public class FacebookTests : GameTest
 	}
 
 	[Fact]
+	public void ALeaderboardLongerThanItsBarsShowsTheFirstFourAndThePlayersMedal()
+	{
+		StartGame();
+		profile.saveResultForLevel(1, 20f, 3);
+		string[] ids = { playerId, samId, jamieId, robinId, "100009000000001" };
+		for (int i = 0; i < ids.Length; i++)
+			serverResult(ids[i], 1, 20f + i);
+		Click("ScenesSwitcher/LOGO/Canvas/FBButton");
+		Host.Run(1);
+		profile.friendsDatas.Add(new UserProfileData { userId = ids[4], userName = "Kim", userSurname = "Lee" });
+		Click("ScenesSwitcher/LOGO/Canvas/Play");
+		Host.Run(4);
+		HandOn(new GameplayModuleClassic(), 1, 30f, 10, true);
+		Host.Run(8);
+
+		const string friends = "ScenesSwitcher/SCORE/Canvas/Win/Friends/";
+		Assert.Equal(new[] { "Alex Morgan", "Sam Rivera", "Jamie Chen", "Robin Okafor" }, new[] { 0, 1, 2, 3 }.Select(i => Find(friends + "Bar" + i + "/Title").GetComponent<Text>().text));
+		Assert.True(Find("ScenesSwitcher/SCORE/Canvas/Win/Rewards/Medal").activeSelf);
+	}
+
+	[Fact]
 	public void SettingsButtonSignsOutAndTheLevelPopupOffersTheLogin()
 	{
 		signInFromLogo();
