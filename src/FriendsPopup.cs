@@ -74,13 +74,13 @@ public class FriendsPopup : Popup, ITableViewDataSource
         if (userbar == null)
         {
             userbar = Instantiate<UserBarBig>(this.m_cellPrefab);
-            userbar.name = "UserBar" + row;
-            float dark = row % 2 == 0 ? 0 : 1;
-            userbar.image.color = Color.white - new Color(0,0,0,dark);
-            UserProfileData data = friends[row];
-            userbar.url = data.avatar;
-            userbar.info = data.userName + " " + data.userSurname;
         }
+        userbar.name = "UserBar" + row;
+        float dark = row % 2 == 0 ? 0 : 1;
+        userbar.image.color = Color.white - new Color(0,0,0,dark);
+        UserProfileData data = friends[row];
+        userbar.url = data.avatar;
+        userbar.info = data.userName + " " + data.userSurname;
         return userbar;
     }
 

@@ -34,8 +34,15 @@ public class UserBarBig : TableViewCell {
 			_url = value;
 			
 			StopCoroutine("loadAvatar");
-			StartCoroutine("loadAvatar");
+			if (gameObject.activeInHierarchy)
+				StartCoroutine("loadAvatar");
 		}
+	}
+
+	// A cell that the table hands back again is given its new row while it is put aside, inactive.
+	void OnEnable () {
+		if (_url != null)
+			StartCoroutine("loadAvatar");
 	}
 	
 	IEnumerator loadAvatar()
@@ -45,7 +52,12 @@ public class UserBarBig : TableViewCell {
 		yield return wwwurl;
 		
 		Texture2D tex = wwwurl.texture;
-		
+		wwwurl.Dispose();
+		if (avatar.sprite != null)
+		{
+			Destroy(avatar.sprite.texture);
+			Destroy(avatar.sprite);
+		}
 		avatar.sprite = Sprite.Create (tex, new Rect(0,0,tex.width,tex.height), new Vector2(0.5f,0.5f), 1);
 		
 		

@@ -37,6 +37,11 @@ public class UserBarSmall : TableViewCell {
 		set 
 		{
 			_url = value;
+			if (avatarImage.sprite != null)
+			{
+				Destroy(avatarImage.sprite.texture);
+				Destroy(avatarImage.sprite);
+			}
 			avatarImage.sprite = null;
 			StopCoroutine("loadAvatar");
 			StartCoroutine("loadAvatar");
@@ -56,6 +61,7 @@ public class UserBarSmall : TableViewCell {
 		yield return wwwurl;
 		
 		Texture2D tex = wwwurl.texture;
+		wwwurl.Dispose();
 
 		avatarImage.sprite = Sprite.Create (tex, new Rect(0,0,tex.width,tex.height), new Vector2(0.5f,0.5f), 1);
 		

@@ -319,6 +319,17 @@ public class FacebookTests : GameTest
 		Transform content = popup.m_tableView.content;
 		Assert.Equal(new[] { "Sam Rivera", "Jamie Chen", "Robin Okafor" },
 			Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponentInChildren<Text>().text));
+
+		// Reloaded, as when the list scrolls, the table hands back used cells: each shows its own row,
+		// and the avatar it showed before is let go.
+		Sprite avatar = content.GetChild(0).Find("Avatar").GetComponent<Image>().sprite;
+		Texture2D texture = avatar.texture;
+		popup.m_tableView.ReloadData();
+		Host.Run(0.2f);
+		Assert.True(avatar == null && texture == null);
+		Assert.Equal(new[] { "Sam Rivera", "Jamie Chen", "Robin Okafor" },
+			Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponentInChildren<Text>().text));
+		Assert.Equal(new[] { 1f, 0f, 1f }, Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponent<UserBarBig>().image.color.a));
 	}
 
 	[Fact]

@@ -8,9 +8,13 @@ namespace UnityEngine
 		{
 		}
 
+		// the texture it was made from
+		public Texture2D texture { get; private set; }
+
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
 			Sprite sprite = new Sprite();
+			sprite.texture = texture;
 			if (texture != null)
 				sprite.name = texture.name;
 			return sprite;
