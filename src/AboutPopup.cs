@@ -65,8 +65,9 @@ public class AboutPopup: AppearingDisappearingObject
 		
 		WWW www = new WWW (url);
 		yield return www;
-		// A failed request gives empty text, so the cached or bundled copy is used instead.
-		if(www.text != string.Empty){
+		// A failed request (an error status, whatever its body) or empty text leaves the cached or
+		// bundled copy to be used instead.
+		if(string.IsNullOrEmpty(www.error) && www.text != string.Empty){
 			Debug.Log("<color=white>New About Data downloaded: </color>" + www.text);
 			// A successful download overwrites the cache, so the next offline open shows the
 			// newest list.

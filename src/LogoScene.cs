@@ -110,8 +110,9 @@ public class LogoScene : UIScene {
 		string url = "https://config.example/nn2/config";
 		WWW www = new WWW (url);
 		yield return www;
-		// An empty response leaves the saved config and loaded settings unchanged.
-		if(www.text != string.Empty){
+		// A failed request (an error status, whatever its body) or an empty response leaves the saved
+		// config and loaded settings unchanged.
+		if(string.IsNullOrEmpty(www.error) && www.text != string.Empty){
 			Debug.Log(www.text);
 			System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, configFileName),www.text);
 			loadSettingsFromJson(www.text);
