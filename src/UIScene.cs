@@ -50,8 +50,8 @@ public class UIScene : MonoBehaviour {
         if (time<0) {time = appearingTime;}
         gameObject.SetActive(true);
 		// Colliders stay off until appearingCompleted, so taps do not register while the scene
-		// fades in.
-		enableColliders (false);
+		// fades in; a scene already fully shown does not fade again and keeps them on.
+		enableColliders (appearedPercent == 1);
         iTween.Stop(gameObject);
         fadeFromTo (appearedPercent, 1, time, delay, "appearingStarted", "appearingUpdated", "appearingCompleted");
         setAlphaForAllObjects(0f);
