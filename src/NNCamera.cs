@@ -71,9 +71,9 @@ public class NNCamera : MonoBehaviour
 
   void onScaleUpdated (float value)
   {
-    // The tweened value is divided by scaleFactor again, so the final size is
-    // defaultSize/(to*scaleFactor). With to=2 and scale 1 that is 333.5.
-    currentCamera.orthographicSize = value/scaleFactor;
+    // The tweened value is the size itself, so the final size is defaultSize/to. With to=2 that
+    // is 333.5.
+    currentCamera.orthographicSize = value;
   }
 
   void onScaleCompleted ()

@@ -71,6 +71,20 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void ACameraScaleGoesFromItsSizeToItsTargetWithoutAJump()
+	{
+		StartGame();
+		NNCamera camera = Globals.Instance.cameras.gameplayCamera;
+		camera.scaleFactor = 0.8f;
+		float from = camera.currentCamera.orthographicSize;
+		camera.scaleTo(2, 0, 1);
+		Host.Step();
+		Assert.InRange(camera.currentCamera.orthographicSize, camera.defaultSize / 2, from);
+		Host.Run(1.5f);
+		Assert.Equal(camera.defaultSize / 2, camera.currentCamera.orthographicSize, 2);
+	}
+
+	[Fact]
 	public void EscapeQuits()
 	{
 		StartGame();
