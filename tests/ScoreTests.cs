@@ -162,11 +162,13 @@ public class ScoreTests : GameTest
 		Assert.Same(Globals.Instance.scenesSwitcher.legendScene, Globals.Instance.scenesSwitcher.currentScene);
 		Assert.All(new[] { 1, 2, 3 }, i => Assert.True(Find(Points + "MapPoint1/ribbon/Star" + i).activeSelf));
 
-		// Next: the map, on to the next level's popup.
+		// Next: the map, on to the next level's popup, behind the level's transition.
 		PlayWithBot(1);
 		Host.Run(6);
+		int logged = log.Count;
 		Click(Score + "Win/Next");
 		Host.Run(5);
+		Assert.Contains("transition IN 5", log.Skip(logged));
 		Assert.Null(Find("ScenesSwitcher/SCORE"));
 		Assert.Equal(2, profile.data.lastLevelPlayed);
 		Assert.Equal("Level 2", Object.FindObjectOfType<LegendPopup>().title.text);
