@@ -36,9 +36,15 @@ public class Picture : AppearingDisappearingObject {
         Debug.Log ("<color=white>loaded "+_url+"</color>");
         // On any load error the coroutine stops and the image stays invisible.
         if (wwwurl.error != string.Empty && wwwurl.error != null) { 
+            wwwurl.Dispose();
             yield break; 
         }
         var tex = wwwurl.texture;
+        wwwurl.Dispose();
+        if (image.sprite != null) {
+            Destroy(image.sprite.texture);
+            Destroy(image.sprite);
+        }
         // With pixels-per-unit set to 1, sprite size in units equals texture size in pixels.
         image.sprite = Sprite.Create(tex, new Rect(0,0,tex.width,tex.height), new Vector2(0.5f, 0.5f), 1);
         appear(0, 1);
