@@ -112,7 +112,7 @@ public class LogoScene : UIScene {
 		yield return www;
 		// A failed request or an empty response leaves the saved config and loaded settings
 		// unchanged; a text that does not load is not saved.
-		if(www.error == null && www.text != string.Empty){
+		if(string.IsNullOrEmpty(www.error) && www.text != string.Empty){
 			Debug.Log(www.text);
 			loadSettingsFromJson(www.text);
 			System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, configFileName),www.text);

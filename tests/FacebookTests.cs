@@ -192,6 +192,27 @@ public class FacebookTests : GameTest
 	}
 
 	[Fact]
+	public void ALeaderboardLongerThanItsBarsShowsTheFirstFourAndThePlayersMedal()
+	{
+		StartGame();
+		profile.saveResultForLevel(1, 20f, 3);
+		string[] ids = { playerId, samId, jamieId, robinId, "100009000000001" };
+		for (int i = 0; i < ids.Length; i++)
+			serverResult(ids[i], 1, 20f + i);
+		Click("ScenesSwitcher/LOGO/Canvas/FBButton");
+		Host.Run(1);
+		profile.friendsDatas.Add(new UserProfileData { userId = ids[4], userName = "Kim", userSurname = "Lee" });
+		Click("ScenesSwitcher/LOGO/Canvas/Play");
+		Host.Run(4);
+		HandOn(new GameplayModuleClassic(), 1, 30f, 10, true);
+		Host.Run(8);
+
+		const string friends = "ScenesSwitcher/SCORE/Canvas/Win/Friends/";
+		Assert.Equal(new[] { "Alex Morgan", "Sam Rivera", "Jamie Chen", "Robin Okafor" }, new[] { 0, 1, 2, 3 }.Select(i => Find(friends + "Bar" + i + "/Title").GetComponent<Text>().text));
+		Assert.True(Find("ScenesSwitcher/SCORE/Canvas/Win/Rewards/Medal").activeSelf);
+	}
+
+	[Fact]
 	public void SettingsButtonSignsOutAndTheLevelPopupOffersTheLogin()
 	{
 		signInFromLogo();
@@ -314,6 +335,17 @@ public class FacebookTests : GameTest
 		Transform content = popup.m_tableView.content;
 		Assert.Equal(new[] { "Sam Rivera", "Jamie Chen", "Robin Okafor" },
 			Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponentInChildren<Text>().text));
+
+		// Reloaded, as when the list scrolls, the table hands back used cells: each shows its own row,
+		// and the avatar it showed before is let go.
+		Sprite avatar = content.GetChild(0).Find("Avatar").GetComponent<Image>().sprite;
+		Texture2D texture = avatar.texture;
+		popup.m_tableView.ReloadData();
+		Host.Run(0.2f);
+		Assert.True(avatar == null && texture == null);
+		Assert.Equal(new[] { "Sam Rivera", "Jamie Chen", "Robin Okafor" },
+			Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponentInChildren<Text>().text));
+		Assert.Equal(new[] { 1f, 0f, 1f }, Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i).GetComponent<UserBarBig>().image.color.a));
 	}
 
 	[Fact]
