@@ -18,27 +18,13 @@ public class GameplayModuleEndless : GameplayModule
 
 
     /// <summary>
-    /// base.Update already advances timeElapsed and the combo timer, so in this mode both run twice
-    /// per frame.
+    /// base.Update advances timeElapsed and the combo timer once per frame; this mode adds only
+    /// its end of the round.
     /// </summary>
     public override void Update()
     {
         if (ended) return;
         base.Update();
-
-        float dt = Time.deltaTime;
-
-        timeElapsed += dt;
-
-        //COMBO TIMER
-        if (currentComboTime > 0)
-        {
-            currentComboTime -= dt;
-        }
-        else if (currentComboX > 0) //OOPS
-        {
-            gameplayScene.resetCombo();
-        }
 
         // Out of time: passing the first okgoodperfect threshold wins, otherwise loses.
         if (timeLeft < 0) { 

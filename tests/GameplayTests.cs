@@ -119,6 +119,11 @@ public class GameplayTests : GameTest
 		Assert.Equal(count + 1, one.number);
 		Assert.Equal(Enumerable.Range(5, count), scene.chunks.Select(c => c.number).OrderBy(n => n));
 		Assert.False(module.ended);
+		// The elapsed time and the combo window go with the clock, once each frame.
+		float elapsed = module.timeElapsed, combo = module.currentComboTime;
+		Host.Run(1);
+		Assert.InRange(module.timeElapsed - elapsed, 0.99f, 1.01f);
+		Assert.InRange(combo - module.currentComboTime, 0.99f, 1.01f);
 		Host.Run(4);
 		Assert.True(module.won);
 		Host.Run(4);
