@@ -79,7 +79,7 @@ public class GameplayModuleMemory : GameplayModule
     {
         if (chunksHidden < nextNumber - 1)
         {
-            chunksHidden = nextNumber;
+            chunksHidden = nextNumber - 1;
             hideChunkNow();
             return;
         }

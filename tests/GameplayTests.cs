@@ -433,6 +433,8 @@ public class GameplayTests : GameTest
 		while (module.nextNumber < module.numbersCount)
 			Tap(chunk(module.nextNumber));
 		Host.Run(3);
+		// The hiding catches up with the number the player needs next and hides it.
+		Assert.Equal("MemoryHide", chunk(module.nextNumber).chunkAdditions.chunkNumberAnimator.currentState);
 		TapToTheEnd();
 		Assert.True(module.won);
 		NoErrors();
