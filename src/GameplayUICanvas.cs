@@ -162,7 +162,8 @@ public class GameplayUICanvas : MonoBehaviour {
     }
 
     public void incorrect() {
-        iTween.Stop(nextNumberPanel.gameObject);
+        // Only the punch stops: the canvas fade runs on the same object.
+        iTween.Stop(nextNumberPanel.gameObject, "punch");
         nextNumberPanel.transform.localScale = Vector3.one;
         iTween.PunchScale(nextNumberPanel.gameObject, new Vector3(1, 1, 0)/2, 0.5f);
     }

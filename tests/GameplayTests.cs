@@ -73,6 +73,22 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
+	public void AWrongTapWhileTheInterfaceFadesInLeavesItShown()
+	{
+		OpenMap(seconds: 4);
+		legend.mapPointClicked(Find("ScenesSwitcher/LEGEND/LegendPivot/MapPoints/MapPoint0").GetComponent<MapPoint>());
+		legend.preloadAndGotoGamePlay();
+		while (scene == null || scene.chunks.Count < 10)
+			Host.Step();
+		CanvasGroup ui = Find("ScenesSwitcher/GAMEPLAY/UI").GetComponent<CanvasGroup>();
+		Assert.True(ui.alpha < 1);
+		Tap(chunk(3));
+		Host.Run(2);
+		Assert.Equal(1, ui.alpha);
+		NoErrors();
+	}
+
+	[Fact]
 	public void ClockAndComboFollowTheModule()
 	{
 		PlayLevel(0);

@@ -84,6 +84,18 @@ public class iTween : MonoBehaviour
 		}
 	}
 
+	/// <summary>Removes the tweens of that type ("value", "scale", "punch", "shake") of that object.</summary>
+	public static void Stop(GameObject target, string type) {
+		if (!target) {
+			return;
+		}
+		foreach (iTween tween in target.GetComponents<iTween>()) {
+			if (tween.kind.ToString().StartsWith(type, StringComparison.OrdinalIgnoreCase)) {
+				tween.stop();
+			}
+		}
+	}
+
 	/// <summary>Scale swings by about amount and comes back to where it was.</summary>
 	public static void PunchScale(GameObject target, Vector3 amount, float time) {
 		PunchScale(target, Hash("amount", amount, "time", time));
