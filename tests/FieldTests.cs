@@ -182,8 +182,10 @@ public class FieldTests : GameTest
 			List<int> counts = root.Children.Select(c => c.Children.Count).ToList();
 			switch (type) {
 			case FieldGenerator.FieldType.Big:
-				// three big cells of one leaf each, the rest small leaves of the root
+				// three big cells of one leaf each, the first ten times the others, the rest small leaves of the root
 				Assert.Equal(new[] { 1, 1, 1 }, counts.Take(3));
+				Assert.InRange(root.Children[0].NodeValue, 6, 10);
+				Assert.All(root.Children.Skip(1).Take(2), c => Assert.InRange(c.NodeValue, 0.55, 1.05));
 				Assert.All(root.Children.Skip(3), c => Assert.InRange(c.NodeValue, 0.18, 0.22));
 				break;
 			case FieldGenerator.FieldType.Corners:

@@ -207,10 +207,12 @@ namespace Treemap.Voronoi {
                     break;
                 case FieldGenerator.FieldType.Big:
                     // The first maxcuts nodes land one at a time under the Big children with a
-                    // larger weight; the rest go to the root with a weight near 0.2.
+                    // larger weight, scaled by the child's own, so the child of value 10 stays the
+                    // biggest; the rest go to the root with a weight near 0.2.
                     if (Math.Abs(nodesNumber - nn) < maxcuts) {
                         nodeValue = UnityEngine.Random.Range(0.6f, 1.0f);
                         lastIndex = 1 + (nodesNumber % maxcuts);
+                        nodeValue *= listNodes [lastIndex].NodeValue;
                     } else {
                         nodeValue = 0.2 + Utils.randomSpread (spreadRandomPow);
                         lastIndex = 0;
