@@ -150,9 +150,9 @@ public class ChunkManager : MonoBehaviour {
         foreach (var child in poly.Children) {
             ModifyChunksForNode(child);
         }
-        // Chunks not visited in this pass are gone from the tree and are destroyed. The scene is
-        // told before DestroyImmediate while the chunk still exists. Keys are removed after the
-        // loop because removing from a Dictionary during enumeration throws.
+        // Chunks not visited in this pass are gone from the tree and are destroyed. The scene, if
+        // one is assigned, is told before DestroyImmediate while the chunk still exists. Keys are
+        // removed after the loop because removing from a Dictionary during enumeration throws.
         if (isTop) { // Последний заход, конец рекурсии
             ModificationStarted = false;
             List<string> keysToDel = new List<string>();
@@ -163,7 +163,7 @@ public class ChunkManager : MonoBehaviour {
                     Chunk toRem = dChunks[key];
                     keysToDel.Add( key );
                     toRem.ClearMesh();
-                    gameplayScene.chunkDestroyed( toRem );
+                    if ( gameplayScene != null ) gameplayScene.chunkDestroyed( toRem );
                     DestroyImmediate( toRem.gameObject );
                 }
             }

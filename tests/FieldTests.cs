@@ -211,6 +211,9 @@ public class FieldTests : GameTest
 		var vtm = new VoronoiTreemapManager(new List<double> { -10, -10, 10, -10, 10, 10, -10, 10 });
 		vtm.GenerateTree(4, 0.1, 50, FieldGenerator.FieldType.Cuts, 2);
 		vtm.Compute();
+		// Its chunks on a field that has no gameplay scene.
+		ChunkManager manager = new GameObject("Field").AddComponent<ChunkManager>();
+		manager.CreateChunksForTreemap(vtm);
 		DoubleNode root = vtm.GetRootAttribute();
 		DoubleNode leaf = root.Children[0].Children[1];
 		vtm.UpdateAttributeForNode(leaf.Identifier, 3);
@@ -222,6 +225,8 @@ public class FieldTests : GameTest
 		Assert.Single(vtm.GetRootPolygon().Children[0].Children);
 		Assert.Single(vtm.treemap.layers["0_0"].Sites);
 		Assert.Equal(root.Children[0].Children[0].NodeValue, root.Children[0].NodeValue, 5);
+		manager.ModifyChunksForNode(vtm.GetRootPolygon());
+		Assert.False(manager.chunks().ContainsKey(leaf.Identifier));
 		// the last child gone, the emptied parent goes too
 		vtm.UpdateAttributeForNode(root.Children[0].Children[0].Identifier, 0);
 		Assert.Single(root.Children);
