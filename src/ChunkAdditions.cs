@@ -232,14 +232,14 @@ public class ChunkAdditions : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only one bonus per chunk; later calls do nothing while one is held.
+	/// Only one bonus per chunk; later calls do nothing while one is held. SuperTime has no bonus
+	/// of its own, so it adds nothing.
 	/// </summary>
 	public void addBonus(Bonus.BonusType type) {
-		if (bonus==null) {
+		if (bonus==null && type != Bonus.BonusType.SuperTime) {
 			alpha = Globals.Instance.bonusChunkAlpha;
 			GameObject emptyGameObject = new GameObject(type.ToString());
 
-			// SuperTime has no case, so bonus stays null and the lines that follow throw.
 			switch (type) {
 				case Bonus.BonusType.ShowNextPrev:
 					bonus = emptyGameObject.AddComponent<BonusNextPrev>();

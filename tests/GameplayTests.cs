@@ -271,6 +271,9 @@ public class GameplayTests : GameTest
 		module.levelConfig.bonusFreq = 0;
 		chunk(2).chunkAdditions.addBonus(Bonus.BonusType.FreezeTime);
 		chunk(3).chunkAdditions.addBonus(Bonus.BonusType.ShowNextPrev);
+		// A type with no bonus of its own adds nothing.
+		chunk(4).chunkAdditions.addBonus(Bonus.BonusType.SuperTime);
+		Assert.Null(Find("SuperTime"));
 		Tap(chunk(1));
 		Assert.Equal(2, scene.chunks.Count(c => c.chunkAdditions.bonus != null));
 		Tap(chunk(2));
