@@ -174,13 +174,16 @@ public partial class PolygonModifier
 
 	/// <summary>
 	/// Shrinks by the radius, then pushes each edge back out and fills each corner with an arc,
-	/// giving the original outline with rounded corners.
+	/// giving the original outline with rounded corners. A polygon that the shrink collapses stays
+	/// its centroid.
 	/// </summary>
 	public static void Rounding(List<vector2> vertices, float radius)
 	{
 		if (vertices.Count < 3)
 			return;
 		Contraction(vertices, radius);
+		if (vertices.Count < 3)
+			return;
 		//Calc normals
 		_normals.Clear();
 		for (int idx = 0; idx != vertices.Count; idx++) {

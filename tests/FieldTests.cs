@@ -165,6 +165,10 @@ public class FieldTests : GameTest
 		var triangle = new List<Vector2> { new Vector2(0, 0), new Vector2(8, 0), new Vector2(0, 2) };
 		PolygonModifier.Contraction(triangle, 3);
 		Assert.Equal(new[] { new Vector2(8 / 3f, 2 / 3f) }, triangle, new ToleranceComparer(1e-4f));
+		// and rounded by such a radius, too
+		triangle = new List<Vector2> { new Vector2(0, 0), new Vector2(8, 0), new Vector2(0, 2) };
+		PolygonModifier.Rounding(triangle, 3);
+		Assert.Equal(new[] { new Vector2(8 / 3f, 2 / 3f) }, triangle, new ToleranceComparer(1e-4f));
 	}
 
 	[Fact]
