@@ -54,8 +54,10 @@ public class Weighted : MonoBehaviour
 	/// <param name="w">The weight</param>
 	public void SetWeight(float w)
 	{
-		// All three weights become equal, so no pending change remains.
+		// All three weights become equal and a running animation stops, so no pending change
+		// remains.
 		Weight = PreviousWeight = TargetWeight = w;
+		bzdynkAnimation = deleteAnimation = false;
 		if (WeightChanged != null)
 		{
 			WeightChanged(gameObject);

@@ -119,6 +119,15 @@ public class FieldTests : GameTest
 		Assert.InRange(chunk.polygon.GetArea() / area, 0.95, 1.05);
 		Assert.Equal(chunk.transform.localPosition + Vector3.back * 10, shadow.transform.localPosition, new ToleranceComparer(5));
 
+		// SetWeight cancels a running delete: the chunk keeps the weight it is given.
+		chunk.weighted.Delete();
+		Host.Run(0.1f);
+		chunk.weighted.SetWeight(chunk.weighted.TargetWeight);
+		Host.Run(0.6f);
+		Assert.False(chunk.weighted.IsAnimation);
+		Assert.Equal(chunk.weighted.TargetWeight, chunk.weighted.Weight);
+		Assert.True(chunk != null);
+
 		double othersArea = others.Sum(c => c.polygon.GetArea());
 		GameplayScene.Delete(chunk.gameObject);
 		Host.Run(0.2f);
