@@ -127,7 +127,7 @@ public class Weighted : MonoBehaviour
 		// The Chunks already added to the cell are being destroyed
 		if (deleteAnimation)
 		{
-			float t = Mathf.Clamp(deleteTime/chunk.manager.BzdynkTimeLimit, 
+			float t = Mathf.Clamp(deleteTime/chunk.manager.DeleteTimeLimit, 
 				0, 1);
 			Weight = (1 - t) * TargetWeight;
 			deleteTime += Time.deltaTime;
