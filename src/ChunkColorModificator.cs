@@ -70,7 +70,8 @@ public class ChunkColorModificator : MonoBehaviour
 
     void Activate()
     {
-        bool hasModificator = checkIfHasModificator(chunk);
+        // Another modificator than this one.
+        bool hasModificator = chunk.chunkAdditions.GetComponentsInChildren<ChunkColorModificator>().Length > 1;
         bool isPassiveModificator = this.modType == ModType.passive;
         if (hasModificator && isPassiveModificator)
         {

@@ -89,6 +89,18 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
+	public void FadingAllChunksTakesThemToThatColour()
+	{
+		PlayLevel(0);
+		// All but the hinted chunk, whose hint colour is still on its way.
+		List<Chunk> free = scene.chunks.Where(c => !ChunkColorModificator.checkIfHasModificator(c)).ToList();
+		Assert.Equal(9, free.Count);
+		scene.FadeAllChunksToColor(Color.red);
+		Host.Run(1);
+		Assert.All(free, c => Assert.True(c.chunkAdditions.color.r > 0.95f && c.chunkAdditions.color.b < 0.05f));
+	}
+
+	[Fact]
 	public void ClockAndComboFollowTheModule()
 	{
 		PlayLevel(0);
