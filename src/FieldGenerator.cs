@@ -190,9 +190,11 @@ public class FieldGenerator : MonoBehaviour {
     private void updateBoundaries (){
         List<double> newBoundaries = new List<double> ();
         double sizeCoef = 1 / PolygonScale;
-        // Clamped at zero so that wide borders collapse the rectangle instead of inverting it.
-        double newX = Mathf.Max((float)bounds.extents.x - fieldBorders.x, 0f);
-        double newZ = Mathf.Max((float)bounds.extents.z - fieldBorders.y, 0f);
+        // From the camera's half size, as in Awake, since bounds.extents has the first borders
+        // taken off already. Clamped at zero so that wide borders collapse the rectangle instead
+        // of inverting it.
+        double newX = Mathf.Max(gameplayCamera.pixelWidth/scaleCoef - fieldBorders.x, 0f);
+        double newZ = Mathf.Max(gameplayCamera.pixelHeight/scaleCoef - fieldBorders.y, 0f);
         newBoundaries.Add (-newX * sizeCoef);
         newBoundaries.Add (-newZ * sizeCoef);
         newBoundaries.Add (newX * sizeCoef);

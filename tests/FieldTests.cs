@@ -82,6 +82,17 @@ public class FieldTests : GameTest
 	}
 
 	[Fact]
+	public void NewBordersReshapeTheFieldsBoundaryFromTheScreen()
+	{
+		MakeField(FieldGenerator.FieldType.Cuts, 1, 3);
+		List<double> before = new List<double>(field.treeMapManager.treemap.Boundary);
+		field.fieldBorders += new Vector2(50, 0);
+		List<double> after = field.treeMapManager.treemap.Boundary;
+		Assert.Equal(before[2] - 10, after[2], 6);
+		Assert.Equal(before[5], after[5], 6);
+	}
+
+	[Fact]
 	public void ChunksAreMadeAndMovedForAVoronoiGraph()
 	{
 		MakeField(FieldGenerator.FieldType.Cuts, 1, 3);
