@@ -39,6 +39,13 @@ public class MathLibTests
 		// No rotation: the placeholder axis and a zero angle.
 		QuaternionD.identity.GetAxisAngle(out axis, out angle);
 		Assert.Equal(0, angle);
+
+		// Looking along a vector of any length: a unit quaternion that turns forward onto it.
+		QuaternionD look = QuaternionD.LookRotation(new Vector3D(3, 0, 0), Vector3D.up);
+		Assert.Equal(1, Math.Sqrt(look.x * look.x + look.y * look.y + look.z * look.z + look.w * look.w), 9);
+		Vector3D ahead = look * Vector3D.forward;
+		Assert.Equal(1, ahead.x, 9);
+		Assert.Equal(0, ahead.z, 9);
 	}
 
 	[Fact]

@@ -88,10 +88,12 @@ namespace Evrerel.Lib
 		/// <summary>
 		/// Builds the rotation matrix from right = up x forward, up' = forward x right, and the
 		/// forward row, then converts it to a quaternion, picking the branch by the largest
-		/// diagonal to avoid dividing by a small root. The forward vector is used unnormalized.
+		/// diagonal to avoid dividing by a small root. The forward vector is normalized first, so
+		/// the matrix is orthonormal.
 		/// </summary>
 		public static QuaternionD LookRotation(Vector3D forward, Vector3D up)
 		{
+			forward = forward.normalized;
 			Vector3D vector = Vector3D.Cross(up, forward).normalized;
 			Vector3D vector2 = Vector3D.Cross(forward, vector);
 			double m00 = vector.x;
