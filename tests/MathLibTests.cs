@@ -9,6 +9,7 @@ public class MathLibTests
 	public void VectorsMeasureAnglesCrossingsAndSegmentDistances()
 	{
 		Assert.Equal(Math.PI / 2, Vector2D.Angle(new Vector2D(1, 0), new Vector2D(0, 3)), 9);
+		Assert.Equal(Math.PI, Vector2D.Angle(new Vector2D(1, 0.1), new Vector2D(-1, -0.1)), 6);
 		Assert.Equal(1, Vector2D.Cross(new Vector2D(1, 0), new Vector2D(0, 1)), 9);
 		// Before the start, along the segment, and past the end.
 		Assert.Equal(1, Vector2D.DistanceToSegment(new Vector2D(-1, 0), Vector2D.zero, new Vector2D(4, 0)), 9);
@@ -18,6 +19,7 @@ public class MathLibTests
 		Vector3D cross = Vector3D.Cross(Vector3D.right, Vector3D.up);
 		Assert.Equal(1, Math.Abs(cross.z), 9);
 		Assert.Equal(Math.PI, Vector3D.Angle(Vector3D.right, Vector3D.left), 6);
+		Assert.Equal(Math.PI, Vector3D.Angle(new Vector3D(1, 1, 1), new Vector3D(-1, -1, -1)), 6);
 		Assert.Equal(1, Vector3D.Normalize(new Vector3D(0, 0, 9)).magnitude, 9);
 	}
 

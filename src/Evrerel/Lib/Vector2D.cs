@@ -140,7 +140,8 @@ namespace Evrerel.Lib
 			// near 1 loses it; for example d = 0.1 gives about 0.1000 rad.
 			if (n2 < 0.5)
 				return Math.Asin(n2 / 2) * 2.0f;
-			return Math.Acos(Dot(nfrom, nto));
+			// Clamped: rounding can put the dot of opposite unit vectors just past -1.
+			return Math.Acos(Math.Max(-1, Math.Min(1, Dot(nfrom, nto))));
 		}
 
 		public static double DistanceToSegment(Vector2D vert, Vector2D vert1, Vector2D vert2)

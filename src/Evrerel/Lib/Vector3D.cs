@@ -286,10 +286,10 @@ namespace Evrerel.Lib
             if (diff < 0.5)
                 return Math.Asin(diff / 2) * 2;
             
-            // Dot of unit vectors can drift slightly past 1 through rounding, which would make
-            // Acos return NaN; the chord branch above covers the near-parallel case where this is
-            // most likely.
-            return Math.Acos(Dot(v1, v2));
+            // Dot of unit vectors can drift slightly past -1 through rounding, which would make
+            // Acos return NaN, so it is clamped; the chord branch above covers the near-parallel
+            // case.
+            return Math.Acos(Math.Max(-1, Math.Min(1, Dot(v1, v2))));
         }
 
         /// <summary>
