@@ -62,6 +62,14 @@ public class MathLibTests
 			Assert.Equal(t * t, v.y, 2);
 			Assert.Equal(2 * t + 1, v.z, 2);
 		}
+
+		// A new step after use: the values are the function's, not those of the old step's knots.
+		SplineD line = new SplineD();
+		line.CalcVal = t => new Vector3D(t, 2 * t, 3 * t);
+		line.Step = 1;
+		Assert.Equal(2.5, line.GetValue(2.5).x, 6);
+		line.Step = 0.9;
+		Assert.Equal(2, line.GetValue(2).x, 6);
 	}
 
 	[Fact]
@@ -75,6 +83,13 @@ public class MathLibTests
 			Assert.Equal(Math.Sin(t), v.x, 2);
 			Assert.Equal(t * t, v.y, 2);
 		}
+
+		Spline line = new Spline();
+		line.CalcVal = t => new UnityEngine.Vector3((float)t, 2 * (float)t, 3 * (float)t);
+		line.Step = 1;
+		Assert.Equal(2.5, line.GetValue(2.5).x, 5);
+		line.Step = 0.9;
+		Assert.Equal(2, line.GetValue(2).x, 5);
 	}
 
 	[Fact]

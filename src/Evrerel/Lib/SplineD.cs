@@ -44,6 +44,9 @@ namespace Evrerel.Lib
 				_step = value;
 				_lastStep = _step;
 				_stepLevel = 1;
+				// Knots and the last segment of the old step no longer hold.
+				_hashPositions.Clear();
+				_firstCall = true;
 			}
 		}
 
