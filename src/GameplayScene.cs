@@ -636,10 +636,11 @@ public class GameplayScene : UIScene {
     }
 
     public void chunkClicked(Chunk chunk) {
-        // Also blocks taps during the 0.3-second pause fade (see syncPausedAndTouchable) and after
-        // the round ends.
+        // Also blocks taps during the 0.3-second pause fade (see syncPausedAndTouchable), after
+        // the round ends, and on chunks that addChunks has not readied yet.
         if (paused || !touchable) return;
         if (module.ended) return;
+        if (!chunks.Contains(chunk)) return;
 
         if (!module.started) {
             GameplayStart();

@@ -73,12 +73,16 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
-	public void AWrongTapWhileTheInterfaceFadesInLeavesItShown()
+	public void TapsDuringTheIntroLeaveTheInterfaceFadingIn()
 	{
 		OpenMap(seconds: 4);
 		legend.mapPointClicked(Find("ScenesSwitcher/LEGEND/LegendPivot/MapPoints/MapPoint0").GetComponent<MapPoint>());
 		legend.preloadAndGotoGamePlay();
-		while (scene == null || scene.chunks.Count < 10)
+		Host.Run(0.5f);
+		// A tap on a chunk of the new field before the intro has shown it does nothing.
+		Tap(scene.field.chunkManager.chunks().Values.First(c => c.isActiveAndEnabled && c.number == 3));
+		Assert.False(module.started);
+		while (scene.chunks.Count < 10)
 			Host.Step();
 		CanvasGroup ui = Find("ScenesSwitcher/GAMEPLAY/UI").GetComponent<CanvasGroup>();
 		Assert.True(ui.alpha < 1);
