@@ -507,8 +507,11 @@ public class GameplayScene : UIScene {
     public void gameReplay(bool fast = false) {
         Debug.Log("game replay");
 
-        // Stops timers and bonus coroutines on the controller before the field is cleaned, so none
-        // of them touch chunks that have been destroyed.
+        // Stops timers and bonus coroutines on the controller, and the scene's own staged intro
+        // calls and coroutines, before the field is cleaned, so none of them touch chunks that have
+        // been destroyed or run twice; the new intro stages its own.
+        StopAllCoroutines();
+        CancelInvoke();
         Globals.Instance.gameController.StopAllCoroutines();
         module.clean();
         levelConfig.modificator.clean();
