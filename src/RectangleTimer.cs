@@ -191,6 +191,7 @@ public class RectangleTimer : MonoBehaviour
 
     public void setColorInstantly(Color col)
     {
-        targetColor = currentColor = col;
+        // Update reads the current colour back from the shared material, so it is set there too.
+        targetColor = currentColor = sharedMaterial.color = col;
     }
 }
