@@ -204,13 +204,13 @@ public class Chunk : MonoBehaviour {
 		    mesh.Clear ();
 		}
 		
-		// Clears both the cached mesh and whatever the filter holds, then detaches it, since the
-		// two need not be the same object.
+		// Clears both the cached mesh and whatever the filter holds, then detaches and destroys
+		// it, since the two need not be the same object and the chunk made it at runtime.
 		mesh = GetComponent<MeshFilter>().sharedMesh;
 		if(mesh != null) {
 			mesh.Clear ();
 			GetComponent<MeshFilter>().sharedMesh = null;
-			
+			Destroy(mesh);
 			mesh = null;
 		}
 	}
