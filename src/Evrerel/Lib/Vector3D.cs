@@ -338,8 +338,9 @@ namespace Evrerel.Lib
         /// </returns>
         public override bool Equals(object obj)
         {
-            // will return false if obj is no Vector3D
-            return obj is Vector3D && (Vector3D)obj == this;
+            // will return false if obj is no Vector3D; exact, as GetHashCode is (== allows a
+            // small tolerance)
+            return obj is Vector3D v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
         }
 
         /// <summary>
