@@ -42,12 +42,12 @@ namespace Evrerel.Lib
             this.z = z;
         }
 
-        // Precalculated products used for QuaternionD * Vector3D.
-        private static Vector3D QVProduct = Vector3D.zero;
-        // For conversion to Vector3 ( no instantiation required )
-        private static Vector3 vector3 = Vector3.zero;
-        // For conversion to Vector3D ( no instantiation required )
-        private static Vector3D vector3D = Vector3D.zero;
+        // Precalculated products used for QuaternionD * Vector3D, one per thread.
+        [ThreadStatic] private static Vector3D QVProduct = Vector3D.zero;
+        // For conversion to Vector3 ( no instantiation required ), one per thread
+        [ThreadStatic] private static Vector3 vector3 = Vector3.zero;
+        // For conversion to Vector3D ( no instantiation required ), one per thread
+        [ThreadStatic] private static Vector3D vector3D = Vector3D.zero;
 
         /// <summary>
         /// Gets the magnitude of this vector.
@@ -566,8 +566,8 @@ namespace Evrerel.Lib
             double px = q.w * v.x + q.y * v.z - q.z * v.y;
             double py = q.w * v.y + q.z * v.x - q.x * v.z;
             double pz = q.w * v.z + q.x * v.y - q.y * v.x;
-            // Writes into one shared static field and returns a copy of the struct. Concurrent
-            // calls from several threads can interleave their writes.
+            // Writes into a per-thread static field and returns a copy of the struct, so calls from
+            // several threads do not mix their writes.
             QVProduct.x = -pw * q.x + px * q.w - py * q.z + pz * q.y;
             QVProduct.y = -pw * q.y + py * q.w - pz * q.x + px * q.z;
             QVProduct.z = -pw * q.z + pz * q.w - px * q.y + py * q.x;
@@ -650,8 +650,8 @@ namespace Evrerel.Lib
         /// <returns>The result of the conversion.</returns>
         public static implicit operator Vector3D(Vector3 v)
         {
-            // Reuses a shared static field before returning a copy of it, with the same threading
-            // caveat as the quaternion product.
+            // Reuses a per-thread static field before returning a copy of it, as the quaternion
+            // product does.
             vector3D.x = v.x;
             vector3D.y = v.y;
             vector3D.z = v.z;
