@@ -507,8 +507,11 @@ public class GameplayScene : UIScene {
     public void gameReplay(bool fast = false) {
         Debug.Log("game replay");
 
-        // Stops timers and bonus coroutines on the controller before the field is cleaned, so none
-        // of them touch chunks that have been destroyed.
+        // Stops timers and bonus coroutines on the controller, and the scene's own staged intro
+        // calls and coroutines, before the field is cleaned, so none of them touch chunks that have
+        // been destroyed or run twice; the new intro stages its own.
+        StopAllCoroutines();
+        CancelInvoke();
         Globals.Instance.gameController.StopAllCoroutines();
         module.clean();
         levelConfig.modificator.clean();
@@ -636,10 +639,11 @@ public class GameplayScene : UIScene {
     }
 
     public void chunkClicked(Chunk chunk) {
-        // Also blocks taps during the 0.3-second pause fade (see syncPausedAndTouchable) and after
-        // the round ends.
+        // Also blocks taps during the 0.3-second pause fade (see syncPausedAndTouchable), after
+        // the round ends, and on chunks that addChunks has not readied yet.
         if (paused || !touchable) return;
         if (module.ended) return;
+        if (!chunks.Contains(chunk)) return;
 
         if (!module.started) {
             GameplayStart();

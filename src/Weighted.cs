@@ -54,8 +54,10 @@ public class Weighted : MonoBehaviour
 	/// <param name="w">The weight</param>
 	public void SetWeight(float w)
 	{
-		// All three weights become equal, so no pending change remains.
+		// All three weights become equal and a running animation stops, so no pending change
+		// remains.
 		Weight = PreviousWeight = TargetWeight = w;
+		bzdynkAnimation = deleteAnimation = false;
 		if (WeightChanged != null)
 		{
 			WeightChanged(gameObject);
@@ -125,7 +127,7 @@ public class Weighted : MonoBehaviour
 		// The Chunks already added to the cell are being destroyed
 		if (deleteAnimation)
 		{
-			float t = Mathf.Clamp(deleteTime/chunk.manager.BzdynkTimeLimit, 
+			float t = Mathf.Clamp(deleteTime/chunk.manager.DeleteTimeLimit, 
 				0, 1);
 			Weight = (1 - t) * TargetWeight;
 			deleteTime += Time.deltaTime;

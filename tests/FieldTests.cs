@@ -82,6 +82,17 @@ public class FieldTests : GameTest
 	}
 
 	[Fact]
+	public void NewBordersReshapeTheFieldsBoundaryFromTheScreen()
+	{
+		MakeField(FieldGenerator.FieldType.Cuts, 1, 3);
+		List<double> before = new List<double>(field.treeMapManager.treemap.Boundary);
+		field.fieldBorders += new Vector2(50, 0);
+		List<double> after = field.treeMapManager.treemap.Boundary;
+		Assert.Equal(before[2] - 10, after[2], 6);
+		Assert.Equal(before[5], after[5], 6);
+	}
+
+	[Fact]
 	public void ChunksAreMadeAndMovedForAVoronoiGraph()
 	{
 		MakeField(FieldGenerator.FieldType.Cuts, 1, 3);
@@ -118,6 +129,15 @@ public class FieldTests : GameTest
 		Assert.False(chunk.weighted.IsAnimation);
 		Assert.InRange(chunk.polygon.GetArea() / area, 0.95, 1.05);
 		Assert.Equal(chunk.transform.localPosition + Vector3.back * 10, shadow.transform.localPosition, new ToleranceComparer(5));
+
+		// SetWeight cancels a running delete: the chunk keeps the weight it is given.
+		chunk.weighted.Delete();
+		Host.Run(0.1f);
+		chunk.weighted.SetWeight(chunk.weighted.TargetWeight);
+		Host.Run(0.6f);
+		Assert.False(chunk.weighted.IsAnimation);
+		Assert.Equal(chunk.weighted.TargetWeight, chunk.weighted.Weight);
+		Assert.True(chunk != null);
 
 		double othersArea = others.Sum(c => c.polygon.GetArea());
 		GameplayScene.Delete(chunk.gameObject);
@@ -165,6 +185,10 @@ public class FieldTests : GameTest
 		var triangle = new List<Vector2> { new Vector2(0, 0), new Vector2(8, 0), new Vector2(0, 2) };
 		PolygonModifier.Contraction(triangle, 3);
 		Assert.Equal(new[] { new Vector2(8 / 3f, 2 / 3f) }, triangle, new ToleranceComparer(1e-4f));
+		// and rounded by such a radius, too
+		triangle = new List<Vector2> { new Vector2(0, 0), new Vector2(8, 0), new Vector2(0, 2) };
+		PolygonModifier.Rounding(triangle, 3);
+		Assert.Equal(new[] { new Vector2(8 / 3f, 2 / 3f) }, triangle, new ToleranceComparer(1e-4f));
 	}
 
 	[Fact]
@@ -182,8 +206,10 @@ public class FieldTests : GameTest
 			List<int> counts = root.Children.Select(c => c.Children.Count).ToList();
 			switch (type) {
 			case FieldGenerator.FieldType.Big:
-				// three big cells of one leaf each, the rest small leaves of the root
+				// three big cells of one leaf each, the first ten times the others, the rest small leaves of the root
 				Assert.Equal(new[] { 1, 1, 1 }, counts.Take(3));
+				Assert.InRange(root.Children[0].NodeValue, 6, 10);
+				Assert.All(root.Children.Skip(1).Take(2), c => Assert.InRange(c.NodeValue, 0.55, 1.05));
 				Assert.All(root.Children.Skip(3), c => Assert.InRange(c.NodeValue, 0.18, 0.22));
 				break;
 			case FieldGenerator.FieldType.Corners:
@@ -209,6 +235,9 @@ public class FieldTests : GameTest
 		var vtm = new VoronoiTreemapManager(new List<double> { -10, -10, 10, -10, 10, 10, -10, 10 });
 		vtm.GenerateTree(4, 0.1, 50, FieldGenerator.FieldType.Cuts, 2);
 		vtm.Compute();
+		// Its chunks on a field that has no gameplay scene.
+		ChunkManager manager = new GameObject("Field").AddComponent<ChunkManager>();
+		manager.CreateChunksForTreemap(vtm);
 		DoubleNode root = vtm.GetRootAttribute();
 		DoubleNode leaf = root.Children[0].Children[1];
 		vtm.UpdateAttributeForNode(leaf.Identifier, 3);
@@ -220,6 +249,8 @@ public class FieldTests : GameTest
 		Assert.Single(vtm.GetRootPolygon().Children[0].Children);
 		Assert.Single(vtm.treemap.layers["0_0"].Sites);
 		Assert.Equal(root.Children[0].Children[0].NodeValue, root.Children[0].NodeValue, 5);
+		manager.ModifyChunksForNode(vtm.GetRootPolygon());
+		Assert.False(manager.chunks().ContainsKey(leaf.Identifier));
 		// the last child gone, the emptied parent goes too
 		vtm.UpdateAttributeForNode(root.Children[0].Children[0].Identifier, 0);
 		Assert.Single(root.Children);

@@ -73,6 +73,38 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
+	public void TapsDuringTheIntroLeaveTheInterfaceFadingIn()
+	{
+		OpenMap(seconds: 4);
+		legend.mapPointClicked(Find("ScenesSwitcher/LEGEND/LegendPivot/MapPoints/MapPoint0").GetComponent<MapPoint>());
+		legend.preloadAndGotoGamePlay();
+		Host.Run(0.5f);
+		// A tap on a chunk of the new field before the intro has shown it does nothing.
+		Tap(scene.field.chunkManager.chunks().Values.First(c => c.isActiveAndEnabled && c.number == 3));
+		Assert.False(module.started);
+		while (scene.chunks.Count < 10)
+			Host.Step();
+		CanvasGroup ui = Find("ScenesSwitcher/GAMEPLAY/UI").GetComponent<CanvasGroup>();
+		Assert.True(ui.alpha < 1);
+		Tap(chunk(3));
+		Host.Run(2);
+		Assert.Equal(1, ui.alpha);
+		NoErrors();
+	}
+
+	[Fact]
+	public void FadingAllChunksTakesThemToThatColour()
+	{
+		PlayLevel(0);
+		// All but the hinted chunk, whose hint colour is still on its way.
+		List<Chunk> free = scene.chunks.Where(c => !ChunkColorModificator.checkIfHasModificator(c)).ToList();
+		Assert.Equal(9, free.Count);
+		scene.FadeAllChunksToColor(Color.red);
+		Host.Run(1);
+		Assert.All(free, c => Assert.True(c.chunkAdditions.color.r > 0.95f && c.chunkAdditions.color.b < 0.05f));
+	}
+
+	[Fact]
 	public void ClockAndComboFollowTheModule()
 	{
 		PlayLevel(0);
@@ -119,6 +151,11 @@ public class GameplayTests : GameTest
 		Assert.Equal(count + 1, one.number);
 		Assert.Equal(Enumerable.Range(5, count), scene.chunks.Select(c => c.number).OrderBy(n => n));
 		Assert.False(module.ended);
+		// The elapsed time and the combo window go with the clock, once each frame.
+		float elapsed = module.timeElapsed, combo = module.currentComboTime;
+		Host.Run(1);
+		Assert.InRange(module.timeElapsed - elapsed, 0.99f, 1.01f);
+		Assert.InRange(combo - module.currentComboTime, 0.99f, 1.01f);
 		Host.Run(4);
 		Assert.True(module.won);
 		Host.Run(4);
@@ -250,6 +287,9 @@ public class GameplayTests : GameTest
 		module.levelConfig.bonusFreq = 0;
 		chunk(2).chunkAdditions.addBonus(Bonus.BonusType.FreezeTime);
 		chunk(3).chunkAdditions.addBonus(Bonus.BonusType.ShowNextPrev);
+		// A type with no bonus of its own adds nothing.
+		chunk(4).chunkAdditions.addBonus(Bonus.BonusType.SuperTime);
+		Assert.Null(Find("SuperTime"));
 		Tap(chunk(1));
 		Assert.Equal(2, scene.chunks.Count(c => c.chunkAdditions.bonus != null));
 		Tap(chunk(2));
@@ -428,6 +468,8 @@ public class GameplayTests : GameTest
 		while (module.nextNumber < module.numbersCount)
 			Tap(chunk(module.nextNumber));
 		Host.Run(3);
+		// The hiding catches up with the number the player needs next and hides it.
+		Assert.Equal("MemoryHide", chunk(module.nextNumber).chunkAdditions.chunkNumberAnimator.currentState);
 		TapToTheEnd();
 		Assert.True(module.won);
 		NoErrors();
