@@ -511,7 +511,8 @@ public class GameplayScene : UIScene {
         // calls and coroutines, before the field is cleaned, so none of them touch chunks that have
         // been destroyed or run twice; the new intro stages its own.
         StopAllCoroutines();
-        CancelInvoke();
+        foreach (string staged in new[] { "prepareUI", "addTimer", "addChunks", "showNumbers", "createShadows", "GameplayStart" })
+            CancelInvoke(staged);
         Globals.Instance.gameController.StopAllCoroutines();
         module.clean();
         levelConfig.modificator.clean();

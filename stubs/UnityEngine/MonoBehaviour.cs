@@ -18,7 +18,6 @@ namespace UnityEngine
 		public void StopAllCoroutines() => Coroutines.StopAll(this);
 
 		public void Invoke(string methodName, float time) => Coroutines.AddInvoke(this, methodName, time, -1f);
-		public void CancelInvoke() => Coroutines.CancelInvoke(this, null);
 		public void CancelInvoke(string methodName) => Coroutines.CancelInvoke(this, methodName);
 	}
 }
