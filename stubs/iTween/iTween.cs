@@ -76,15 +76,10 @@ public class iTween : MonoBehaviour
 
 	/// <summary>Removes every tween of that object; none of them calls back again.</summary>
 	public static void Stop(GameObject target) {
-		if (!target) {
-			return;
-		}
-		foreach (iTween tween in target.GetComponents<iTween>()) {
-			tween.stop();
-		}
+		Stop(target, "");
 	}
 
-	/// <summary>Removes the tweens of that type ("value", "scale", "punch", "shake") of that object.</summary>
+	/// <summary>Removes the tweens of that type ("value", "scale", "punch", "shake"; "" for all) of that object.</summary>
 	public static void Stop(GameObject target, string type) {
 		if (!target) {
 			return;
