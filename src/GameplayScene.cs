@@ -778,11 +778,11 @@ public class GameplayScene : UIScene {
         Debug.Log("WIN");
 
         if (module.levelConfig.levelNumber == gameController.userProfile.data.lastLevelUnlocked) {
-            Dictionary<string, string> aa = new Dictionary<string, string>(analitycsParams);
+            Dictionary<string, string> attemptsParams = new Dictionary<string, string>(analitycsParams);
 
-            aa.Add("attempts", gameController.userProfile.data.attemptsOnLastLevel.ToString());
+            attemptsParams.Add("attempts", gameController.userProfile.data.attemptsOnLastLevel.ToString());
 
-            Analytica.logEvent("LevelAttempts", aa);
+            Analytica.logEvent("LevelAttempts", attemptsParams);
         }
         gameController.userProfile.data.attemptsOnLastLevel = 0;
 
