@@ -15,14 +15,14 @@ public class LostPopupScript : Popup
     {
         base.StartPopup();
         this.bgButton.gameObject.SetActive(false);
-        int num = Globals.Instance.gameController.userProfile.data.timeBoostsNum;
+        int timeBoosts = Globals.Instance.gameController.userProfile.data.timeBoostsNum;
         this.title.text = Localization.Localize("TimesUp");
         this.description.text = Localization.Localize("BoostOffer") + "\n";
         this.description.text += string.Format(Localization.Localize("YouHaveX"), new object[]
         {
-            num
+            timeBoosts
         });
-        this.amount.text = num.ToString();
+        this.amount.text = timeBoosts.ToString();
         Globals.Instance.scenesSwitcher.transitions.transitionIN(2, Globals.Instance.scenesSwitcher.gameplayScene.levelConfig.bgColor);
         NNAudio.playAudioOn("Audio/SFX/Events/TimeExtenderPopup", base.gameObject, Vector3.zero, 0f, 1f, 1f, 0f);
     }
