@@ -116,9 +116,9 @@ public class GameplayModuleMemory : GameplayModule
 
     void addQuestionOnChunk(Chunk chunk)
     {
-        Animator ch = chunk.chunkAdditions.chunkNumberAnimator;
-        ch.enabled = true;
-        ch.Play("MemoryHide", 0, 0);
+        Animator numberAnimator = chunk.chunkAdditions.chunkNumberAnimator;
+        numberAnimator.enabled = true;
+        numberAnimator.Play("MemoryHide", 0, 0);
 
         // The memory effect takes the level background colour. It replaces any earlier effect
         // animator on the tile.
@@ -179,14 +179,14 @@ public class GameplayModuleMemory : GameplayModule
         // Any tap removes the hide effect, which destroys itself after 2 s.
         if (chunk.chunkAdditions.effectsAnimator != null)
         {
-            var an = chunk.chunkAdditions.effectsAnimator.gameObject;
-            var an2 = chunk.chunkAdditions.effectsAnimator;
-            var dest = an.AddComponent<AutoDestroy>();
+            var effectObject = chunk.chunkAdditions.effectsAnimator.gameObject;
+            var effectAnimator = chunk.chunkAdditions.effectsAnimator;
+            var dest = effectObject.AddComponent<AutoDestroy>();
             dest.delay = 2;
 
-            an2.enabled = true;
-            an2.Play("Out");
-            an2.speed = 1;
+            effectAnimator.enabled = true;
+            effectAnimator.Play("Out");
+            effectAnimator.speed = 1;
 
             chunk.chunkAdditions.effectsAnimator = null;
         }
