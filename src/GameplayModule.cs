@@ -175,9 +175,8 @@ public class GameplayModule
         if (all.Count < 1) return null;
 
         int rand = UnityEngine.Random.Range(0, all.Count);
-        Chunk chunk2 = all[rand];
 
-        return chunk2;
+        return all[rand];
     }
  
     protected void PlayCurrentComboSoundOnChunk(Chunk chunk)
@@ -190,8 +189,7 @@ public class GameplayModule
     {
         // Cycles through five correct sounds by stage: stage 1 uses correct0, stage 6 also uses
         // correct0.
-        string toret = "Audio/SFX/correct" + ((stage - 1) % 5).ToString();
-                    return toret;
+        return "Audio/SFX/correct" + ((stage - 1) % 5).ToString();
     }
 
     protected void PlayCircleAnimationOnChunk(Chunk chunk)

@@ -149,9 +149,8 @@ public class ModificatorFire : StageModificator
         if (all.Count <= 1) return null;
 
         int rand = UnityEngine.Random.Range(0, all.Count);
-        Chunk chunk2 = all[rand];
 
-        return chunk2;
+        return all[rand];
     }
 
     

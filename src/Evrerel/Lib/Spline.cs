@@ -64,9 +64,7 @@ namespace Evrerel.Lib
 			float factor4 = factor2 - 2.0f * factor1 + t;
 			float factor5 = factor2 - factor1;
 
-			Vector3 vector;
-			vector = factor3 * t0.val + factor0 * t1.val + factor4 * t0.dir + factor5 * t1.dir;
-			return vector;
+			return factor3 * t0.val + factor0 * t1.val + factor4 * t0.dir + factor5 * t1.dir;
 		}
 
 		private SplinePoint FindSplinePoint(long ijd)
