@@ -87,17 +87,17 @@ public class GameplayModuleEndless : GameplayModule
     {
         List<Chunk> all = gameplayScene.chunks;
         int rand = UnityEngine.Random.Range(0, all.Count);
-        Chunk chunk2 = all[rand];
+        Chunk picked = all[rand];
 
-        if (!chunk2.isActiveAndEnabled)
+        if (!picked.isActiveAndEnabled)
         {
             return getrandomchunk();
         }
-        else if (chunk2.chunkAdditions.chunkNumber.number < numberHigherThan)
+        else if (picked.chunkAdditions.chunkNumber.number < numberHigherThan)
         {
             return getrandomchunk();
         }
-        return chunk2;
+        return picked;
     }
 
 

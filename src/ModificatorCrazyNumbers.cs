@@ -81,13 +81,13 @@ public class ModificatorCrazyNumbers : StageModificator
         int rand = UnityEngine.Random.Range(0, basechunks.Count);
         if (basechunks.Count <= rand) return null;
 
-        Chunk chunk2 = basechunks[rand];
+        Chunk picked = basechunks[rand];
 
-        if (!chunk2.isActiveAndEnabled)
+        if (!picked.isActiveAndEnabled)
         {
             return getrandomchunk();
         }
 
-        return chunk2;
+        return picked;
     }
 }

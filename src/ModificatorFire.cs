@@ -80,10 +80,10 @@ public class ModificatorFire : StageModificator
         // starts burning.
         if (onFire.Count == 0)
         {
-            Chunk rand2 = getrandomchunk(module.nextNumber);
-            if (rand2 != null && rand2.number > module.nextNumber + 1)
+            Chunk randomChunk = getrandomchunk(module.nextNumber);
+            if (randomChunk != null && randomChunk.number > module.nextNumber + 1)
             {
-                rand2.chunkAdditions.addFire();
+                randomChunk.chunkAdditions.addFire();
             }
         }
         else
@@ -118,10 +118,10 @@ public class ModificatorFire : StageModificator
                 }
                 else
                 {
-                    Chunk rand2 = getrandomchunk(module.nextNumber + 1);
-                    if (rand2 != null)
+                    Chunk randomChunk = getrandomchunk(module.nextNumber + 1);
+                    if (randomChunk != null)
                     {
-                        rand2.chunkAdditions.addFire();
+                        randomChunk.chunkAdditions.addFire();
                     }
                 }
             }

@@ -139,23 +139,23 @@ public class ModificatorSwap : StageModificator
     {
         if (basechunks.Count <= 1) return null;
 
-        int rand2 = UnityEngine.Random.Range(0, basechunks.Count);
-        Chunk chunk2 = basechunks[rand2];
+        int rand = UnityEngine.Random.Range(0, basechunks.Count);
+        Chunk picked = basechunks[rand];
 
-        if (chunk2.chunkAdditions.chunkNumber.number < clickedNumber) return null;
+        if (picked.chunkAdditions.chunkNumber.number < clickedNumber) return null;
 
 
-        if (!chunk2.isActiveAndEnabled)
+        if (!picked.isActiveAndEnabled)
         {
             return null;
         }
 
         foreach (Chunk ex in exceptions)
         {
-            if (ex == chunk2) return randomChunkExceptForList(exceptions);
+            if (ex == picked) return randomChunkExceptForList(exceptions);
         }
 
-        return chunk2;
+        return picked;
     }
 
     void addGhostOnChunk(Chunk chunk)
