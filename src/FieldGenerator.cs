@@ -97,7 +97,7 @@ public class FieldGenerator : MonoBehaviour {
             // and the new ChunkManager both exist on the object.
             Destroy (cm);
         }
-        chunkManager = this.gameObject.AddComponent<ChunkManager> () as ChunkManager;
+        chunkManager = this.gameObject.AddComponent<ChunkManager> ();
         chunkManager.gameplayScene = gameplayScene;
 
         maxCuts = config.maxCuts;
@@ -182,7 +182,7 @@ public class FieldGenerator : MonoBehaviour {
         // The handler is attached after GenerateTree, so it fires on every Compute call, both here
         // and from Update, and not only once the layout has finished.
         treeMapManager.ComputeDone += () => {
-            chunkManager.ModifyChunksForNode ((PolygonNode)treeMapManager.GetRootPolygon ());
+            chunkManager.ModifyChunksForNode (treeMapManager.GetRootPolygon ());
         };
         treeMapManager.Compute (0);
     }

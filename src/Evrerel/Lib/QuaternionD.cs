@@ -109,7 +109,7 @@ namespace Evrerel.Lib
 			QuaternionD quaternion = identity;
 			if (num8 > 0)
 			{
-				double num = (double)(Math.Sqrt(num8 + 1));
+				double num = Math.Sqrt(num8 + 1);
 				quaternion.w = num * 0.5;
 				num = 0.5 / num;
 				quaternion.x = (m12 - m21) * num;
@@ -119,7 +119,7 @@ namespace Evrerel.Lib
 			}
 			if ((m00 >= m11) && (m00 >= m22))
 			{
-				double num7 = (double)(Math.Sqrt(((1 + m00) - m11) - m22));
+				double num7 = Math.Sqrt(((1 + m00) - m11) - m22);
 				double num4 = 0.5 / num7;
 				quaternion.x = 0.5 * num7;
 				quaternion.y = (m01 + m10) * num4;
@@ -129,7 +129,7 @@ namespace Evrerel.Lib
 			}
 			if (m11 > m22)
 			{
-				double num6 = (double)(Math.Sqrt(((1 + m11) - m00) - m22));
+				double num6 = Math.Sqrt(((1 + m11) - m00) - m22);
 				double num3 = 0.5 / num6;
 				quaternion.x = (m10 + m01) * num3;
 				quaternion.y = 0.5 * num6;
@@ -137,7 +137,7 @@ namespace Evrerel.Lib
 				quaternion.w = (m20 - m02) * num3;
 				return quaternion;
 			}
-			double num5 = (double)(Math.Sqrt(((1 + m22) - m00) - m11));
+			double num5 = Math.Sqrt(((1 + m22) - m00) - m11);
 			double num2 = 0.5 / num5;
 			quaternion.x = (m20 + m02) * num2;
 			quaternion.y = (m21 + m12) * num2;
