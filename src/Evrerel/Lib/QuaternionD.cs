@@ -94,55 +94,55 @@ namespace Evrerel.Lib
 		public static QuaternionD LookRotation(Vector3D forward, Vector3D up)
 		{
 			forward = forward.normalized;
-			Vector3D vector = Vector3D.Cross(up, forward).normalized;
-			Vector3D vector2 = Vector3D.Cross(forward, vector);
-			double m00 = vector.x;
-			double m01 = vector.y;
-			double m02 = vector.z;
-			double m10 = vector2.x;
-			double m11 = vector2.y;
-			double m12 = vector2.z;
+			Vector3D right = Vector3D.Cross(up, forward).normalized;
+			Vector3D trueUp = Vector3D.Cross(forward, right);
+			double m00 = right.x;
+			double m01 = right.y;
+			double m02 = right.z;
+			double m10 = trueUp.x;
+			double m11 = trueUp.y;
+			double m12 = trueUp.z;
 			double m20 = forward.x;
 			double m21 = forward.y;
 			double m22 = forward.z;
-			double num8 = m00 + m11 + m22;
+			double trace = m00 + m11 + m22;
 			QuaternionD quaternion = identity;
-			if (num8 > 0)
+			if (trace > 0)
 			{
-				double num = Math.Sqrt(num8 + 1);
-				quaternion.w = num * 0.5;
-				num = 0.5 / num;
-				quaternion.x = (m12 - m21) * num;
-				quaternion.y = (m20 - m02) * num;
-				quaternion.z = (m01 - m10) * num;
+				double s = Math.Sqrt(trace + 1);
+				quaternion.w = s * 0.5;
+				s = 0.5 / s;
+				quaternion.x = (m12 - m21) * s;
+				quaternion.y = (m20 - m02) * s;
+				quaternion.z = (m01 - m10) * s;
 				return quaternion;
 			}
 			if ((m00 >= m11) && (m00 >= m22))
 			{
-				double num7 = Math.Sqrt(((1 + m00) - m11) - m22);
-				double num4 = 0.5 / num7;
-				quaternion.x = 0.5 * num7;
-				quaternion.y = (m01 + m10) * num4;
-				quaternion.z = (m02 + m20) * num4;
-				quaternion.w = (m12 - m21) * num4;
+				double rootX = Math.Sqrt(((1 + m00) - m11) - m22);
+				double factorX = 0.5 / rootX;
+				quaternion.x = 0.5 * rootX;
+				quaternion.y = (m01 + m10) * factorX;
+				quaternion.z = (m02 + m20) * factorX;
+				quaternion.w = (m12 - m21) * factorX;
 				return quaternion;
 			}
 			if (m11 > m22)
 			{
-				double num6 = Math.Sqrt(((1 + m11) - m00) - m22);
-				double num3 = 0.5 / num6;
-				quaternion.x = (m10 + m01) * num3;
-				quaternion.y = 0.5 * num6;
-				quaternion.z = (m21 + m12) * num3;
-				quaternion.w = (m20 - m02) * num3;
+				double rootY = Math.Sqrt(((1 + m11) - m00) - m22);
+				double factorY = 0.5 / rootY;
+				quaternion.x = (m10 + m01) * factorY;
+				quaternion.y = 0.5 * rootY;
+				quaternion.z = (m21 + m12) * factorY;
+				quaternion.w = (m20 - m02) * factorY;
 				return quaternion;
 			}
-			double num5 = Math.Sqrt(((1 + m22) - m00) - m11);
-			double num2 = 0.5 / num5;
-			quaternion.x = (m20 + m02) * num2;
-			quaternion.y = (m21 + m12) * num2;
-			quaternion.z = 0.5 * num5;
-			quaternion.w = (m01 - m10) * num2;
+			double rootZ = Math.Sqrt(((1 + m22) - m00) - m11);
+			double factorZ = 0.5 / rootZ;
+			quaternion.x = (m20 + m02) * factorZ;
+			quaternion.y = (m21 + m12) * factorZ;
+			quaternion.z = 0.5 * rootZ;
+			quaternion.w = (m01 - m10) * factorZ;
 			return quaternion;
 		}
 		public static QuaternionD LookRotation(Vector3D forward) { return LookRotation(forward, Vector3D.up); }
