@@ -86,9 +86,9 @@ public class ChunkAdditions : MonoBehaviour {
 		iTween.ScaleTo(parentChunk.gameObject, iTween.Hash("scale", Vector3.one, "delay", delay, "time", 0.5f, "easetype", iTween.EaseType.easeOutQuad));
 	}
 	public void planColoring() {
-		float num = chunkNumber.number;
+		float number = chunkNumber.number;
 		// Number 10 starts colouring after 0.5+0.1 = 0.6 s; number 0 would divide by zero.
-		Invoke("setColoringTrue", num/20f + 1/num); 
+		Invoke("setColoringTrue", number/20f + 1/number); 
 	}
 	void setColoringTrue() {
 		coloring = true;
