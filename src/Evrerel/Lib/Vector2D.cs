@@ -135,11 +135,11 @@ namespace Evrerel.Lib
 				return 0;
 			Vector2D nfrom = from / fromMag;
 			Vector2D nto = to / toMag;
-			double n2 = Distance(ref nfrom, ref nto);
+			double chord = Distance(ref nfrom, ref nto);
 			// For close directions the chord form 2*asin(d/2) keeps precision where Acos of a dot
 			// near 1 loses it; for example d = 0.1 gives about 0.1000 rad.
-			if (n2 < 0.5)
-				return Math.Asin(n2 / 2) * 2.0f;
+			if (chord < 0.5)
+				return Math.Asin(chord / 2) * 2.0f;
 			// Clamped: rounding can put the dot of opposite unit vectors just past -1.
 			return Math.Acos(Math.Max(-1, Math.Min(1, Dot(nfrom, nto))));
 		}

@@ -151,8 +151,8 @@ namespace Evrerel.Lib
         public static Vector3D Normalize(Vector3D value)
         {
             // Zero length returns the input unchanged, so Normalize(zero) is zero and not NaN.
-            double num = Magnitude(value);
-            return num > 0 ? value / num : value;
+            double mag = Magnitude(value);
+            return mag > 0 ? value / mag : value;
         }
         
         /// <summary>
