@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 9: Facebook sign-in, friends, the cloud copy of the profile, results and the leaderboard.
+/// Facebook sign-in, friends, the cloud copy of the profile, results and the leaderboard.
 /// The local player and friends are those of stubs/Facebook/player.json.
 /// </summary>
 public class FacebookTests : GameTest

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Playing a level (issue 6): the modes, the stage effects, bonuses, pause and replay, the bot, and
+/// Playing a level: the modes, the stage effects, bonuses, pause and replay, the bot, and
 /// the clock, combo, goal and number rules they rest on.
 /// </summary>
 public class GameplayTests : GameTest

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 8: hearts over time, the time boost, the lives and boost popups and the store.
+/// Hearts over time, the time boost, the lives and boost popups and the store.
 /// </summary>
 public class LivesTests : GameTest
 {

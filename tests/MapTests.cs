@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The map (issue 5): stages, level points, choosing and playing a level, the tutorial, the automatic
+/// The map: stages, level points, choosing and playing a level, the tutorial, the automatic
 /// move to the next level and the decor.
 /// </summary>
 public class MapTests : GameTest

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The score screen and the saved progress (issue 7).
+/// The score screen and the saved progress.
 /// </summary>
 public class ScoreTests : GameTest
 {

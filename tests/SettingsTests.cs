@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 10: the map's settings panel, the about screen, the rate-us popup, sound and music, analytics.
+/// The map's settings panel, the about screen, the rate-us popup, sound and music, analytics.
 /// </summary>
 public class SettingsTests : GameTest
 {
