@@ -47,8 +47,7 @@ public class BoostsSet : MonoBehaviour
         // The text is rewritten on every assignment, even when the same profile is given again.
         set {
             _userProfile = value;
-            int num = _userProfile.data.timeBoostsNum;
-            count.text = num.ToString();
+            count.text = _userProfile.data.timeBoostsNum.ToString();
         }
     }
 
