@@ -58,11 +58,11 @@ public class UserProfile : MonoBehaviour {
             return new float[2];
         }
         string source = data.resultsAndStars[levelid];
-        string[] a = source.Split(separator.ToCharArray());
+        string[] parts = source.Split(separator.ToCharArray());
         float res = 0;
-        float.TryParse(a[0], out res);
+        float.TryParse(parts[0], out res);
         float stars = 0;
-        float.TryParse(a[1], out stars);
+        float.TryParse(parts[1], out stars);
 
         return new float[] { res, stars };
     }
@@ -117,9 +117,9 @@ public class UserProfile : MonoBehaviour {
             data.heartsNum--;
         }
         if (data.heartsNum == 0) {
-            Dictionary<string, string> p = new Dictionary<string, string>();
-            p.Add("levelsCompleted",Globals.Instance.gameController.userProfile.data.gamesCompleted.ToString());
-            Analytica.logEvent("ZeroLives", p);
+            Dictionary<string, string> parameters = new Dictionary<string, string>();
+            parameters.Add("levelsCompleted",Globals.Instance.gameController.userProfile.data.gamesCompleted.ToString());
+            Analytica.logEvent("ZeroLives", parameters);
         }
         if (data.androidUniquePushID > 0) {
             LocalNotification.CancelNotification(data.androidUniquePushID);
@@ -162,8 +162,8 @@ public class UserProfile : MonoBehaviour {
     public int secondsUntilNextHeart() {
         long nowTime = DateTime.Now.Ticks;
         long delta = nowTime - data.lastHeartTime;
-        long heartTimeoutMS = heartTimeoutInTicks - delta;
-        return (int) (heartTimeoutMS / 10000 / 1000);
+        long ticksLeft = heartTimeoutInTicks - delta;
+        return (int) (ticksLeft / 10000 / 1000);
     }
     #endregion
 
