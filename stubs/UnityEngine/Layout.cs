@@ -410,10 +410,10 @@ namespace UnityEngine
 				Debug.LogError("Layout " + root.name + ": no object at path " + path);
 				return null;
 			}
-			return Convert2(found.gameObject, t, path);
+			return AsReference(found.gameObject, t, path);
 		}
 
-		static object Convert2(GameObject g, Type t, string path)
+		static object AsReference(GameObject g, Type t, string path)
 		{
 			if (t == typeof(GameObject) || t == typeof(Object)) return g;
 			if (t == typeof(Transform)) return g.transform;
@@ -434,7 +434,7 @@ namespace UnityEngine
 				{
 					GameObject target = Engine.FindInScene(r.path, true);
 					if (target == null) { Debug.LogError("Layout: no scene object at " + r.path + " (for " + r.component.GetType().Name + "." + r.member + ")"); continue; }
-					object value = Convert2(target, r.type, r.path);
+					object value = AsReference(target, r.type, r.path);
 					MemberInfo m = FindMember(r.component.GetType(), r.member);
 					if (r.index < 0) SetMember(r.component, m, value);
 					else if (GetMember(r.component, m) is IList list && r.index < list.Count) list[r.index] = value;
@@ -529,7 +529,7 @@ namespace UnityEngine
 			object[] args = null;
 			if (pick.GetParameters().Length == 1)
 			{
-				object a = l.hasArg ? (l.argScenePath != null ? Convert2(Engine.FindInScene(l.argScenePath, true), l.argType, l.argScenePath) : l.arg) : eventValue;
+				object a = l.hasArg ? (l.argScenePath != null ? AsReference(Engine.FindInScene(l.argScenePath, true), l.argType, l.argScenePath) : l.arg) : eventValue;
 				Type pt = pick.GetParameters()[0].ParameterType;
 				if (a == null && pt.IsValueType) a = Activator.CreateInstance(pt);
 				args = new[] { a };
