@@ -159,8 +159,7 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			if (string.IsNullOrEmpty(name)) return null;
-			GameObject found = Engine.FindInScene(name, false);
-			return found;
+			return Engine.FindInScene(name, false);
 		}
 
 	}
