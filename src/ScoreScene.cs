@@ -274,7 +274,7 @@ public class ScoreScene : UIScene
 
 			MedalNames[] values = (MedalNames[]) System.Enum.GetValues(typeof(MedalNames));
 
-			object someItem = values.GetValue(medalIndex);
+			object medalName = values.GetValue(medalIndex);
 
 			medalRibbonText.text = "#"+(medalIndex+1);
 		}
