@@ -622,7 +622,7 @@ public class LegendScene : UIScene {
 		switch(obj.type){
 			case JSONObject.Type.OBJECT:
 				for(int i = 0; i < obj.list.Count; i++){
-					JSONObject j =(JSONObject)obj.list[i];
+					JSONObject j =obj.list[i];
 					accessData(j);
 				}
 				break;
