@@ -602,8 +602,7 @@ public class LegendScene : UIScene {
 		float r = float.Parse( colorField[0].ToString() ) / 255f;
 		float g = float.Parse( colorField[1].ToString() ) / 255f;
 		float b = float.Parse( colorField[2].ToString() ) / 255f;
-		Color color = new Color( r, g, b );
-		return color;
+		return new Color( r, g, b );
 	}
 
     int[] parseStars(JSONObject okgoodperfect) {
