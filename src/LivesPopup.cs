@@ -165,10 +165,10 @@ public class LivesPopup : Popup
         }
         if (this.time > Time.deltaTime)
         {
-            int num = (int)this.time;
-            int num2 = num / 60;
-            int num3 = num - num2 * 60;
-            this.timeText.text = ((num2 < 10) ? ("0" + num2) : num2.ToString()) + ":" + ((num3 < 10) ? ("0" + num3) : num3.ToString());
+            int totalSeconds = (int)this.time;
+            int minutes = totalSeconds / 60;
+            int seconds = totalSeconds - minutes * 60;
+            this.timeText.text = ((minutes < 10) ? ("0" + minutes) : minutes.ToString()) + ":" + ((seconds < 10) ? ("0" + seconds) : seconds.ToString());
             this.time -= Time.deltaTime;
         }
         else if (!this.finished)
