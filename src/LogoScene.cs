@@ -168,10 +168,10 @@ public class LogoScene : UIScene {
 		// i = 10 gives 0.8, delay 0 and colour black.
 		for(int i = 0; i <= total; i ++){
 			GameObject go = Prefabs.addPrefab("Prefabs/Animations/LogoBackground",effectTransform,Vector3.zero,1,false);
-			LogoBackgroundScript ySBA = go.GetComponent<LogoBackgroundScript>();
-			ySBA.initialScale = 1 - 0.02f*i;
+			LogoBackgroundScript background = go.GetComponent<LogoBackgroundScript>();
+			background.initialScale = 1 - 0.02f*i;
 			Color col = (i == total) ? Color.black : _currentColor;
-			ySBA.ActivateWithDelay(col,0.01f*( total - i ));
+			background.ActivateWithDelay(col,0.01f*( total - i ));
 		}
 	}
 
