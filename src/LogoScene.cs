@@ -124,9 +124,9 @@ public class LogoScene : UIScene {
 	/// Expects gameplaydata.settings in the JSON.
 	/// </summary>
 	private void loadSettingsFromJson(string jsonString){
-		JSONObject o = new JSONObject(jsonString);
-		JSONObject oo = o["gameplaydata"].GetField("settings");
-		Globals.Instance.gameController.settingsProfile.loadJson(oo);
+		JSONObject json = new JSONObject(jsonString);
+		JSONObject settings = json["gameplaydata"].GetField("settings");
+		Globals.Instance.gameController.settingsProfile.loadJson(settings);
 	}
 
 	/// <summary>
