@@ -66,8 +66,8 @@ public class NNAudio : MonoBehaviour
     if (_soundVolume == 0)
       return false;
   
-    GameObject global = Resources.Load ("Prefabs/NNAudio") as GameObject;
-    NNAudio m_NNAudio = Instantiate (global).GetComponent<NNAudio> ();
+    GameObject prefab = Resources.Load ("Prefabs/NNAudio") as GameObject;
+    NNAudio m_NNAudio = Instantiate (prefab).GetComponent<NNAudio> ();
 
 
     if (m_NNAudio == null)
