@@ -456,11 +456,11 @@ public class LegendScene : UIScene {
 		loadFullJsonData();
 	}
 
-    private JSONObject obj;
+    private JSONObject configJson;
 
 	void prepareJsonObj() {
         // The config is read and parsed once and then cached for the life of the scene.
-        if ( obj != null ) return;
+        if ( configJson != null ) return;
         string path = Path.Combine(Application.persistentDataPath, "config.json");
 		string jsonString = File.ReadAllText(path);
         Debug.Log ( "CONFIG: prepared from persistent " + path );
@@ -470,13 +470,13 @@ public class LegendScene : UIScene {
             Debug.Log ( "PANIC : no config" );
             return;
         }
-        obj = new JSONObject(jsonString);
-        Debug.Log ( "CONFIG: --------------------------------------- working with config revision " + obj["_rev"] );
+        configJson = new JSONObject(jsonString);
+        Debug.Log ( "CONFIG: --------------------------------------- working with config revision " + configJson["_rev"] );
 	}
 
 	void loadFullJsonData() {
         prepareJsonObj();
-		JSONObject gplaydata = obj["gameplaydata"].GetField( "levels" );
+		JSONObject gplaydata = configJson["gameplaydata"].GetField( "levels" );
 		int levelId = Globals.Instance.gameController.userProfile.data.lastLevelPlayed;
 		// Levels are indexed by position in the array using lastLevelPlayed, and levelId is then
 		// replaced with the id field stored in that entry.
@@ -563,12 +563,12 @@ public class LegendScene : UIScene {
 		gameController.levelConfig = config;
 		gameController.lastMapPointSelected.setGameLevelConfig(config);
 
-        JSONObject settings = obj["gameplaydata"].GetField( "settings" );
+        JSONObject settings = configJson["gameplaydata"].GetField( "settings" );
         gameController.settingsProfile.loadJson ( settings );
 	}
 	GameLevelConfig loadColorsConfigForStage(GameLevelConfig levelConfig, int stageNum) {
 		prepareJsonObj();
-		JSONObject gplaydata = obj["gameplaydata"];
+		JSONObject gplaydata = configJson["gameplaydata"];
 		JSONObject colors = gplaydata.GetField( "colors" );
 		
 		// Colours are looked up by the stage number used as an array index.
