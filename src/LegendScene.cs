@@ -476,11 +476,11 @@ public class LegendScene : UIScene {
 
 	void loadFullJsonData() {
         prepareJsonObj();
-		JSONObject gplaydata = configJson["gameplaydata"].GetField( "levels" );
+		JSONObject levels = configJson["gameplaydata"].GetField( "levels" );
 		int levelId = Globals.Instance.gameController.userProfile.data.lastLevelPlayed;
 		// Levels are indexed by position in the array using lastLevelPlayed, and levelId is then
 		// replaced with the id field stored in that entry.
-		JSONObject levelData = gplaydata[levelId].GetField("level");
+		JSONObject levelData = levels[levelId].GetField("level");
 		string fieldType = levelData.GetField("field").ToString().ToLower();
 		fieldType = Utils.RemoveSymbolsFromString(fieldType);
 		string gameplayType = levelData.GetField("gameplaytype").ToString().ToLower();
