@@ -11,14 +11,14 @@ public class LogoNumbers : MonoBehaviour {
 		parentTransform = GetComponent<RectTransform> ();
 		// Every child LogoNumber gets a random digit 0-9 and a random hue at fixed saturation and
 		// brightness.
-		foreach (var i in parentTransform.GetComponentsInChildren<LogoNumber>()) 
+		foreach (var logoNumber in parentTransform.GetComponentsInChildren<LogoNumber>()) 
 		{
-			i.text = Random.Range (0, 10).ToString();
+			logoNumber.text = Random.Range (0, 10).ToString();
 
 
 			HSBColor h = new HSBColor (Random.Range (0, 1f), .8f, .8f, .8f);
 			// Alpha is lowered by a full 1 after conversion.
-			i.GetComponentInChildren<Text>().color = HSBColor.ToColor(h) -  new Color(0, 0, 0, 1);
+			logoNumber.GetComponentInChildren<Text>().color = HSBColor.ToColor(h) -  new Color(0, 0, 0, 1);
 		}
 	}
 
@@ -31,10 +31,10 @@ public class LogoNumbers : MonoBehaviour {
 	{
 		GameObject newObj = Prefabs.addPrefab (Instantiate (prefab) as GameObject, parentTransform, new Vector3(pos.x, pos.y, 0), 1, false);
 
-		var num = newObj.GetComponent<LogoNumber>();
-		num.text = Random.Range (0, 10).ToString();
+		var logoNumber = newObj.GetComponent<LogoNumber>();
+		logoNumber.text = Random.Range (0, 10).ToString();
 		// Numbers added later get full saturation and brightness, unlike the starting ones.
 		HSBColor h = new HSBColor (Random.Range (0, 1f), 1f, 1f, 1f);
-		num.GetComponentInChildren<Text>().color = HSBColor.ToColor(h);
+		logoNumber.GetComponentInChildren<Text>().color = HSBColor.ToColor(h);
 	}
 }
