@@ -3,7 +3,7 @@ using UnityEngine;
 public class FreeFlyingObject : MonoBehaviour
 {
     private Vector2 bounds;
-    private Vector3 k = new Vector3(2, 2, 0);
+    private Vector3 speed = new Vector3(2, 2, 0);
 
     private float angle;
     private float targetAngle;
@@ -11,7 +11,7 @@ public class FreeFlyingObject : MonoBehaviour
     void Start()
     {
         // Per-axis speed, drawn from Utils.randomSpread(5).
-        k = new Vector3(Utils.randomSpread(5), Utils.randomSpread(5), 0);
+        speed = new Vector3(Utils.randomSpread(5), Utils.randomSpread(5), 0);
         bounds = new Vector2(Screen.width, Screen.height);
         changeRnd();
     }
@@ -27,18 +27,18 @@ public class FreeFlyingObject : MonoBehaviour
         // Flips direction once past half the screen width from the parent origin.
         if (Mathf.Abs(transform.localPosition.x) > bounds.x / 2)
         {
-            k.x *= -1;
+            speed.x *= -1;
         }
 
         // Only flips past 1.5 screen heights: |y| - h/2 > h.
         if (Mathf.Abs(transform.localPosition.y) - bounds.y / 2 > bounds.y)
         {
-            k.y *= -1;
+            speed.y *= -1;
         }
 
         // Eases 1/40 of the gap toward a target angle that changes every 1.5 s.
         angle += (targetAngle - angle) / 40;
 
-        transform.localPosition += new Vector3(Mathf.Sin(angle) * k.x, Mathf.Cos(angle) * k.y, 0) * 1;
+        transform.localPosition += new Vector3(Mathf.Sin(angle) * speed.x, Mathf.Cos(angle) * speed.y, 0) * 1;
     }
 }
