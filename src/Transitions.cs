@@ -52,8 +52,8 @@ public class Transitions : MonoBehaviour {
 
 		Debug.Log ("prefabObject " + prefabObject);
 		// Vector3.back * -110 is (0, 0, 110).
-		GameObject prefab = addTransition (prefabObject, transform, Vector3.back * -110, 1, 0f);
-				var anim = prefab.GetComponent<Animator>();  
+		GameObject transition = addTransition (prefabObject, transform, Vector3.back * -110, 1, 0f);
+				var anim = transition.GetComponent<Animator>();  
 
 		KeyValuePair<int, Animator> pair = new KeyValuePair<int, Animator>(index, anim);
 		animators.Add (pair);
