@@ -72,10 +72,10 @@ public class FriendPanel : MonoBehaviour
 	private IEnumerator load()
 	{
         var query = new ParseQuery<ParseObject>("Result").WhereContainedIn("fbid", _friendsIds).WhereEqualTo("levelid", levelid).OrderByDescending("result");
-        var task1 = query.FindAsync();
-        yield return new WaitForTaskCompletion(task1);
+        var task = query.FindAsync();
+        yield return new WaitForTaskCompletion(task);
         // A failed query leaves the board empty.
-        IEnumerable<ParseObject> scores = task1.IsFaulted ? new List<ParseObject>() : task1.Result;
+        IEnumerable<ParseObject> scores = task.IsFaulted ? new List<ParseObject>() : task.Result;
         List<KeyValuePair<string, float>> list = new List<KeyValuePair<string, float>>();
         foreach (ParseObject score in scores)
         {
