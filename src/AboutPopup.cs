@@ -91,13 +91,13 @@ public class AboutPopup: AppearingDisappearingObject
 		int j = 0;
 		// The list height restarts here and grows by rowHeight for each app added.
 		appsList.sizeDelta = new Vector2(-40, -40);
-		foreach(JSONObject v in data.GetField("apps").list){
+		foreach(JSONObject appJson in data.GetField("apps").list){
 			
 			var descriptor = new AppDescriptor();
-			descriptor.appname = Utils.RemoveOnlyQuotesFromString(v.GetField("name").ToString());
-			descriptor.descript = Utils.RemoveOnlyQuotesFromString(v.GetField("description").ToString());
-			descriptor.picture = Utils.RemoveOnlyQuotesFromString(v.GetField("picture").ToString());
-			descriptor.link = Utils.RemoveOnlyQuotesFromString(v.GetField("link").ToString());
+			descriptor.appname = Utils.RemoveOnlyQuotesFromString(appJson.GetField("name").ToString());
+			descriptor.descript = Utils.RemoveOnlyQuotesFromString(appJson.GetField("description").ToString());
+			descriptor.picture = Utils.RemoveOnlyQuotesFromString(appJson.GetField("picture").ToString());
+			descriptor.link = Utils.RemoveOnlyQuotesFromString(appJson.GetField("link").ToString());
 			descriptors.Add(descriptor);
 			addApp(j++);
 		}
