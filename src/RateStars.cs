@@ -23,8 +23,8 @@ public class RateStars : MonoBehaviour {
 
 	public float mouseX {
 		get {
-			Vector3 v = Globals.Instance.cameras.uiCamera.currentCamera.WorldToScreenPoint(transform.position);
-			return Input.mousePosition.x - v.x;
+			Vector3 screenPosition = Globals.Instance.cameras.uiCamera.currentCamera.WorldToScreenPoint(transform.position);
+			return Input.mousePosition.x - screenPosition.x;
 		}
 	}
 
