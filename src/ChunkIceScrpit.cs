@@ -33,16 +33,16 @@ public class ChunkIceScrpit : MonoBehaviour {
 				mf.sharedMesh = value.mesh;
 				mf.sharedMesh.Optimize();
 
-				Vector3[] p = value.mesh.vertices;
+				Vector3[] vertices = value.mesh.vertices;
 
-				Vector2[] uvs = new Vector2[ p.Length];
+				Vector2[] uvs = new Vector2[ vertices.Length];
 
 				for (int i = 0; i < uvs.Length; i++) {
-					Vector3 v = p[i % uvs.Length];
+					Vector3 vertex = vertices[i % uvs.Length];
 					
 					// UVs come from vertex positions tilted 30 degrees about the x axis, so the
 					// texture is projected instead of unwrapped.
-					Vector3 rel = Quaternion.AngleAxis (30, Vector3.right) * v;
+					Vector3 rel = Quaternion.AngleAxis (30, Vector3.right) * vertex;
 					uvs[i] = new Vector2(rel.x, rel.y);
 				}
 

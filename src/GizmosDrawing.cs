@@ -40,9 +40,9 @@ public class GizmosDrawing : MonoBehaviour {
         }
         VoronoiTreemapManager vm = this.fieldGenerator.treeMapManager;
         if (vm != null && vm.treemap != null) {
-            foreach(string prt in vm.treemap.layers.Keys){
-                VoronoiTreemapSingleLayer t =  vm.treemap.layers[prt];
-                foreach(Site site in t.Sites){
+            foreach(string layerName in vm.treemap.layers.Keys){
+                VoronoiTreemapSingleLayer layer =  vm.treemap.layers[layerName];
+                foreach(Site site in layer.Sites){
                     Polygon po = site.ClipPolygon;
                     if (po == null) {
                         continue;

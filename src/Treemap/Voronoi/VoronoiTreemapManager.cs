@@ -67,11 +67,11 @@ namespace Treemap.Voronoi {
             // notzero is set and it has no children.
             DataStructures.DoubleNode res = childNodes [0];
             foreach(DataStructures.DoubleNode ch in childNodes) {
-                int chchncount = ch.Children.Count;
-                if (notzero && chchncount == 0 && notzero) {
+                int childCount = ch.Children.Count;
+                if (notzero && childCount == 0 && notzero) {
                     continue;
                 }
-                if (chchncount < res.Children.Count) {
+                if (childCount < res.Children.Count) {
                     res = ch;
                 }
             }
@@ -81,8 +81,8 @@ namespace Treemap.Voronoi {
         private DataStructures.DoubleNode nodeWithHighestChildrenCount(List<DataStructures.DoubleNode> childNodes) {
             DataStructures.DoubleNode res = childNodes [0];
             foreach(DataStructures.DoubleNode ch in childNodes) {
-                int chchncount = ch.Children.Count;
-                if (chchncount > res.Children.Count) {
+                int childCount = ch.Children.Count;
+                if (childCount > res.Children.Count) {
                     res = ch;
                 }
             }
@@ -173,7 +173,7 @@ namespace Treemap.Voronoi {
             List<DataStructures.DoubleNode> listNodes = new List<DataStructures.DoubleNode> ();
             listNodes.Add (dtree.Root);
             makeParents (listNodes, fieldType, maxcuts, nodesNumber);
-            int nn = nodesNumber;
+            int nodesTotal = nodesNumber;
             // field of parent nodes
             List<int> usefulIndex = new List<int> ();
             foreach(DataStructures.DoubleNode ch in listNodes) {
@@ -203,13 +203,13 @@ namespace Treemap.Voronoi {
                 case FieldGenerator.FieldType.Circles:
                     // For the first two thirds of the nodes, the target is a random child of the
                     // root (1..maxcuts). After that, nodes go to the root.
-                    lastIndex = nodesNumber > nn / 3f ? UnityEngine.Random.Range (1, usefulIndex.Count) : 0;
+                    lastIndex = nodesNumber > nodesTotal / 3f ? UnityEngine.Random.Range (1, usefulIndex.Count) : 0;
                     break;
                 case FieldGenerator.FieldType.Big:
                     // The first maxcuts nodes land one at a time under the Big children with a
                     // larger weight, scaled by the child's own, so the child of value 10 stays the
                     // biggest; the rest go to the root with a weight near 0.2.
-                    if (Math.Abs(nodesNumber - nn) < maxcuts) {
+                    if (Math.Abs(nodesNumber - nodesTotal) < maxcuts) {
                         nodeValue = UnityEngine.Random.Range(0.6f, 1.0f);
                         lastIndex = 1 + (nodesNumber % maxcuts);
                         nodeValue *= listNodes [lastIndex].NodeValue;
