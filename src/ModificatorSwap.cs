@@ -98,7 +98,9 @@ public class ModificatorSwap : StageModificator
 	{
 		yield return new WaitForSeconds(0.25f);
 
-        makeSwapBetween(ch1, ch2);
+        // A chunk tapped since the two were picked no longer waits for its turn: the swap is left out.
+        if (ch1.chunkAdditions.chunkNumber.number >= module.nextNumber && ch2.chunkAdditions.chunkNumber.number >= module.nextNumber)
+            makeSwapBetween(ch1, ch2);
 
         // Clears all controller coroutines after the swap.
         Globals.Instance.gameController.StopAllCoroutines();

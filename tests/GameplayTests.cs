@@ -239,6 +239,28 @@ public class GameplayTests : GameTest
 		NoErrors();
 	}
 
+	/// <summary>
+	/// Level 8, remove and swap, tapped three at a time: a swap that comes due after one of its
+	/// chunks was tapped is left out, so each number still to come stays on a chunk and the round is won.
+	/// </summary>
+	[Fact]
+	public void SwapLeavesOutAChunkTappedBeforeItIsDue()
+	{
+		UnityEngine.Random.InitState(40);
+		PlayLevel(8);
+		while (!module.ended) {
+			for (int n = 0; n < 3 && !module.ended; n++) {
+				Assert.True(chunk(module.nextNumber) != null, "no chunk holds " + module.nextNumber);
+				Tap(chunk(module.nextNumber));
+				Host.Run(0.1f);
+			}
+			if (!module.ended)
+				Host.Run(3);
+		}
+		Assert.True(module.won);
+		NoErrors();
+	}
+
 	[Fact]
 	public void CrazyNumbersTurnAChunksNumberOnEachTap()
 	{
